@@ -1,0 +1,17 @@
+using Torretix.UI;
+
+/// <summary>
+/// Options window for gameplay that blocks camera input while open and restores it on close.
+/// </summary>
+public class GameOptionsWindow : MenuOptionsWindow {
+
+    public override void Open() {
+        base.Open();
+        SingletonMonoBehaviour<CameraController>.Instance.BlockInteraction();
+    }
+
+    public override void Close() {
+        base.Close();
+        SingletonMonoBehaviour<CameraController>.Instance.AllowInteraction();
+    }
+}

@@ -1,0 +1,59 @@
+using DG.Tweening;
+using Torretix.UI;
+using UnityEngine;
+
+/// <summary>
+/// Escape toggles the pause window; paused tracks whether this controller opened it.
+/// </summary>
+public class PauseWindowController : MonoBehaviour {
+    private bool paused;
+
+    public void Continue() {
+        SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+        paused = false;
+    }
+
+    /// <summary>
+    /// Sets paused even though ToggleWindow could instead close an open pause window.
+    /// </summary>
+    public void Pause() {
+        SingletonMonoBehaviour<UIManager>.Instance.ToggleWindow<PauseWindow>();
+        paused = true;
+    }
+
+    public void Quit() {
+        SingletonMonoBehaviour<UIManager>
+            .Instance
+            .GetWindow<ModalWindow>()
+            .Show(
+                "give_feedback".Localize(),
+                null,
+                ModalWindow.InformationType.INFO,
+                SingletonMonoBehaviour<GameUtilities>.Instance.OpenFeedbackForm,
+                "sure".Localize(),
+                SingletonMonoBehaviour<GameUtilities>.Instance.Exit,
+                "quit".Localize());
+    }
+
+    public void MainMenu() {
+        // Loads the main menu before closing the pause window.
+        SingletonMonoBehaviour<GameUtilities>.Instance.LoadMainMenu();
+        SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+    }
+
+    private void Update() {
+        if (Input.GetKeyDown(KeyCode.Escape)) {
+            TogglePause();
+        }
+    }
+
+    public void TogglePause() {
+        // Escape resumes only from the pause window and pauses only when no window is open, so it
+        // does nothing over other windows.
+        if (paused && SingletonMonoBehaviour<UIManager>.Instance.IsWindowOpen(SingletonMonoBehaviour<UIManager>.Instance.GetWindow<PauseWindow>())) {
+            Continue();
+        } else if (!SingletonMonoBehaviour<UIManager>.Instance.IsAnyWindowOpen()) {
+            Pause();
+        }
+    }
+}
