@@ -1,4 +1,3 @@
-using plyLib;
 using Torretix.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Torretix.UI;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.EventSystems;
 
 /// <summary>

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using WordGenerationHelpers;
 
 /// <summary>
 /// District data for saving and clonning

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Torretix.UI;
-using Torretix.UI.ContentElements;
 using UnityEngine;
 using UnityEngine.UI;
 

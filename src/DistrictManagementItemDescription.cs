@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using Torretix.UI;
-using Torretix.UI.ContentElements;
 using UnityEngine;
 using UnityEngine.UI;
 

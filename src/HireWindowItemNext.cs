@@ -1,5 +1,4 @@
 using Torretix.UI;
-using Torretix.UI.ContentElements;
 using UnityEngine;
 using UnityEngine.UI;
 

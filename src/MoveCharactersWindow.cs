@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Torretix.UI;
-using plyLib;
 using UnityEngine;
 using UnityEngine.UI;
 

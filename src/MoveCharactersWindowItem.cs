@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Torretix.UI;
-using plyLib;
 using UnityEngine;
 using UnityEngine.UI;
 

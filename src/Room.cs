@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using DG.Tweening.Plugins;
 using Torretix.UI;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Spine;
-using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Torretix.UI;
-using Torretix.UI.ContentElements;
 using UnityEngine;
 using UnityEngine.UI;
 

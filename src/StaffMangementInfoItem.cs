@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using Torretix.UI;
-using plyLib;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

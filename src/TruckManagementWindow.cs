@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Torretix.UI;
 using System.Linq;
-using plyLib;
 using UnityEngine;
 using UnityEngine.UI;
 
