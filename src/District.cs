@@ -141,7 +141,7 @@ public class District
 
     public Character SpawnCitizen()
     {
-        int distance = Settings.GetSettings<CitySettings>().distanceBetweenDistricts;
+        float distance = Settings.GetSettings<CitySettings>().distanceBetweenDistricts;
 
         // Spawns within -3 to 2 units of the district's x-position on the row, because the int
         // Range upper bound is exclusive.

@@ -71,7 +71,7 @@ public class DistrictCell : MonoBehaviour
 
         // Tiles are built in base colours, then darkened one step if the district is not held by
         // the player.
-        if (basement.GetAuthority() != PlayerType.Player) ChangeColor(false);
+        if (district.authority != DistrictAuthority.Player) ChangeColor(false);
     }
 
     public void CreateCell(Cell cell)
@@ -164,7 +164,7 @@ public class DistrictCell : MonoBehaviour
 
     public void ChageAuthority()
     {
-        if (City.GetDistrict(indexInNavBar).authority == PlayerType.Player)
+        if (City.GetDistrict(indexInNavBar).authority == DistrictAuthority.Player)
         {
             NotificationManager.ShowUINotification("captured".Localize(), transform.position, Color.green);
             ChangeColor(true);

@@ -18,9 +18,9 @@ public class EmptyRoomCell : HollowedCell
     public override void OnSelect()
     {
         base.OnSelect();
-        // Without Standard authority, or during a fight, the cell still selects but shows no build
+        // Without Player authority, or during a fight, the cell still selects but shows no build
         // button.
-        if (!(district.authority == District.Authority.Standard 
+        if (!(district.authority == DistrictAuthority.Player 
 			&& !district.fightingManager.IsFighting())) {
             return;
         }

@@ -46,13 +46,13 @@ public class GroundCell : Cell, ISelectable
 
     /// <summary>
     /// Rebuilds the price view and clears the selection if this cell held it. The view appears only
-    /// in mutable Standard districts and below the upper floor.
+    /// in mutable player districts and below the upper floor.
     /// </summary>
     private void UpdateView() {
         if (SelectionManager.GetCurrentSelection() == this) {
             SelectionManager.ResetCurrentSelection();
         }
-        if (district.isMutable && district.authority == District.Authority.Standard) {
+        if (district.isMutable && district.authority == DistrictAuthority.Player) {
             if (groundCellView != null) {
                 Destroy(groundCellView.gameObject);
             }
@@ -92,7 +92,7 @@ public class GroundCell : Cell, ISelectable
     }
 	public virtual void OnSelect() {
 		// Same conditions as the price view in UpdateView.
-		if (HasActiveNeighbours() && !district.basement.IsInUpperFloor(id) && district.isMutable && district.authority == District.Authority.Standard) {
+		if (HasActiveNeighbours() && !district.basement.IsInUpperFloor(id) && district.isMutable && district.authority == DistrictAuthority.Player) {
 			RoomActionButton.Instance.SetButton(delegate {
 				// The price is passed as a negative amount. A failed transaction plays the
 				// Negative sound and changes nothing.

@@ -298,7 +298,7 @@ public class Room : MonoBehaviour, ISelectable, ITouchable
         selection.gameObject.SetActive(true);
 
         // Action buttons appear only in a player-owned district that is not fighting.
-        if (district.authority == FactionType.Player && !district.fightingManager.IsFighting())
+        if (district.authority == DistrictAuthority.Player && !district.fightingManager.IsFighting())
         {
             if (roomData is EmployeeRoomData)
             {
@@ -513,7 +513,7 @@ public class Room : MonoBehaviour, ISelectable, ITouchable
         onRoomBuild?.Invoke();
         // Fires unlock at build time so a player-owned room starts unlocked without waiting for an
         // authority change.
-        if (district.authority == FactionType.Player)
+        if (district.authority == DistrictAuthority.Player)
             onRoomUnlock?.Invoke();
 
         PersistanceManager.Save();
@@ -521,7 +521,7 @@ public class Room : MonoBehaviour, ISelectable, ITouchable
 
     private void OnAuthorityChanged()
     {
-        if (district.authority == FactionType.Player)
+        if (district.authority == DistrictAuthority.Player)
         {
             onRoomUnlock?.Invoke();
         }

@@ -74,7 +74,7 @@ public class RoomData
 		{
 			switch (change.type)
 			{
-				case UpgradePropertyChangeType.Add:
+				case UpgradePropertyChangeType.Adding:
 					if (field.FieldType == typeof(int))
 						field.SetValue(this,  ((int)field.GetValue(this) - (int)change.val));
 					else if(field.FieldType == typeof(float))
@@ -84,7 +84,7 @@ public class RoomData
 						Debug.Log("Type does not match");
 					}
 					break;
-				case UpgradePropertyChangeType.Mul:
+				case UpgradePropertyChangeType.Multiplying:
 					if (field.FieldType == typeof(int))
 						field.SetValue(this,  ((int)field.GetValue(this) / (int)change.val));
 					else if(field.FieldType == typeof(float))
@@ -107,7 +107,7 @@ public class RoomData
 		{
 			switch (change.type)
 			{
-				case UpgradePropertyChangeType.Add:
+				case UpgradePropertyChangeType.Adding:
 					if(field.FieldType == typeof(int))
 						field.SetValue(this,  ((int)field.GetValue(this) + (int)change.val));
 					else if(field.FieldType == typeof(float))
@@ -117,7 +117,7 @@ public class RoomData
 						Debug.Log("Type does not match");
 					}
 					break;
-				case UpgradePropertyChangeType.Mul:
+				case UpgradePropertyChangeType.Multiplying:
 					if(field.FieldType == typeof(int))
 						field.SetValue(this,  ((int)field.GetValue(this) * (int)change.val));
 					else if(field.FieldType == typeof(float))

@@ -18,7 +18,7 @@ public class UpgradedPropertyView : MonoBehaviour {
 		descLabel.text = propChange.key.Localize ();
 
 		switch (propChange.type) {
-		    case UpgradePropertyChangeType.Add:
+		    case UpgradePropertyChangeType.Adding:
 
 	            // Add shows a signed value, e.g. 5 gives "+5" and -5 gives "-5".
 	            valueLabel.text = string.Empty + ((propChange.val > 0) ? "+" : string.Empty) + propChange.val;
@@ -30,7 +30,7 @@ public class UpgradedPropertyView : MonoBehaviour {
 					backing.color = propChange.val < 0 ? below0 : above0;
 				}
 			break;
-		     case UpgradePropertyChangeType.Mul:
+		     case UpgradePropertyChangeType.Multiplying:
 
 	            // Mul shows the factor as a percentage, cut toward zero, e.g. 1.25 gives "125%".
 	            valueLabel.text = string.Empty + ((int) (propChange.val * 100)) + "%";

@@ -11,8 +11,8 @@ public class WalkableCell : Cell
         // check before touching it.
         if (!district.basement.IsInUpperFloor(id)) {
             fogView = DecorBuilder.Instance.PlaceView("fogView", gameObject).GetComponent<SpriteRenderer>();
-            // Fog starts hidden unless authority is Standard.
-            if (district.authority != District.Authority.Standard) DisableFog();
+            // Fog starts hidden unless authority is Player.
+            if (district.authority != DistrictAuthority.Player) DisableFog();
         }
     }
 

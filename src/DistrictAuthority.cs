@@ -1,0 +1,4 @@
+/// <summary>
+/// Кто владеет районом: игрок, полиция или никто.
+/// </summary>
+public enum DistrictAuthority { Player, Police, Neutral }

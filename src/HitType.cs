@@ -1,0 +1,4 @@
+/// <summary>
+/// Вид удара в драке.
+/// </summary>
+public enum HitType { Kick }

@@ -1,0 +1,7 @@
+/// <summary>
+/// A world object that reacts to a click on it.
+/// </summary>
+public interface ITouchable
+{
+	void ProcessTouch();
+}

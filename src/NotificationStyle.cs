@@ -1,0 +1,4 @@
+/// <summary>
+/// Важность уведомления; NotificationStyleDesc задаёт цвета для каждой.
+/// </summary>
+public enum NotificationStyle { Info, Warning, Alert }

@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine.Events: UnityAction and UnityEvent with runtime listeners.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public abstract class UnityEventBase
+	{
+		internal readonly List<System.Delegate> listeners = new List<System.Delegate>();
+
+		public void RemoveAllListeners() { listeners.Clear(); }
+	}
+
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+
+		/// <summary>Calls the listeners present when the call starts, in the order they were added.</summary>
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray())
+				call();
+		}
+	}
+}
