@@ -185,13 +185,13 @@ public class Basement
 	}
 
 	/// <summary>
-	/// The cell whose square holds the point, or null outside the grid. A character standing on a
-	/// floor is in the cell above that floor.
+	/// The cell whose square holds the point, or null outside the grid. A point on a floor line, like
+	/// the street at the upper floor's feet, is in the cell above it.
 	/// </summary>
 	public Cell FindCellByPosition(Vector3 pos) {
 		int width = GetHorizontalSize();
 		int column = Mathf.FloorToInt((pos.x - origin.x) / cellSize + 0.5f);
-		int row = Mathf.FloorToInt((origin.y - pos.y) / cellSize + 0.5f);
+		int row = Mathf.CeilToInt((origin.y - cellSize / 2f - pos.y) / cellSize);
 		if (column < 0 || column >= width || row < 0 || row * width + column >= cells.Count) {
 			return null;
 		}
