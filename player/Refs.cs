@@ -1,0 +1,245 @@
+// What the two scenes hold, and the prefabs and references whose components matter (the rest is
+// filled generically in Scenes.Fill).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Torretix.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static IEnumerable<Type> GameTypes(Func<Type, bool> match)
+	{
+		return game.GetTypes().Where(t => !t.IsAbstract && !t.IsGenericType && match(t)).OrderBy(t => t.Name);
+	}
+
+	static void MainMenuScene()
+	{
+		Add<Camera>("Main Camera").transform.position = new Vector3(0, 0, -10);
+		Add<GameUtilities>();
+		Add<AudioController>();
+		var ui = Add<UIManager>("UI");
+		var options = Add<MenuOptionsWindow>(null, ui.transform);
+		options.gameObject.SetActive(false);
+		Wire(options, "Show", ui.transform, "Options");
+		Add<MainMenuMusicController>();
+		Wire(Add<Disclaimer>(), "Close");
+		Add<TechnicalInfo>();
+		Add<Logo>();
+		Add<MainMenu>();
+	}
+
+	static void GameScene()
+	{
+		var cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraController));
+		cam.transform.position = new Vector3(0, 0, -10);
+		singletons.Add(cam.GetComponent<CameraController>());
+		// Moves snap to whole pixels, at 100 pixels a unit.
+		Set(cam.GetComponent<CameraController>(), "_pixelLockedPPU", 100f);
+		Add<AudioController>().musicPlaylist.Add("game_theme");
+		foreach (var type in new[] { typeof(GameUtilities), typeof(SceneFadeInOut), typeof(TouchController), typeof(BasementFogFX),
+			typeof(PersistanceManager), typeof(City), typeof(Profile), typeof(InspectionManager), typeof(StatisticsTracker),
+			typeof(CharacterFactory), typeof(CellFactory), typeof(DecorBuilder), typeof(EffectsManager), typeof(AnimationManager),
+			typeof(CharacterAvatarsGenerator), typeof(EmployeeManager), typeof(NotificationManager), typeof(NotificationPanel),
+			typeof(ContextMenuController), typeof(MusicController), typeof(AmbienceMusicController), typeof(PauseWindowController),
+			typeof(GameOverScreen), typeof(GameWinScreen), typeof(ErrorWatchdog), typeof(DebugInterface), typeof(GroundSetup),
+			typeof(BackgroundLayerComposer), typeof(ParallaxEffect) })
+			singletons.Add(Obj(type.Name, null, type).GetComponent(type));
+		singletons.Add(Obj("NavigationBar", null, typeof(Scrollbar), typeof(NavigationBar)).GetComponent<NavigationBar>());
+		// Closed until a selection offers an action.
+		var action = Obj("RoomActionButton", null, typeof(Button), typeof(Animator), typeof(CanvasGroup));
+		action.GetComponent<Button>().interactable = false;
+		Obj("label", action.transform, typeof(Text));
+		action.AddComponent<RoomActionButton>();
+
+		var ui = Add<UIManager>("UI");
+		foreach (var type in GameTypes(t => typeof(Window).IsAssignableFrom(t) && !game.GetTypes().Any(s => s.BaseType == t)))
+		{
+			var window = (Window)Obj(type.Name, ui.transform, type).GetComponent(type);
+			window.gameObject.SetActive(false);
+		}
+		var pause = singletons.OfType<PauseWindowController>().First();
+		var pauseWindow = ui.GetWindow<PauseWindow>().transform;
+		foreach (var method in new[] { "Continue", "MainMenu", "Quit" })
+			Wire(pause, method, pauseWindow);
+		Wire(ui.GetWindow<GameOptionsWindow>(), "Show", pauseWindow, "Options");
+		Wire(pause, "Pause", ui.transform);
+		var city = singletons.OfType<City>().First();
+		Wire(city, "ShowDistrictManagement", ui.transform);
+		Wire(city, "ShowTruckManagement", ui.transform);
+		Wire(singletons.OfType<EmployeeManager>().First(), "SelectCurrentlyUnassignedEmployee", ui.transform);
+	}
+
+	/// <summary> An Image with a Text child, as the labels whose parent is tinted. </summary>
+	static Text Label(Transform parent, string name, string text)
+	{
+		var label = Obj(name, Obj(name + "Backing", parent, typeof(Image)).transform, typeof(Text)).GetComponent<Text>();
+		label.text = text;
+		return label;
+	}
+
+	static readonly Dictionary<string, Func<Component, object>> Refs = new Dictionary<string, Func<Component, object>>
+	{
+		["Disclaimer.disclaimerCaption"] = c => Label(c.transform, "disclaimerCaption", "disclaimer_caption"),
+		["Disclaimer.disclaimerText"] = c => Label(c.transform, "disclaimerText", "disclaimer_text"),
+		["Logo.image"] = c => Movie(c),
+		["BaseManagementWindow.lastSort"] = c => "name",
+		["City.districtViewPrefab"] = c => Prefab("District", typeof(DistrictView)),
+		["City.truckViewPrefab"] = c => Truck(),
+		["CharacterFactory.character"] = c => Character(),
+		["ContextMenuController.composerBase"] = c => GameTypes(t => typeof(IViewComposer).IsAssignableFrom(t) && typeof(Component).IsAssignableFrom(t))
+			.Select(t => Prefab(t.Name, t)).ToArray(),
+		["RoomContextView.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDataPanel")).Select(t => Prefab(t.Name, t)).ToArray(),
+		["RoomContextView.layoutInflator"] = c => Obj("layoutInflator", c.transform, typeof(BaseContainer)),
+		["RoomUpgradesWindow.containerObject"] = c => Obj("containerObject", c.transform, typeof(BaseContainer)),
+		["RoomShopWindow.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDescPanel")).Select(t => Prefab(t.Name, t)).ToArray(),
+		["HireWindow.itemPrefab"] = c => Prefab("HireWindowItem", typeof(HireWindowItem)),
+		["HireWindow.hireWindowItemNext"] = c => Prefab("HireWindowItemNext", typeof(HireWindowItemNext)).GetComponent<HireWindowItemNext>(),
+		["StaffManagementWindow.itemPrefab"] = c => Prefab("StaffMangementInfoItem", typeof(StaffMangementInfoItem)),
+		["AttackWindow.itemPrefab"] = c => Prefab("AttackWindowItem", typeof(AttackWindowItem)),
+		["MoveCharactersWindow.itemPrefab"] = c => Prefab("MoveCharactersWindowItem", typeof(MoveCharactersWindowItem)),
+		["DistrictManagementWindow.itemPrefab"] = c => Prefab("DistrictManagementItem", typeof(DistrictManagementItem)),
+		["TruckManagementWindow.itemPrefab"] = c => Prefab("TruckManagementItem", typeof(TruckManagementItem)),
+		["RoomShopWindow.itemPrefab"] = c => Prefab("RoomShopItem", typeof(RoomShopItem)),
+		["TruckShopWindow.item"] = c => Prefab("TruckShopWindowItem", typeof(TruckShopWindowItem)).GetComponent<TruckShopWindowItem>(),
+		["RoomUpgradesWindow.roomUpgradesItem"] = c => Prefab("RoomUpgradeShopItem", typeof(RoomUpgradeShopItem)),
+		["RoomUpgradesWindow.upgradePropertyView"] = c => Prefab("UpgradedPropertyView", typeof(UpgradedPropertyView)),
+		["NotificationManager.notificationPrefab"] = c => Prefab("Notification", typeof(Notification), typeof(AutoDestroy)),
+		["NotificationManager.UINotificationPrefab"] = c => Prefab("UINotification", typeof(UINotification), typeof(AutoDestroy)),
+		["NotificationManager.notificationStyles"] = c => Enum.GetValues(typeof(NotificationStyle)).Cast<NotificationStyle>()
+			.Select(style => new NotificationStyleDesc { style = style, back = Color.white, imgBack = Color.white }).ToArray(),
+		["EffectsManager.dustFX"] = c => Prefab("dustFX", typeof(AutoDestroy)),
+		["NotificationPanel.basicNotification"] = c => Prefab("BasicNotification", typeof(BasicNotification)),
+		["NotificationPanel.timerNotification"] = c => Prefab("TimerNotification", typeof(TimerNotification)),
+		["NavigationBar.districtCellPrefab"] = c => Prefab("DistrictCell", typeof(LayoutElement), typeof(DistrictCell)).GetComponent<DistrictCell>(),
+		["GroundSetup.goundSprite"] = c => Sprite(c, "ground"),
+		["DecorBuilder.views"] = c => DecorViews(),
+		["DecorBuilder.roomViews"] = c => RoomViews(),
+		["DecorBuilder.decorStyles"] = c => new[] { new DecorStyle { middleDecors = new[] { SpriteBase.GetSprite("decor_middle") }, bottomDecors = new[] { SpriteBase.GetSprite("decor_bottom") } } },
+		["DecorBuilder.storagableCellViewPrefab"] = c => Prefab("StoragableCellView", typeof(SpriteRenderer)),
+		["AnimationManager.animationOverridesBase"] = c => Skins().Select(s => new AnimatorOverrideController { name = s }).ToList(),
+		["CharacterAvatarsGenerator.avatarPrefab"] = c => Prefab("Avatar", typeof(Image), typeof(CharacterAvatar)).GetComponent<CharacterAvatar>(),
+		["CharacterAvatarsGenerator.avatarParts"] = c => PerSkin(c, "avatarParts"),
+		["CharacterAvatarsGenerator.singleAvatars"] = c => PerSkin(c, "singleAvatars"),
+		["DistrictView.moveButton"] = c => Wire(c, "MoveHereClicked").gameObject,
+		["DistrictView.attackButton"] = c => Wire(c, "OnAttackClicked").gameObject,
+	};
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	static RawImage Movie(Component owner)
+	{
+		var image = Obj("image", owner.transform, typeof(RawImage)).GetComponent<RawImage>();
+		image.texture = new MovieTexture();
+		return image;
+	}
+
+	static SpriteRenderer Sprite(Component owner, string name)
+	{
+		var renderer = Obj(name, owner.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+		renderer.sprite = SpriteBase.GetSprite(name);
+		return renderer;
+	}
+
+	static IEnumerable<string> Skins()
+	{
+		return Resources.LoadAll<DataContainer<CharacterData>>("Settings/CharacterSettings/").Select(d => d.GetData().characterSkin).Distinct();
+	}
+
+	static GameObject Truck()
+	{
+		var truck = Prefab("Truck", typeof(BoxCollider), typeof(TruckView));
+		truck.GetComponent<BoxCollider>().center = new Vector3(0, 0.2f, 0);
+		truck.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.4f, 0.2f);
+		return truck;
+	}
+
+	/// <summary> The character: moves, animates, fights (a trigger collider) and is clicked (a box collider). </summary>
+	static GameObject Character()
+	{
+		var go = Prefab("Character", typeof(BoxCollider), typeof(BoxCollider), typeof(Character2dAnimator), typeof(CharacterStateMachine), typeof(Character), typeof(Fighter));
+		var body = go.GetComponents<BoxCollider>()[0];
+		body.center = new Vector3(0, 0.15f, 0);
+		body.size = new Vector3(0.2f, 0.3f, 0.2f);
+		// On the same object, so that its OnTriggerEnter finds the other Fighter; deep enough in z to
+		// reach the bodies, which stand at z -1 indoors and 1 outdoors.
+		var fight = go.GetComponents<BoxCollider>()[1];
+		fight.isTrigger = true;
+		fight.center = new Vector3(0, 0.15f, 0);
+		fight.size = new Vector3(0.3f, 0.3f, 2.2f);
+		Set(go.GetComponent<Fighter>(), "fightCollider", fight);
+		return go;
+	}
+
+	/// <summary> An entry per character skin, with a placeholder sprite for each of its sprites. </summary>
+	static System.Collections.IList PerSkin(Component owner, string field)
+	{
+		var list = (System.Collections.IList)Activator.CreateInstance(owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType);
+		foreach (var skin in Skins())
+		{
+			var entry = Activator.CreateInstance(list.GetType().GetGenericArguments()[0], true);
+			Set(entry, "type", skin);
+			Sprites(entry, skin);
+			list.Add(entry);
+		}
+		return list;
+	}
+
+	static void Sprites(object target, string name)
+	{
+		foreach (var f in target.GetType().GetFields())
+			if (f.FieldType == typeof(Sprite))
+				f.SetValue(target, SpriteBase.GetSprite(name + "_" + f.Name));
+			else if (f.FieldType == typeof(List<Sprite>))
+				f.SetValue(target, new List<Sprite> { SpriteBase.GetSprite(name + "_" + f.Name) });
+			else if (f.FieldType.Assembly == game && f.FieldType.IsClass && f.FieldType != typeof(string))
+			{
+				f.SetValue(target, Activator.CreateInstance(f.FieldType, true));
+				Sprites(f.GetValue(target), name);
+			}
+	}
+
+	/// <summary> The views DecorBuilder places by name. </summary>
+	static List<GameObject> DecorViews()
+	{
+		var views = new List<GameObject>();
+		var bar = Prefab("progressBar");
+		Obj("bar", bar.transform, typeof(Slider), typeof(SlicedProgressBar));
+		views.Add(bar);
+		views.Add(Prefab("buildingProgress", typeof(CellProgressView)));
+		var ground = Prefab("groundCell", typeof(BoxCollider), typeof(GroundCellView));
+		ground.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0);
+		views.Add(ground);
+		views.Add(Prefab("entranceDoor", typeof(EntranceDoor)));
+		views.Add(Prefab("visibleCell", typeof(SpriteRenderer)));
+		views.Add(Prefab("fogView", typeof(SpriteRenderer)));
+		views.Add(Prefab("roomSelection", typeof(Image)));
+		foreach (var name in new[] { "charMood", "charSelection", "slideDoorView", "buildingDecor" })
+			views.Add(Prefab(name));
+		for (int size = 1; size <= Resources.LoadAll<DataContainer<RoomData>>("Settings/RoomSettings/").Max(d => d.GetData().size); size++)
+		{
+			views.Add(Prefab("roomShadow" + size));
+			views.Add(Prefab("roomLamp" + size, typeof(Animator)));
+		}
+		return views;
+	}
+
+	/// <summary> A room view per RoomData.viewName, with a device per upgrade viewName. </summary>
+	static List<GameObject> RoomViews()
+	{
+		var views = new List<GameObject>();
+		foreach (var data in Resources.LoadAll<DataContainer<RoomData>>("Settings/RoomSettings/").Select(d => d.GetData()))
+		{
+			var view = Prefab(data.viewName, typeof(RoomViewController));
+			Set(view.GetComponent<RoomViewController>(), "upgradeDevices", data.availabaleUpgrades
+				.Select(u => Obj(u.viewName, view.transform, typeof(SpriteRenderer), typeof(Animator))).ToList());
+			views.Add(view);
+		}
+		return views;
+	}
+}
