@@ -47,7 +47,10 @@ public static partial class Scenes
 			typeof(GameOverScreen), typeof(GameWinScreen), typeof(ErrorWatchdog), typeof(DebugInterface), typeof(GroundSetup),
 			typeof(BackgroundLayerComposer), typeof(ParallaxEffect) })
 			singletons.Add(Obj(type.Name, null, type).GetComponent(type));
-		singletons.Add(Obj("NavigationBar", null, typeof(Scrollbar), typeof(NavigationBar)).GetComponent<NavigationBar>());
+		var nav = Obj("NavigationBar", null, typeof(NavScrollbar), typeof(NavigationBar)).GetComponent<NavigationBar>();
+		// Moving the bar (a click on a district cell) moves the camera.
+		nav.GetComponent<Scrollbar>().onValueChanged.AddListener(nav.MoveCameraToDistrict);
+		singletons.Add(nav);
 		// Closed until a selection offers an action.
 		var action = Obj("RoomActionButton", null, typeof(Button), typeof(Animator), typeof(CanvasGroup));
 		action.GetComponent<Button>().interactable = false;
@@ -69,7 +72,7 @@ public static partial class Scenes
 		var city = singletons.OfType<City>().First();
 		Wire(city, "ShowDistrictManagement", ui.transform);
 		Wire(city, "ShowTruckManagement", ui.transform);
-		Wire(singletons.OfType<EmployeeManager>().First(), "SelectCurrentlyUnassignedEmployee", ui.transform);
+		Wire(ui.GetWindow<StaffManagementWindow>(), "Show", ui.transform, "ShowStaffManagement");
 	}
 
 	/// <summary> An Image with a Text child, as the labels whose parent is tinted. </summary>
@@ -85,16 +88,33 @@ public static partial class Scenes
 		["Disclaimer.disclaimerCaption"] = c => Label(c.transform, "disclaimerCaption", "disclaimer_caption"),
 		["Disclaimer.disclaimerText"] = c => Label(c.transform, "disclaimerText", "disclaimer_text"),
 		["Logo.image"] = c => Movie(c),
+		["MenuOptionsWindow.nextLanguage"] = c => Wire(c, "NextLanguage", null, "nextLanguage"),
+		["MenuOptionsWindow.prevLanguage"] = c => Wire(c, "PreviousLanguage", null, "prevLanguage"),
+		["MenuOptionsWindow.plusResolution"] = c => Wire(c, "NextAllowedResolution", null, "plusResolution"),
+		["MenuOptionsWindow.minusResolution"] = c => Wire(c, "PreviousAllowedResolution", null, "minusResolution"),
+		["MenuOptionsWindow.x2scale"] = c => X2Scale((MenuOptionsWindow)c),
+		// The volumes start full.
+		["MenuOptionsWindow.soundsVolume"] = c => Volume(c, "soundsVolume"),
+		["MenuOptionsWindow.musicVolume"] = c => Volume(c, "musicVolume"),
 		["BaseManagementWindow.lastSort"] = c => "name",
 		["City.districtViewPrefab"] = c => Prefab("District", typeof(DistrictView)),
 		["City.truckViewPrefab"] = c => Truck(),
 		["CharacterFactory.character"] = c => Character(),
 		["ContextMenuController.composerBase"] = c => GameTypes(t => typeof(IViewComposer).IsAssignableFrom(t) && typeof(Component).IsAssignableFrom(t))
 			.Select(t => Prefab(t.Name, t)).ToArray(),
-		["RoomContextView.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDataPanel")).Select(t => Prefab(t.Name, t)).ToArray(),
+		["RoomContextView.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDataPanel")).Select(t => PanelButtons(Prefab(t.Name, t), c)).ToArray(),
 		["RoomContextView.layoutInflator"] = c => Obj("layoutInflator", c.transform, typeof(BaseContainer)),
 		["RoomUpgradesWindow.containerObject"] = c => Obj("containerObject", c.transform, typeof(BaseContainer)),
 		["RoomShopWindow.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDescPanel")).Select(t => Prefab(t.Name, t)).ToArray(),
+		["RoomShopWindow.placeButton"] = c => Wire(c, "PlaceSelectedRoom", null, "placeButton"),
+		// The electricity label is shown and hidden with its backing.
+		["RoomShopWindow.descElcBacking"] = c => ((Text)c.GetType().GetField("descElcText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).transform.parent.GetComponent<Image>(),
+		["RoomUpgradesWindow.installButton"] = c => Wire(c, "OnBuy", null, "installButton"),
+		["RoomUpgradesWindow.removeButton"] = c => Wire(c, "OnRemove", null, "removeButton"),
+		["EmployeeManager.freeEmployeeSelectionButton"] = c => Wire(c, "SelectCurrentlyUnassignedEmployee", null, "freeEmployeeSelectionButton"),
+		["HireWindow.rerollButton"] = c => Wire(c, "Reroll", null, "rerollButton"),
+		["MoveCharactersWindow.actionButton"] = c => Wire(c, "MoveClicked", null, "actionButton"),
+		["CharacterContextView.fireButton"] = c => Wire(c, "Fire", ((GameObject)c.GetType().GetField("view", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).transform, "fireButton"),
 		["HireWindow.itemPrefab"] = c => Prefab("HireWindowItem", typeof(HireWindowItem)),
 		["HireWindow.hireWindowItemNext"] = c => Prefab("HireWindowItemNext", typeof(HireWindowItemNext)).GetComponent<HireWindowItemNext>(),
 		["StaffManagementWindow.itemPrefab"] = c => Prefab("StaffMangementInfoItem", typeof(StaffMangementInfoItem)),
@@ -102,7 +122,7 @@ public static partial class Scenes
 		["MoveCharactersWindow.itemPrefab"] = c => Prefab("MoveCharactersWindowItem", typeof(MoveCharactersWindowItem)),
 		["DistrictManagementWindow.itemPrefab"] = c => Prefab("DistrictManagementItem", typeof(DistrictManagementItem)),
 		["TruckManagementWindow.itemPrefab"] = c => Prefab("TruckManagementItem", typeof(TruckManagementItem)),
-		["RoomShopWindow.itemPrefab"] = c => Prefab("RoomShopItem", typeof(RoomShopItem)),
+		["RoomShopWindow.itemPrefab"] = c => OnClick<RoomShopItem>(Prefab("RoomShopItem", typeof(RoomShopItem))),
 		["TruckShopWindow.item"] = c => Prefab("TruckShopWindowItem", typeof(TruckShopWindowItem)).GetComponent<TruckShopWindowItem>(),
 		["RoomUpgradesWindow.roomUpgradesItem"] = c => Prefab("RoomUpgradeShopItem", typeof(RoomUpgradeShopItem)),
 		["RoomUpgradesWindow.upgradePropertyView"] = c => Prefab("UpgradedPropertyView", typeof(UpgradedPropertyView)),
@@ -113,7 +133,7 @@ public static partial class Scenes
 		["EffectsManager.dustFX"] = c => Prefab("dustFX", typeof(AutoDestroy)),
 		["NotificationPanel.basicNotification"] = c => Prefab("BasicNotification", typeof(BasicNotification)),
 		["NotificationPanel.timerNotification"] = c => Prefab("TimerNotification", typeof(TimerNotification)),
-		["NavigationBar.districtCellPrefab"] = c => Prefab("DistrictCell", typeof(LayoutElement), typeof(DistrictCell)).GetComponent<DistrictCell>(),
+		["NavigationBar.districtCellPrefab"] = c => OnClick<DistrictCell>(Prefab("DistrictCell", typeof(LayoutElement), typeof(Button), typeof(DistrictCell))).GetComponent<DistrictCell>(),
 		["GroundSetup.goundSprite"] = c => Sprite(c, "ground"),
 		["DecorBuilder.views"] = c => DecorViews(),
 		["DecorBuilder.roomViews"] = c => RoomViews(),
@@ -127,9 +147,69 @@ public static partial class Scenes
 		["DistrictView.attackButton"] = c => Wire(c, "OnAttackClicked").gameObject,
 	};
 
+	/// <summary>
+	/// The table's sort headers call Sort with their column's tag, as the editor wires them: the tag is the
+	/// key that the window's sortingButtons (made when it first opens) gives the pressed button.
+	/// </summary>
+	static void SortHeaders(BaseManagementWindow window)
+	{
+		var sort = window.GetType().GetMethod("Sort", new[] { typeof(string) });
+		for (var t = window.GetType(); sort != null && t != typeof(BaseManagementWindow); t = t.BaseType)
+			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => f.FieldType == typeof(Button)))
+			{
+				var button = (Button)f.GetValue(window);
+				button.onClick.AddListener(() =>
+				{
+					var headers = (Dictionary<string, Button>)window.GetType().GetField("sortingButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+					var tag = headers.FirstOrDefault(h => h.Value == button).Key;
+					if (tag != null)
+						sort.Invoke(window, new object[] { tag });
+				});
+			}
+	}
+
 	static void Set(object target, string field, object value)
 	{
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	/// <summary> The object's own button calls the method, as the editor wires it. </summary>
+	static GameObject OnClick(GameObject go, Component target, string method)
+	{
+		var relay = go.AddComponent<Relay>();
+		relay.target = target;
+		relay.method = method;
+		return go;
+	}
+
+	static GameObject OnClick<T>(GameObject item) where T : Component
+	{
+		return OnClick(item, item.GetComponent<T>(), "OnClick");
+	}
+
+	/// <summary> A room panel's upgrade and demolish buttons act on the room view's room; the storage's clean button on the panel. </summary>
+	static GameObject PanelButtons(GameObject panel, Component view)
+	{
+		var composer = panel.GetComponent<SimpleTypedPannelComposer>();
+		foreach (var f in composer.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Button)))
+			OnClick(((Button)f.GetValue(composer)).gameObject, f.Name == "cleanButton" ? composer : view,
+				f.Name == "cleanButton" ? "OnCleanButtonClicked" : f.Name.StartsWith("upgrade") ? "OnUpgradeClicked" : "OnRemoveClicked");
+		return panel;
+	}
+
+	/// <summary> The x2 toggle sets the pixel scale when it changes. </summary>
+	static Toggle X2Scale(MenuOptionsWindow window)
+	{
+		var toggle = Obj("x2scale", window.transform, typeof(Toggle)).GetComponent<Toggle>();
+		toggle.onValueChanged.AddListener(window.SetX2Scale);
+		return toggle;
+	}
+
+	static Slider Volume(Component owner, string name)
+	{
+		var slider = Obj(name, owner.transform, typeof(Slider)).GetComponent<Slider>();
+		slider.value = 1;
+		return slider;
 	}
 
 	static RawImage Movie(Component owner)
@@ -154,8 +234,10 @@ public static partial class Scenes
 	static GameObject Truck()
 	{
 		var truck = Prefab("Truck", typeof(BoxCollider), typeof(TruckView));
-		truck.GetComponent<BoxCollider>().center = new Vector3(0, 0.2f, 0);
-		truck.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.4f, 0.2f);
+		// Low, around the truck's feet: a click at its position reaches it, one at the middle of the
+		// garage it stands in reaches the garage.
+		truck.GetComponent<BoxCollider>().center = new Vector3(0, 0.05f, 0);
+		truck.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.2f, 0.2f);
 		return truck;
 	}
 

@@ -40,6 +40,8 @@ public static partial class Scenes
 		}
 		foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c is Window || c is IViewComposer || c is IUIContainerItem))
 			MethodButtons(c);
+		foreach (var window in root.GetComponentsInChildren<BaseManagementWindow>(true))
+			SortHeaders(window);
 		root.gameObject.SetActive(true);
 	}
 
@@ -52,8 +54,10 @@ public static partial class Scenes
 		var type = c.GetType();
 		var own = type.GetInterfaces().SelectMany(i => type.GetInterfaceMap(i).TargetMethods).ToList();
 		var view = type.GetField("view", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(c) as GameObject;
+		// Actions that a button of the scene already calls get no second one.
+		var wired = root.GetComponentsInChildren<Relay>(true).Where(r => r.target == c).Select(r => r.method).ToList();
 		foreach (var m in type.GetMethods().Where(m => m.DeclaringType.Assembly == game && m.DeclaringType != typeof(Window) && m.ReturnType == typeof(void)
-			&& m.GetParameters().Length == 0 && !m.IsSpecialName && !own.Contains(m) && !new[] { "Awake", "Start", "Open", "Show", "Close" }.Contains(m.Name)))
+			&& m.GetParameters().Length == 0 && !m.IsSpecialName && !own.Contains(m) && !wired.Contains(m.Name) && !new[] { "Awake", "Start", "Open", "Show", "Close" }.Contains(m.Name)))
 			Wire(c, m.Name, view != null ? view.transform : null);
 		if (c is Window)
 			Wire(c, "Close");

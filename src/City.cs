@@ -422,7 +422,7 @@ public class City : PersistantBehaviour
             int tempCount = 0;
 
             // Picks the enabled type with the largest stock plus space. If nothing scores above 0,
-            // resultType stays 0, even when type 0 is disabled.
+            // resultType stays 0, which is no delivery when type 0 is disabled.
             for (int i = 0; i < PROD_TYPES_COUNT; i++)
             {
                 if (loadType[i])
@@ -443,7 +443,7 @@ public class City : PersistantBehaviour
                 , Mathf.Min(maxLoads[resultType], maxCaps[resultType]));
             // Below the minimum this returns null, which also covers a missing source or
             // destination, since its counts are 0.
-            if (planedLoad[resultType] >= MIN_LOAD_FOR_DELIVERY)
+            if (loadType[resultType] && planedLoad[resultType] >= MIN_LOAD_FOR_DELIVERY)
             {
                 return new Delivery(planedLoad, maxSrcs[resultType], maxDsts[resultType]);
             }

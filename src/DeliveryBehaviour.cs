@@ -99,9 +99,14 @@ public class DeliveryBehaviour : MonoBehaviour
 		for (int i = 0; i < reservedLoad.Length; i++)
 		{
 			StoragableType type = (StoragableType)(i + 1);
-			if (reservedLoad[i] > 0 && source.TryGetReservedItem(type, reservedLoad[i]))
+			// Once the count is there, TryGetReservedItem gives the reservation up even when
+			// others' reservations keep the goods back.
+			if (reservedLoad[i] > 0 && source.GetRawCount(type) >= reservedLoad[i])
 			{
-				truck.GetCurrentStorage().AddItem(type, reservedLoad[i]);
+				if (source.TryGetReservedItem(type, reservedLoad[i]))
+				{
+					truck.GetCurrentStorage().AddItem(type, reservedLoad[i]);
+				}
 				reservedLoad[i] = 0;
 			}
 		}

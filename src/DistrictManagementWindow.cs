@@ -249,7 +249,7 @@ public class DistrictManagementWindow : BaseManagementWindow
 
     public void OnSelectAllClicked()
     {
-        // Passes every displayed district, whatever rows are checked.
-        callback(displayedData);
+        // Passes every displayed district, whatever rows are checked, as a list like the selection.
+        callback(displayedData.ToList());
     }
 }

@@ -72,13 +72,13 @@ public class FightingManager
     private void OnFightEnd()
     {
         isFighting = false;
-        // When the defenders are wiped out, a Police district passes to the Player and any other
-        // district passes to the Police.
+        // When the defenders are wiped out, a Police or Neutral district passes to the Player and
+        // a Player district passes to the Police.
         if (defence.Count == 0)
         {
             // Change authority to opponents
             district.ChangeAuthority(
-                (district.authority == DistrictAuthority.Police
+                (district.authority != DistrictAuthority.Player
                 ? DistrictAuthority.Player
                 : DistrictAuthority.Police)
             );

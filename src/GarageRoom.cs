@@ -58,6 +58,9 @@ public class GarageRoom : RoomBehaviour
     protected override void OnRoomRemove()
     {
         garageRoomData.OnUpgradesChanged -= City.Instance.TrackTruckCount;
+        // The lock above leaves the garage in the basement; a removed one leaves, so that its
+        // slots no longer count.
+        room.district.basement.RemoveRoom(this);
         base.OnRoomRemove();
     }
 }

@@ -62,6 +62,7 @@ public class InspectionManager : PersistantBehaviour {
 	/// </summary>
 	protected override void Load() {
 		inspectionManagerData = JsonConvert.DeserializeObject<InspectorManagerData>(PlayerPrefs.GetString(GetStringHash()));
+		copLevelLabel.text = inspectionManagerData.inspectionLevel.ToString();
 	}
 
 	public override void Save() {

@@ -55,8 +55,6 @@ public class MoveCharactersWindow : BaseCharactersTransitionWindow
 			CharacterMovementTransaction movementTransaction = null;
 			movementTransaction = new CharacterMovementTransaction(charactersList, dist, (data) =>
 			{
-				City.RemoveMovementTransaction(movementTransaction);
-
 				foreach (CharacterData d in data)
 				{
 					// Each arriving worker is spawned in the target district and set up from its
@@ -74,7 +72,8 @@ public class MoveCharactersWindow : BaseCharactersTransitionWindow
 						dist.fightingManager.AddDefender(character.GetComponent<Fighter>());
 					}
 				}
-				
+				// Removed once the arrivals are set up, so the save that it runs keeps them.
+				City.RemoveMovementTransaction(movementTransaction);
 			});
 			City.RegisterMovementTransaction(movementTransaction);
 			// The attack interface is hidden and the window closed only once the move is

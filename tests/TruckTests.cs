@@ -1,19 +1,70 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+/// <summary>
+/// Trucks: in the console player's new game (the home district produces, a district taken by the
+/// player sells, a garage gives the truck), and in a bare scene of the parts trucks use.
+/// </summary>
 public class TruckTests : IDisposable
 {
 	const BindingFlags AnyField = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+	readonly string folder = Path.Combine(Path.GetTempPath(), "truck-tests-" + Guid.NewGuid());
 
 	public void Dispose()
 	{
 		TimeManager.UnfreezeTime();
 		SelectionManager.ResetCurrentSelection();
 		EngineHost.Clear();
+		SceneManager.sceneBuilder = null;
+		PlayerPrefs.folder = null;
+		if (Directory.Exists(folder))
+			Directory.Delete(folder, true);
+	}
+
+	static string Run(params string[] commands)
+	{
+		var output = new StringWriter();
+		foreach (var command in commands)
+			Player.Run(command, output);
+		return output.ToString();
+	}
+
+	/// <summary> A new game in the console player; the home district is the player's only one. </summary>
+	District NewGame()
+	{
+		PlayerPrefs.folder = folder;
+		Player.Start();
+		Run("click newGame", "wait 1");
+		return City.GetPlayerDistricts().Single();
+	}
+
+	/// <summary> Places the room on the first two free cells of the upper floor, as the room shop does. </summary>
+	static Room Build(District district, string roomName)
+	{
+		var cell = district.basement.cells.OfType<EmptyRoomCell>().First(c => c.id < district.basement.GetHorizontalSize() && c.rightNeighbour is EmptyRoomCell);
+		Assert.True(district.basement.TryPlaceRoom(cell, RoomSettings.GetAllRoomData().Single(r => r.name == roomName)));
+		return district.basement.rooms.Last();
+	}
+
+	/// <summary> Runs the game a second at a time until the condition holds, for at most the given seconds. </summary>
+	static void WaitUntil(Func<bool> condition, int seconds)
+	{
+		for (int i = 0; i < seconds && !condition(); i++)
+			Run("wait 1");
+		Assert.True(condition());
+	}
+
+	static int Money()
+	{
+		return int.Parse(Run("screen").Split('\n').Single(line => line.StartsWith("moneyView: ")).Split('$')[1]);
 	}
 
 	/// <summary> Sets a field that the scene fills in the inspector. </summary>
@@ -85,53 +136,93 @@ public class TruckTests : IDisposable
 	}
 
 	[Fact]
-	public void TruckDrivesAlongTheStreetOverTimeAndReportsItsArrivalOnce()
+	public void GoodsProducedInOneDistrictArriveInAnotherDistrictsStorageByTruck()
 	{
-		BuildScene();
-		TruckView car = City.CreateTruck("police_car").truckView;
-		car.MoveTo(6f);
-		int arrivals = 0;
-		car.OnTargetReached += () => arrivals++;
+		District home = NewGame();
+		District taken = City.GetDistricts().First(d => d.authority == DistrictAuthority.Neutral);
+		taken.ChangeAuthority(DistrictAuthority.Player);
+		Build(taken, "room_sell");
+		Build(taken, "room_storage");
+		Build(home, "room_garage");
 
-		EngineHost.Frame(0.5f);
-		float halfSecond = car.transform.position.x;
-		Assert.InRange(halfSecond, 0.1f, 5.9f);
-
-		TimeManager.FreezeTime();
-		EngineHost.Frame(0.5f);
-		Assert.Equal(halfSecond, car.transform.position.x);
-
-		TimeManager.UnfreezeTime();
-		for (int i = 0; i < 20; i++)
-			EngineHost.Frame(0.5f);
-		Assert.Equal(6f, car.transform.position.x);
-		Assert.Equal(1, arrivals);
+		// The taken district makes nothing: what reaches its storage was made at home and carried.
+		WaitUntil(() => taken.storageManager.GetRawCount(StoragableType.Green) > 0, 180);
+		Assert.Equal(0, taken.basement.GetRoomCount<ProductionRoom>());
 	}
 
 	[Fact]
-	public void TruckCarriesTheGoodsOfOneDistrictIntoTheStorageOfAnother()
+	public void ASavedTruckComesBackWithItsCargoAndChoicesAndGoesBackToWork()
 	{
-		BuildScene();
-		StorageModel produced = AddDistrict(0);
-		StorageModel sold = AddDistrict(1);
-		produced.AddItem(StoragableType.Green, 8);
-		StorageManager source = City.GetDistrict(0).storageManager;
-		var truck = CreateDeliveryTruck(6f);
+		District home = NewGame();
+		Build(home, "room_garage");
+		WaitUntil(() => City.GetActiveTrucks().Count == 1, 60);
+		DeliveryTruck truck = City.GetActiveTrucks()[0];
+		truck.GetCurrentStorage().AddItem(StoragableType.Purple, 4);
+		truck.deliverySettings.destinationDistricts = new List<int> { home.cityIndex };
+		// Pausing saves the game.
+		Run("wait 10", "key Escape");
 
-		EngineHost.Frame(0.5f);
-		// On its way to the source, the planned load is held back from others.
-		Assert.Equal(TruckState.MovingToSource, truck.state);
-		Assert.Equal(0, source.GetCount(StoragableType.Green));
-		Assert.Contains(truck, City.GetActiveTrucks());
+		EngineHost.Clear();
+		Player.Start();
+		Run("click continueGame", "wait 1");
 
-		for (int i = 0; i < 40 && sold.GetTotalCount() == 0; i++)
-			EngineHost.Frame(0.5f);
-
-		Assert.Equal(8, sold.GetCount(StoragableType.Green));
-		Assert.Equal(0, source.GetRawCount(StoragableType.Green));
-		Assert.Equal(0, source.GetCount(StoragableType.Green));
-		Assert.True(truck.GetCurrentStorage().IsEmpty());
+		truck = City.GetActiveTrucks().Single();
 		Assert.Equal(TruckState.Waiting, truck.state);
+		Assert.Equal(4, truck.GetCurrentStorage().GetCount(StoragableType.Purple));
+		Assert.Equal(new List<int> { home.cityIndex }, truck.deliverySettings.destinationDistricts);
+	}
+
+	[Fact]
+	public void TheTruckPanelChoosesTheDistrictsTheTruckDeliversTo()
+	{
+		District home = NewGame();
+		District taken = City.GetDistricts().First(d => d.authority == DistrictAuthority.Neutral);
+		taken.ChangeAuthority(DistrictAuthority.Player);
+		Build(taken, "room_sell");
+		Build(home, "room_garage");
+		WaitUntil(() => City.GetActiveTrucks().Count == 1 && City.GetDstDistricts().Count == 2, 60);
+		DeliveryTruck truck = City.GetActiveTrucks()[0];
+		SelectionManager.RegisterSelection(truck.truckView);
+
+		// Both selling districts come checked while the choice is automatic; one is unchecked.
+		Run("click OnDstEditButtonClicked", "click OnClick 1", "click OnApplyClick");
+		Assert.Single(truck.deliverySettings.destinationDistricts);
+
+		Run("click OnDstEditButtonClicked", "click OnSelectAllClicked");
+		Assert.Equal(new[] { home.cityIndex, taken.cityIndex }.OrderBy(i => i), truck.deliverySettings.destinationDistricts.OrderBy(i => i));
+	}
+
+	[Fact]
+	public void TheGarageSellsTrucksOnlyWhileItsSlotsAreNotTaken()
+	{
+		Room garage = Build(NewGame(), "room_garage");
+		// The garage comes with a truck of its own; it has room for one more.
+		WaitUntil(() => City.GetActiveTrucks().Count == 1, 60);
+		int money = Money();
+		int price = ((DeliveryTruck)Settings.GetSettings<TruckSettings>().GetDeliveryTrucks().First()).price;
+
+		SelectionManager.RegisterSelection(garage);
+		Run("click RoomActionButton", "click Buy", "wait 1");
+		Assert.Equal(2, City.GetActiveTrucks().Count);
+		Assert.Equal(money - price, Money());
+
+		// With the money for it, a third truck is still refused.
+		Profile.Instance.TryProcessTransaction(1000);
+		SelectionManager.RegisterSelection(garage);
+		Run("click RoomActionButton", "click Buy", "wait 1");
+		Assert.Equal(2, City.GetActiveTrucks().Count);
+		Assert.Equal(money - price + 1000, Money());
+	}
+
+	[Fact]
+	public void ADemolishedGarageTakesItsSlotsAway()
+	{
+		Room garage = Build(NewGame(), "room_garage");
+		WaitUntil(() => City.Instance.truckSlots > 0, 60);
+
+		garage.DeleteRoom();
+
+		Assert.Equal(0, City.Instance.truckSlots);
 	}
 
 	[Fact]
@@ -152,5 +243,41 @@ public class TruckTests : IDisposable
 			EngineHost.Frame(0.5f);
 		Assert.True(truck.truckView == null);
 		Assert.Equal(8, produced.GetCount(StoragableType.Green));
+	}
+
+	[Fact]
+	public void ATruckIsGivenNoDeliveryOfGoodsThePlayerUnticked()
+	{
+		BuildScene();
+		AddDistrict(0).AddItem(StoragableType.Green, 8);
+		AddDistrict(1);
+		var truck = CreateDeliveryTruck(6f);
+		truck.deliverySettings.loadType = new bool[4];
+
+		Assert.Null(City.GetDelivery(truck));
+	}
+
+	[Fact]
+	public void TwoTrucksLoadingAtOneSourceLeaveNoReservationBehindWhenSomeGoodsWentMeanwhile()
+	{
+		BuildScene();
+		StorageModel produced = AddDistrict(0);
+		AddDistrict(1);
+		produced.AddItem(StoragableType.Green, 10);
+		// Part loaded, each has room for five more: together they hold back all ten.
+		var first = CreateDeliveryTruck(6f);
+		var second = CreateDeliveryTruck(6f);
+		first.GetCurrentStorage().AddItem(StoragableType.Green, 15);
+		second.GetCurrentStorage().AddItem(StoragableType.Green, 15);
+		EngineHost.Frame(0.5f);
+		Assert.Equal(0, City.GetDistrict(0).storageManager.GetCount(StoragableType.Green));
+
+		// A seller takes two from the storage room, reserved or not.
+		produced.RemoveItem(StoragableType.Green, 2);
+		for (int i = 0; i < 20; i++)
+			EngineHost.Frame(0.5f);
+
+		StorageManager source = City.GetDistrict(0).storageManager;
+		Assert.Equal(source.GetRawCount(StoragableType.Green), source.GetCount(StoragableType.Green));
 	}
 }

@@ -57,7 +57,22 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public bool isOn;
+		public class ToggleEvent : UnityEvent<bool> { }
+
+		bool m_IsOn;
+
+		public ToggleEvent onValueChanged = new ToggleEvent();
+
+		/// <summary>A change raises onValueChanged.</summary>
+		public bool isOn {
+			get { return m_IsOn; }
+			set {
+				if (m_IsOn == value)
+					return;
+				m_IsOn = value;
+				onValueChanged.Invoke(m_IsOn);
+			}
+		}
 	}
 
 	public class Slider : Selectable
@@ -80,10 +95,19 @@ namespace UnityEngine.UI
 
 		public float size = 0.2f;
 
-		/// <summary>0..1, rounded to the steps when numberOfSteps is above 1.</summary>
+		public class ScrollEvent : UnityEvent<float> { }
+
+		public ScrollEvent onValueChanged = new ScrollEvent();
+
+		/// <summary>0..1, rounded to the steps when numberOfSteps is above 1; a change raises onValueChanged.</summary>
 		public float value {
 			get { return m_NumberOfSteps > 1 ? Mathf.Round(m_Value * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1) : m_Value; }
-			set { m_Value = Mathf.Clamp01(value); }
+			set {
+				float old = this.value;
+				m_Value = Mathf.Clamp01(value);
+				if (this.value != old)
+					onValueChanged.Invoke(this.value);
+			}
 		}
 
 		public int numberOfSteps {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
 
 	public abstract class UnityEventBase
 	{
@@ -22,6 +23,19 @@ namespace UnityEngine.Events
 		{
 			foreach (UnityAction call in listeners.ToArray())
 				call();
+		}
+	}
+
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+
+		/// <summary>Calls the listeners present when the call starts, in the order they were added.</summary>
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in listeners.ToArray())
+				call(arg0);
 		}
 	}
 }

@@ -1,0 +1,265 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Digging, building, upgrading and removing rooms in the player's own district, through the console
+/// player's new game: world objects are clicked, buttons pressed, money read off the screen.
+/// </summary>
+public class BuildingTests : IDisposable
+{
+	readonly string folder = Path.Combine(Path.GetTempPath(), "building-tests-" + Guid.NewGuid());
+
+	public BuildingTests()
+	{
+		PlayerPrefs.folder = folder;
+		Player.Start();
+		Run("click newGame", "wait 1");
+	}
+
+	public void Dispose()
+	{
+		SelectionManager.ResetCurrentSelection();
+		EngineHost.Clear();
+		SceneManager.sceneBuilder = null;
+		PlayerPrefs.folder = null;
+		Directory.Delete(folder, true);
+	}
+
+	static string Run(params string[] commands)
+	{
+		var output = new StringWriter();
+		foreach (var command in commands)
+			Player.Run(command, output);
+		return output.ToString();
+	}
+
+	static Basement Home { get { return City.GetCurrentDistrict().basement; } }
+
+	static int Money()
+	{
+		return int.Parse(Run("screen").Split('\n').Single(line => line.StartsWith("moneyView: ")).Split('$')[1]);
+	}
+
+	/// <summary> Clicks the world object as the player's touch command does. </summary>
+	static void Touch(Component target)
+	{
+		EventSystem.current.pointerOverUI = false;
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+		Player.Frame();
+		Input.SetMouseButton(0, true);
+		Player.Frame();
+		Input.SetMouseButton(0, false);
+		Player.Frame();
+	}
+
+	static void Wait(float gameDays)
+	{
+		Run("wait " + (gameDays * TimeManager.gameDayLengthInSeconds + 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	/// <summary> Digs the ground cell out through its price label and the action button; gives the price shown. </summary>
+	static int Dig(GroundCell cell)
+	{
+		var view = cell.GetComponentInChildren<GroundCellView>();
+		int price = int.Parse(view.GetComponentInChildren<Text>().text.TrimStart('$'));
+		Touch(view);
+		Run("click RoomActionButton");
+		return price;
+	}
+
+	static RoomShopWindow OpenShopOn(EmptyRoomCell cell)
+	{
+		Touch(cell);
+		Run("click RoomActionButton");
+		return UIManager.Instance.GetWindow<RoomShopWindow>();
+	}
+
+	static RoomShopItem ShopItem<T>(RoomShopWindow shop) where T : RoomData
+	{
+		return shop.GetComponentsInChildren<RoomShopItem>().First(item => item.GetRoomData() is T);
+	}
+
+	/// <summary> The navigation bar's squares of the current district, by cell id. </summary>
+	static Image[] NavigationBarCells()
+	{
+		var cells = (DistrictCell[])typeof(NavigationBar).GetField("districtCells", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(NavigationBar.Instance);
+		return cells[City.GetCurrentDistrict().cityIndex].cells;
+	}
+
+	static Room ProductionRoom() { return Home.GetRooms<ProductionRoom>()[0].GetRoom(); }
+
+	[Fact]
+	public void DiggingChargesTheShownPriceAndHollowsTheCellIntoAnEmptyRoom()
+	{
+		var ground = Home.cells.OfType<GroundCell>().First(c => c.GetComponentInChildren<GroundCellView>() != null && (c.leftNeighbour is WalkableCell || c.rightNeighbour is WalkableCell));
+		int id = ground.id, money = Money();
+
+		int price = Dig(ground);
+
+		Assert.Equal(money - price, Money());
+		var hollowed = Assert.IsType<EmptyRoomCell>(Home.cells[id]);
+		Assert.True(hollowed.IsHollowing());
+		Assert.Null(NavigationBarCells()[id]);
+		Wait(Settings.GetSettings<GameSettings>().cellHollowingTime);
+		Assert.False(hollowed.IsHollowing());
+		Assert.NotNull(NavigationBarCells()[id]);
+		// The ground below can be dug next.
+		Assert.NotNull(Home.cells[id + Home.GetHorizontalSize()].GetComponentInChildren<GroundCellView>());
+	}
+
+	[Fact]
+	public void DiggingBelowALadderLeadsTheLadderDown()
+	{
+		var ground = Home.cells.OfType<GroundCell>().First(c => c.topNeighbour is LadderCell);
+		int id = ground.id, money = Money();
+
+		Assert.Equal(money - Dig(ground), Money());
+		Wait(Settings.GetSettings<GameSettings>().cellHollowingTime);
+
+		Assert.IsType<LadderCell>(Home.cells[id]);
+		Assert.NotNull(Home.GetPath(Home.GetEntranceCell(), Home.cells[id]));
+	}
+
+	[Fact]
+	public void ARoomBoughtInTheShopIsChargedAndWorksOnceBuilt()
+	{
+		var shop = OpenShopOn(Home.cells.OfType<EmptyRoomCell>().First(c => Home.IsInUpperFloor(c.id)));
+		Assert.True(UIManager.Instance.IsWindowOpen(shop));
+		// The shop opens with its first room selected.
+		var data = shop.GetComponentsInChildren<RoomShopItem>()[0].GetRoomData();
+		int money = Money(), rooms = Home.rooms.Count;
+
+		Run("click placeButton");
+
+		Assert.False(UIManager.Instance.IsWindowOpen(shop));
+		Assert.Equal(money - data.price, Money());
+		var room = Home.rooms.Last();
+		Assert.Equal(rooms + 1, Home.rooms.Count);
+		Assert.True(room.IsBuilding());
+		Wait(data.roomBuildTime);
+		Assert.False(room.IsBuilding());
+		Assert.Equal(data.name, room.name);
+		Assert.Contains(room.GetComponent<RoomBehaviour>(), Home.GetRooms<RoomBehaviour>());
+	}
+
+	[Fact]
+	public void AnUpgradeChangesTheRoomAndRemovingItUndoesItForHalfThePrice()
+	{
+		var room = ProductionRoom();
+		var data = room.GetRoomData() as ProductionRoomData;
+		var upgrade = data.availabaleUpgrades[0];
+		float rate = data.productionRate;
+		int money = Money(), consumption = City.GetCurrentDistrict().resourceManager.GetElectricityConsumption();
+		var device = room.GetComponentsInChildren<Transform>(true).Single(t => t.name == upgrade.viewName).gameObject;
+
+		Touch(room);
+		Run("click upgradeButton", "click installButton");
+
+		Assert.Equal(new[] { 0 }, data.currentUpgrades);
+		Assert.Equal(rate * upgrade.propertyChanges[0].val, data.productionRate);
+		Assert.Equal(consumption + upgrade.electricityConsumption, City.GetCurrentDistrict().resourceManager.GetElectricityConsumption());
+		Assert.Equal(money - upgrade.price, Money());
+		Assert.True(device.activeSelf);
+
+		// The room stays selected: its panel opens the upgrades again, with the installed one first.
+		Run("click upgradeButton", "click removeButton");
+
+		Assert.Empty(data.currentUpgrades);
+		Assert.Equal(rate, data.productionRate);
+		Assert.Equal(money - upgrade.price + upgrade.price / 2, Money());
+		Assert.False(device.activeSelf);
+	}
+
+	[Fact]
+	public void RemovingARoomRefundsHalfItsPriceAndLeavesEmptyCells()
+	{
+		var room = ProductionRoom();
+		int first = room.GetRoomCell(0).id, size = room.GetRoomData().size, money = Money();
+
+		Touch(room);
+		Run("click demolishButton");
+
+		Assert.Equal(money + room.GetRoomData().price / 2, Money());
+		Assert.Equal(0, Home.GetRoomCount<ProductionRoom>());
+		Assert.DoesNotContain(room, Home.rooms);
+		Assert.All(Home.cells.Skip(first).Take(size), cell => Assert.IsType<EmptyRoomCell>(cell));
+	}
+
+	[Fact]
+	public void LosingTheDistrictLocksItsRoomsAndDiggingTakingItBackUnlocksThem()
+	{
+		var district = City.GetCurrentDistrict();
+
+		district.ChangeAuthority(DistrictAuthority.Police);
+		Run("wait 0.1");
+		Assert.Equal(0, Home.GetRoomCount<ProductionRoom>());
+		Assert.Empty(City.GetDistrictView(district).GetComponentsInChildren<GroundCellView>());
+
+		district.ChangeAuthority(DistrictAuthority.Player);
+		Run("wait 0.1");
+		Assert.Equal(1, Home.GetRoomCount<ProductionRoom>());
+		Assert.NotEmpty(City.GetDistrictView(district).GetComponentsInChildren<GroundCellView>());
+	}
+
+	[Fact]
+	public void TheShopRefusesARoomThatTheDistrictHasNoPowerFor()
+	{
+		var shop = OpenShopOn(Home.cells.OfType<EmptyRoomCell>().First(c => Home.IsInUpperFloor(c.id)));
+		var item = ShopItem<ProductionRoomData>(shop);
+		Assert.True(City.GetCurrentDistrict().resourceManager.GetElectricityFreeSlots() < item.GetRoomData().electricityConsumption);
+		int money = Money(), rooms = Home.rooms.Count;
+
+		item.GetComponent<Button>().Press();
+		Run("click placeButton");
+
+		Assert.Equal(money, Money());
+		Assert.Equal(rooms, Home.rooms.Count);
+		Assert.True(UIManager.Instance.IsWindowOpen(shop));
+	}
+
+	[Fact]
+	public void AShopIsBuiltOnlyOnTheUpperFloor()
+	{
+		// Two empty cells side by side below the upper floor.
+		var cell = Home.cells.OfType<EmptyRoomCell>().First(c => !Home.IsInUpperFloor(c.id) && c.rightNeighbour is GroundCell);
+		Dig(cell.rightNeighbour as GroundCell);
+		Wait(Settings.GetSettings<GameSettings>().cellHollowingTime);
+
+		var shop = OpenShopOn(cell);
+		var item = ShopItem<SellRoomData>(shop);
+		item.GetComponent<Button>().Press();
+		Assert.True(item.IsAvailableForPurchase());
+		int money = Money(), rooms = Home.rooms.Count;
+		Run("click placeButton");
+
+		Assert.Equal(money, Money());
+		Assert.Equal(rooms, Home.rooms.Count);
+	}
+
+	[Fact]
+	public void AnUpgradeIsKeptOnceAfterContinuing()
+	{
+		var data = ProductionRoom().GetRoomData() as ProductionRoomData;
+		Touch(ProductionRoom());
+		Run("click upgradeButton", "click installButton");
+		float rate = data.productionRate;
+		int room = Home.rooms.IndexOf(ProductionRoom()), district = City.GetCurrentDistrict().cityIndex;
+		// Saves are at least five seconds apart; pausing saves.
+		Run("wait 6", "key Escape");
+
+		EngineHost.Clear();
+		Player.Start();
+		Run("click continueGame", "wait 1");
+
+		var loaded = City.GetDistrict(district).basement.rooms[room].GetRoomData() as ProductionRoomData;
+		Assert.Equal(new[] { 0 }, loaded.currentUpgrades);
+		Assert.Equal(rate, loaded.productionRate);
+	}
+}

@@ -1,0 +1,170 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// A new game in the console player: the start district's producer makes goods and carries them to the
+/// storage room, the seller fetches them and sells them to the district's junkies; staff are paid daily.
+/// </summary>
+public class EconomyTests : IDisposable
+{
+	readonly string folder = Directory.CreateTempSubdirectory().FullName;
+
+	public EconomyTests()
+	{
+		PlayerPrefs.folder = folder;
+		Player.Start();
+		Run("click newGame", "wait 1");
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Clear();
+		SceneManager.sceneBuilder = null;
+		PlayerPrefs.folder = null;
+		Directory.Delete(folder, true);
+	}
+
+	static string Run(params string[] commands)
+	{
+		var output = new StringWriter();
+		foreach (var command in commands)
+			Player.Run(command, output);
+		return output.ToString();
+	}
+
+	static string Label(string name)
+	{
+		return Run("screen").Split('\n').Single(line => line.StartsWith(name + ": ")).TrimEnd();
+	}
+
+	static int Money()
+	{
+		var label = EngineHost.objects.First(g => g != null && g.name == "moneyView").GetComponent<Text>().text;
+		return int.Parse(label.Substring(label.IndexOf('$') + 1));
+	}
+
+	static District Home()
+	{
+		return City.GetDistricts().Single(d => d.authority == DistrictAuthority.Player);
+	}
+
+	static int Sold()
+	{
+		return StatisticsTracker.GetOccurancies(BasementEventType.DrugSell);
+	}
+
+	static int Price()
+	{
+		return Home().basement.GetRooms<SellRoom>()[0].GetRoomData().sellPrice[(int)StoragableType.Green - 1];
+	}
+
+	/// <summary> Runs frames until the condition holds, for at most the given seconds. </summary>
+	static bool RunUntil(Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds; t += Player.FrameTime)
+		{
+			if (condition())
+				return true;
+			Player.Frame();
+		}
+		return condition();
+	}
+
+	[Fact]
+	public void GoodsMadeInTheProductionRoomAreStoredThenSoldToAJunkieForMoney()
+	{
+		int money = Money();
+
+		Assert.True(RunUntil(() => Home().storageManager.GetRawCount(StoragableType.Green) > 0, 50));
+		Assert.True(RunUntil(() => Sold() == 1, 25));
+		Player.Frame();
+
+		Assert.Equal(money + Price(), Money());
+	}
+
+	[Fact]
+	public void StaffArePaidOnceADayAndTheIncomeLabelShowsTheLastDay()
+	{
+		int staff = Home().characterManager.GetCharacters<Employee>().Sum(e => e.GetEmployeeData().salary);
+		int money = Money(), last = money;
+		// The pay day is the frame when the money falls by the staff's pay.
+		Func<bool> paid = () => { int before = last; last = Money(); return last == before - staff; };
+
+		Assert.True(RunUntil(paid, TimeManager.gameDayLengthInSeconds + 1));
+		int afterFirstDay = last;
+		Assert.True(RunUntil(paid, TimeManager.gameDayLengthInSeconds + 1));
+
+		Assert.Equal(money + Sold() * Price() - 2 * staff, last);
+		Assert.Equal("dailyIncomeView: " + "income".Localize() + ": $" + (last - afterFirstDay), Label("dailyIncomeView"));
+	}
+
+	[Fact]
+	public void AFullStorageRaisesTheNoSpaceWarning()
+	{
+		var storage = Home().storageManager;
+		storage.TryAddItem(StoragableType.Green, storage.GetCapacity());
+
+		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TimerNotification>() != null, 2.5f * TimeManager.gameDayLengthInSeconds));
+
+		Assert.Contains("notificationDescription: " + "no_space_notification".Localize(), Run("screen"));
+	}
+
+	[Fact]
+	public void SellRoomsTurnCitizensIntoJunkiesUpToTheirCustomersAndASignBringsOneMore()
+	{
+		var home = Home();
+		int people = home.characterManager.GetCharacters<Citizen>().Count + home.characterManager.GetCharacters<Junkie>().Count;
+		var shop = home.basement.GetRooms<SellRoom>()[0].GetRoomData();
+		Assert.Equal(shop.junkieCount, home.characterManager.GetCharacters<Junkie>().Count);
+
+		shop.UpdateUpgrades(new[] { shop.availabaleUpgrades.FindIndex(u => u.name == "upgrade_sell_sign") });
+
+		Assert.Equal(shop.junkieCount, home.characterManager.GetCharacters<Junkie>().Count);
+		Assert.Equal(people - shop.junkieCount, home.characterManager.GetCharacters<Citizen>().Count);
+	}
+
+	[Fact]
+	public void APurchaseBeyondTheMoneyIsRefusedButPayMayTakeItBelowZero()
+	{
+		int money = Money();
+
+		Assert.False(Profile.Instance.TryProcessTransaction(-money - 1));
+		Player.Frame();
+		Assert.Equal(money, Money());
+
+		Assert.True(Profile.Instance.TryProcessTransaction(-money - 1, true));
+		Player.Frame();
+		Assert.Equal(-1, Money());
+	}
+
+	[Fact]
+	public void LosingTheLastDistrictSentencesThePlayerForTheCrimesAndStopsTheClock()
+	{
+		var settings = Settings.GetSettings<GameSettings>();
+		StatisticsTracker.TrackEvent(BasementEventType.DrugSell, 3);
+		StatisticsTracker.TrackEvent(BasementEventType.CopInjury, 1);
+		int years = Mathf.FloorToInt(3 * settings.GetCrimeSentence(BasementEventType.DrugSell) + settings.GetCrimeSentence(BasementEventType.CopInjury));
+
+		Home().ChangeAuthority(DistrictAuthority.Police);
+
+		Assert.True(GameOverScreen.instance.view.activeSelf);
+		Assert.False(GameWinScreen.instance.view.activeSelf);
+		Assert.True(TimeManager.IsTimeFrozen());
+		Assert.Equal("judgementLabel: " + years + " " + "years".Localize(), Label("judgementLabel"));
+	}
+
+	[Fact]
+	public void TakingEveryDistrictWinsTheGame()
+	{
+		foreach (var district in City.GetDistricts().Where(d => d.authority != DistrictAuthority.Player).ToList())
+			district.ChangeAuthority(DistrictAuthority.Player);
+
+		Assert.True(GameWinScreen.instance.view.activeSelf);
+		Assert.False(GameOverScreen.instance.view.activeSelf);
+	}
+}
