@@ -154,6 +154,6 @@ public static class Player
 			output.WriteLine("[" + window.GetType().Name + "]");
 		foreach (var text in Active().Select(g => g.GetComponent<Text>()).Where(t => t != null && !string.IsNullOrEmpty(t.text)))
 			output.WriteLine(text.name + ": " + text.text);
-		output.WriteLine("buttons: " + string.Join(", ", Active().Where(g => (g.GetComponent<Selectable>() is Button || g.GetComponent<Selectable>() is Toggle) && g.GetComponent<Selectable>().interactable).Select(g => g.name).Distinct()));
+		output.WriteLine("buttons: " + string.Join(", ", Active().Select(g => g.GetComponent<Selectable>()).Where(s => (s is Button || s is Toggle) && s.interactable).Select(s => s.name).Distinct()));
 	}
 }

@@ -78,7 +78,7 @@ public static partial class Scenes
 	/// <summary> An Image with a Text child, as the labels whose parent is tinted. </summary>
 	static Text Label(Transform parent, string name, string text)
 	{
-		var label = Obj(name, Obj(name + "Backing", parent, typeof(Image)).transform, typeof(Text)).GetComponent<Text>();
+		var label = Child<Text>(Obj(name + "Backing", parent, typeof(Image)).transform, name);
 		label.text = text;
 		return label;
 	}
@@ -88,10 +88,6 @@ public static partial class Scenes
 		["Disclaimer.disclaimerCaption"] = c => Label(c.transform, "disclaimerCaption", "disclaimer_caption"),
 		["Disclaimer.disclaimerText"] = c => Label(c.transform, "disclaimerText", "disclaimer_text"),
 		["Logo.image"] = c => Movie(c),
-		["MenuOptionsWindow.nextLanguage"] = c => Wire(c, "NextLanguage", null, "nextLanguage"),
-		["MenuOptionsWindow.prevLanguage"] = c => Wire(c, "PreviousLanguage", null, "prevLanguage"),
-		["MenuOptionsWindow.plusResolution"] = c => Wire(c, "NextAllowedResolution", null, "plusResolution"),
-		["MenuOptionsWindow.minusResolution"] = c => Wire(c, "PreviousAllowedResolution", null, "minusResolution"),
 		["MenuOptionsWindow.x2scale"] = c => X2Scale((MenuOptionsWindow)c),
 		// The volumes start full.
 		["MenuOptionsWindow.soundsVolume"] = c => Volume(c, "soundsVolume"),
@@ -100,52 +96,71 @@ public static partial class Scenes
 		["City.districtViewPrefab"] = c => Prefab("District", typeof(DistrictView)),
 		["City.truckViewPrefab"] = c => Truck(),
 		["CharacterFactory.character"] = c => Character(),
-		["ContextMenuController.composerBase"] = c => GameTypes(t => typeof(IViewComposer).IsAssignableFrom(t) && typeof(Component).IsAssignableFrom(t))
-			.Select(t => Prefab(t.Name, t)).ToArray(),
-		["RoomContextView.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDataPanel")).Select(t => PanelButtons(Prefab(t.Name, t), c)).ToArray(),
+		["ContextMenuController.composerBase"] = c => GameTypes(t => typeof(IViewComposer).IsAssignableFrom(t) && typeof(Component).IsAssignableFrom(t)).Select(Item).ToArray(),
+		["RoomContextView.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDataPanel")).Select(t => PanelButtons(Item(t), c)).ToArray(),
 		["RoomContextView.layoutInflator"] = c => Obj("layoutInflator", c.transform, typeof(BaseContainer)),
 		["RoomUpgradesWindow.containerObject"] = c => Obj("containerObject", c.transform, typeof(BaseContainer)),
-		["RoomShopWindow.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDescPanel")).Select(t => Prefab(t.Name, t)).ToArray(),
-		["RoomShopWindow.placeButton"] = c => Wire(c, "PlaceSelectedRoom", null, "placeButton"),
+		["RoomShopWindow.roomDataComposers"] = c => GameTypes(t => t.Name.EndsWith("RoomDescPanel")).Select(Item).ToArray(),
 		// The electricity label is shown and hidden with its backing.
-		["RoomShopWindow.descElcBacking"] = c => ((Text)c.GetType().GetField("descElcText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).transform.parent.GetComponent<Image>(),
-		["RoomUpgradesWindow.installButton"] = c => Wire(c, "OnBuy", null, "installButton"),
-		["RoomUpgradesWindow.removeButton"] = c => Wire(c, "OnRemove", null, "removeButton"),
-		["EmployeeManager.freeEmployeeSelectionButton"] = c => Wire(c, "SelectCurrentlyUnassignedEmployee", null, "freeEmployeeSelectionButton"),
-		["HireWindow.rerollButton"] = c => Wire(c, "Reroll", null, "rerollButton"),
-		["MoveCharactersWindow.actionButton"] = c => Wire(c, "MoveClicked", null, "actionButton"),
-		["CharacterContextView.fireButton"] = c => Wire(c, "Fire", ((GameObject)c.GetType().GetField("view", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).transform, "fireButton"),
-		["HireWindow.itemPrefab"] = c => Prefab("HireWindowItem", typeof(HireWindowItem)),
-		["HireWindow.hireWindowItemNext"] = c => Prefab("HireWindowItemNext", typeof(HireWindowItemNext)).GetComponent<HireWindowItemNext>(),
-		["StaffManagementWindow.itemPrefab"] = c => Prefab("StaffMangementInfoItem", typeof(StaffMangementInfoItem)),
-		["AttackWindow.itemPrefab"] = c => Prefab("AttackWindowItem", typeof(AttackWindowItem)),
-		["MoveCharactersWindow.itemPrefab"] = c => Prefab("MoveCharactersWindowItem", typeof(MoveCharactersWindowItem)),
-		["DistrictManagementWindow.itemPrefab"] = c => Prefab("DistrictManagementItem", typeof(DistrictManagementItem)),
-		["TruckManagementWindow.itemPrefab"] = c => Prefab("TruckManagementItem", typeof(TruckManagementItem)),
-		["RoomShopWindow.itemPrefab"] = c => OnClick<RoomShopItem>(Prefab("RoomShopItem", typeof(RoomShopItem))),
-		["TruckShopWindow.item"] = c => Prefab("TruckShopWindowItem", typeof(TruckShopWindowItem)).GetComponent<TruckShopWindowItem>(),
-		["RoomUpgradesWindow.roomUpgradesItem"] = c => Prefab("RoomUpgradeShopItem", typeof(RoomUpgradeShopItem)),
-		["RoomUpgradesWindow.upgradePropertyView"] = c => Prefab("UpgradedPropertyView", typeof(UpgradedPropertyView)),
+		["RoomShopWindow.descElcBacking"] = c => ((Text)Get(c, "descElcText")).transform.parent.GetComponent<Image>(),
+		["HireWindow.itemPrefab"] = Item<HireWindowItem>,
+		["HireWindow.hireWindowItemNext"] = Item<HireWindowItemNext>,
+		["StaffManagementWindow.itemPrefab"] = Item<StaffMangementInfoItem>,
+		["AttackWindow.itemPrefab"] = Item<AttackWindowItem>,
+		["MoveCharactersWindow.itemPrefab"] = Item<MoveCharactersWindowItem>,
+		["DistrictManagementWindow.itemPrefab"] = Item<DistrictManagementItem>,
+		["TruckManagementWindow.itemPrefab"] = Item<TruckManagementItem>,
+		["RoomShopWindow.itemPrefab"] = c => OnClick<RoomShopItem>(Item(typeof(RoomShopItem))),
+		["TruckShopWindow.item"] = Item<TruckShopWindowItem>,
+		["RoomUpgradesWindow.roomUpgradesItem"] = Item<RoomUpgradeShopItem>,
+		["RoomUpgradesWindow.upgradePropertyView"] = Item<UpgradedPropertyView>,
 		["NotificationManager.notificationPrefab"] = c => Prefab("Notification", typeof(Notification), typeof(AutoDestroy)),
 		["NotificationManager.UINotificationPrefab"] = c => Prefab("UINotification", typeof(UINotification), typeof(AutoDestroy)),
 		["NotificationManager.notificationStyles"] = c => Enum.GetValues(typeof(NotificationStyle)).Cast<NotificationStyle>()
 			.Select(style => new NotificationStyleDesc { style = style, back = Color.white, imgBack = Color.white }).ToArray(),
 		["EffectsManager.dustFX"] = c => Prefab("dustFX", typeof(AutoDestroy)),
-		["NotificationPanel.basicNotification"] = c => Prefab("BasicNotification", typeof(BasicNotification)),
-		["NotificationPanel.timerNotification"] = c => Prefab("TimerNotification", typeof(TimerNotification)),
-		["NavigationBar.districtCellPrefab"] = c => OnClick<DistrictCell>(Prefab("DistrictCell", typeof(LayoutElement), typeof(Button), typeof(DistrictCell))).GetComponent<DistrictCell>(),
+		["NotificationPanel.basicNotification"] = Item<BasicNotification>,
+		["NotificationPanel.timerNotification"] = Item<TimerNotification>,
+		["NavigationBar.districtCellPrefab"] = c => OnClick<DistrictCell>(Prefab("DistrictCell", typeof(LayoutElement), typeof(Button), typeof(DistrictCell))),
 		["GroundSetup.goundSprite"] = c => Sprite(c, "ground"),
 		["DecorBuilder.views"] = c => DecorViews(),
 		["DecorBuilder.roomViews"] = c => RoomViews(),
 		["DecorBuilder.decorStyles"] = c => new[] { new DecorStyle { middleDecors = new[] { SpriteBase.GetSprite("decor_middle") }, bottomDecors = new[] { SpriteBase.GetSprite("decor_bottom") } } },
 		["DecorBuilder.storagableCellViewPrefab"] = c => Prefab("StoragableCellView", typeof(SpriteRenderer)),
 		["AnimationManager.animationOverridesBase"] = c => Skins().Select(s => new AnimatorOverrideController { name = s }).ToList(),
-		["CharacterAvatarsGenerator.avatarPrefab"] = c => Prefab("Avatar", typeof(Image), typeof(CharacterAvatar)).GetComponent<CharacterAvatar>(),
+		["CharacterAvatarsGenerator.avatarPrefab"] = c => Prefab("Avatar", typeof(Image), typeof(CharacterAvatar)),
 		["CharacterAvatarsGenerator.avatarParts"] = c => PerSkin(c, "avatarParts"),
 		["CharacterAvatarsGenerator.singleAvatars"] = c => PerSkin(c, "singleAvatars"),
-		["DistrictView.moveButton"] = c => Wire(c, "MoveHereClicked").gameObject,
-		["DistrictView.attackButton"] = c => Wire(c, "OnAttackClicked").gameObject,
+		["DistrictView.moveButton"] = c => Wire(c, "MoveHereClicked"),
+		["DistrictView.attackButton"] = c => Wire(c, "OnAttackClicked"),
 	};
+
+	/// <summary> Buttons named after their field that call a method of their owner, as the editor wires them. </summary>
+	static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+	{
+		["MenuOptionsWindow.nextLanguage"] = "NextLanguage",
+		["MenuOptionsWindow.prevLanguage"] = "PreviousLanguage",
+		["MenuOptionsWindow.plusResolution"] = "NextAllowedResolution",
+		["MenuOptionsWindow.minusResolution"] = "PreviousAllowedResolution",
+		["RoomShopWindow.placeButton"] = "PlaceSelectedRoom",
+		["RoomUpgradesWindow.installButton"] = "OnBuy",
+		["RoomUpgradesWindow.removeButton"] = "OnRemove",
+		["EmployeeManager.freeEmployeeSelectionButton"] = "SelectCurrentlyUnassignedEmployee",
+		["HireWindow.rerollButton"] = "Reroll",
+		["MoveCharactersWindow.actionButton"] = "MoveClicked",
+		["CharacterContextView.fireButton"] = "Fire",
+	};
+
+	/// <summary> A prefab of that class, named after it. </summary>
+	static GameObject Item(Type type)
+	{
+		return Prefab(type.Name, type);
+	}
+
+	static object Item<T>(Component owner)
+	{
+		return Item(typeof(T));
+	}
 
 	/// <summary>
 	/// The table's sort headers call Sort with their column's tag, as the editor wires them: the tag is the
@@ -160,7 +175,7 @@ public static partial class Scenes
 				var button = (Button)f.GetValue(window);
 				button.onClick.AddListener(() =>
 				{
-					var headers = (Dictionary<string, Button>)window.GetType().GetField("sortingButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+					var headers = (Dictionary<string, Button>)Get(window, "sortingButtons");
 					var tag = headers.FirstOrDefault(h => h.Value == button).Key;
 					if (tag != null)
 						sort.Invoke(window, new object[] { tag });
@@ -168,9 +183,19 @@ public static partial class Scenes
 			}
 	}
 
+	static FieldInfo Field(object target, string field)
+	{
+		return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+	}
+
+	static object Get(object target, string field)
+	{
+		return Field(target, field)?.GetValue(target);
+	}
+
 	static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		Field(target, field).SetValue(target, value);
 	}
 
 	/// <summary> The object's own button calls the method, as the editor wires it. </summary>
@@ -200,28 +225,28 @@ public static partial class Scenes
 	/// <summary> The x2 toggle sets the pixel scale when it changes. </summary>
 	static Toggle X2Scale(MenuOptionsWindow window)
 	{
-		var toggle = Obj("x2scale", window.transform, typeof(Toggle)).GetComponent<Toggle>();
+		var toggle = Child<Toggle>(window.transform, "x2scale");
 		toggle.onValueChanged.AddListener(window.SetX2Scale);
 		return toggle;
 	}
 
 	static Slider Volume(Component owner, string name)
 	{
-		var slider = Obj(name, owner.transform, typeof(Slider)).GetComponent<Slider>();
+		var slider = Child<Slider>(owner.transform, name);
 		slider.value = 1;
 		return slider;
 	}
 
 	static RawImage Movie(Component owner)
 	{
-		var image = Obj("image", owner.transform, typeof(RawImage)).GetComponent<RawImage>();
+		var image = Child<RawImage>(owner.transform, "image");
 		image.texture = new MovieTexture();
 		return image;
 	}
 
 	static SpriteRenderer Sprite(Component owner, string name)
 	{
-		var renderer = Obj(name, owner.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+		var renderer = Child<SpriteRenderer>(owner.transform, name);
 		renderer.sprite = SpriteBase.GetSprite(name);
 		return renderer;
 	}
@@ -261,7 +286,7 @@ public static partial class Scenes
 	/// <summary> An entry per character skin, with a placeholder sprite for each of its sprites. </summary>
 	static System.Collections.IList PerSkin(Component owner, string field)
 	{
-		var list = (System.Collections.IList)Activator.CreateInstance(owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType);
+		var list = (System.Collections.IList)Activator.CreateInstance(Field(owner, field).FieldType);
 		foreach (var skin in Skins())
 		{
 			var entry = Activator.CreateInstance(list.GetType().GetGenericArguments()[0], true);

@@ -53,7 +53,7 @@ public static partial class Scenes
 	{
 		var type = c.GetType();
 		var own = type.GetInterfaces().SelectMany(i => type.GetInterfaceMap(i).TargetMethods).ToList();
-		var view = type.GetField("view", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(c) as GameObject;
+		var view = Get(c, "view") as GameObject;
 		// Actions that a button of the scene already calls get no second one.
 		var wired = root.GetComponentsInChildren<Relay>(true).Where(r => r.target == c).Select(r => r.method).ToList();
 		foreach (var m in type.GetMethods().Where(m => m.DeclaringType.Assembly == game && m.DeclaringType != typeof(Window) && m.ReturnType == typeof(void)
@@ -76,10 +76,15 @@ public static partial class Scenes
 		return go;
 	}
 
+	static T Child<T>(Transform parent, string name) where T : Component
+	{
+		return Obj(name, parent, typeof(T)).GetComponent<T>();
+	}
+
 	/// <summary> A scene-level object; references of its type elsewhere in the scene point at it. </summary>
 	static T Add<T>(string name = null, Transform parent = null) where T : Component
 	{
-		var c = Obj(name ?? typeof(T).Name, parent, typeof(T)).GetComponent<T>();
+		var c = Child<T>(parent, name ?? typeof(T).Name);
 		singletons.Add(c);
 		return c;
 	}
@@ -96,10 +101,7 @@ public static partial class Scenes
 	/// <summary> A button that calls the target's method, as the editor wires one (Instantiate remaps the target). </summary>
 	static Button Wire(Component target, string method, Transform parent = null, string name = null)
 	{
-		var relay = Obj(name ?? method, parent ?? target.transform, typeof(Button), typeof(Relay)).GetComponent<Relay>();
-		relay.target = target;
-		relay.method = method;
-		return relay.GetComponent<Button>();
+		return OnClick(Obj(name ?? method, parent ?? target.transform, typeof(Button)), target, method).GetComponent<Button>();
 	}
 
 	/// <summary>
@@ -107,7 +109,7 @@ public static partial class Scenes
 	/// are null, as Unity never leaves them: strings empty, lists empty, serializable classes made,
 	/// components on a child named after the field (in the object's "view" when it has one; under
 	/// Prefabs when the name says prefab), references to a scene-level object of that type pointing
-	/// at it.
+	/// at it. What Refs makes is taken as the field's type (a GameObject or one of its components).
 	/// </summary>
 	static void Fill(object target, Component owner, int depth)
 	{
@@ -122,9 +124,15 @@ public static partial class Scenes
 				var value = f.GetValue(target);
 				if (value == null || value is UnityEngine.Object o && o == null)
 				{
+					string key = target.GetType().Name + "." + f.Name, baseKey = t.Name + "." + f.Name, method;
 					Func<Component, object> make;
-					value = Refs.TryGetValue(target.GetType().Name + "." + f.Name, out make) || Refs.TryGetValue(t.Name + "." + f.Name, out make)
-						? make(owner) : Default(f.FieldType, f.Name, parent, depth);
+					value = Refs.TryGetValue(key, out make) || Refs.TryGetValue(baseKey, out make) ? make(owner)
+						: Buttons.TryGetValue(key, out method) || Buttons.TryGetValue(baseKey, out method) ? Wire(owner, method, parent, f.Name)
+						: Default(f.FieldType, f.Name, parent, depth);
+					if (value is GameObject go && typeof(Component).IsAssignableFrom(f.FieldType))
+						value = go.GetComponent(f.FieldType);
+					else if (value is Component part && f.FieldType == typeof(GameObject))
+						value = part.gameObject;
 					f.SetValue(target, value);
 				}
 				if (f.Name == "view" && value is GameObject view)

@@ -265,17 +265,11 @@ public class Basement
 	/// steps away from the cell. Null when none is reachable.
 	/// </summary>
 	public Room GetClosestRoomOfType<T>(Cell from, Employee employee) where T : Component {
-		Room closest = null;
-		int closestDistance = int.MaxValue;
+		List<Room> candidates = new List<Room>();
 		foreach (Room room in rooms) {
-			if (room.GetComponent<T>() == null || room.IsBuilding() || !room.HasNotPreassignedSpace()) continue;
-			List<Vector3> path = GetPath(from, room.GetSpace(employee));
-			if (path != null && path.Count < closestDistance) {
-				closest = room;
-				closestDistance = path.Count;
-			}
+			if (room.GetComponent<T>() != null && room.HasNotPreassignedSpace()) candidates.Add(room);
 		}
-		return closest;
+		return FindNearestRoom(from, employee, candidates);
 	}
 
 	/// <summary>
@@ -287,7 +281,7 @@ public class Basement
 		foreach (StorageRoom storageRoom in GetRooms<StorageRoom>()) {
 			if (storageRoom.CanStoreItem(type, count)) candidates.Add(storageRoom.GetRoom());
 		}
-		return FindNearestRoom(employee, candidates);
+		return FindNearestRoom(employee.GetComponent<Character>().GetCurrentCell(), employee, candidates);
 	}
 
 	/// <summary>
@@ -298,15 +292,17 @@ public class Basement
 		foreach (StorageRoom storageRoom in GetRooms<StorageRoom>()) {
 			if (storageRoom.GetStorageData().storage.GetTotalCount() > 0) candidates.Add(storageRoom.GetRoom());
 		}
-		return FindNearestRoom(employee, candidates);
+		return FindNearestRoom(employee.GetComponent<Character>().GetCurrentCell(), employee, candidates);
 	}
 
-	Room FindNearestRoom(Employee employee, List<Room> candidates) {
-		Cell from = employee.GetComponent<Character>().GetCurrentCell();
+	/// <summary>
+	/// The candidate fewest steps away from the cell. A room with no space for the employee, as one
+	/// being built, gives no path and is passed over.
+	/// </summary>
+	Room FindNearestRoom(Cell from, Employee employee, List<Room> candidates) {
 		Room nearest = null;
 		int nearestDistance = int.MaxValue;
 		foreach (Room room in candidates) {
-			if (!room.HasSpace(employee)) continue;
 			List<Vector3> path = GetPath(from, room.GetSpace(employee));
 			if (path != null && path.Count < nearestDistance) {
 				nearest = room;

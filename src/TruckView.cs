@@ -91,14 +91,13 @@ public class TruckView : MonoBehaviour, ISelectable, ITouchable
 	/// </summary>
 	public void ProcessTouch()
 	{
-		if (SelectionManager.GetCurrentSelection() != (ISelectable)this)
+		if (SelectionManager.GetCurrentSelection() == (ISelectable)this)
 		{
 			SelectionManager.ResetCurrentSelection();
-			SelectionManager.RegisterSelection(this);
 		}
 		else
 		{
-			SelectionManager.ResetCurrentSelection();
+			SelectionManager.RegisterSelection(this);
 		}
 	}
 

@@ -19,11 +19,6 @@ public struct HSBColor
 		this.a = a;
 	}
 
-	public HSBColor(Color color)
-	{
-		this = FromColor(color);
-	}
-
 	public static HSBColor FromColor(Color color)
 	{
 		float max = Math.Max(color.r, Math.Max(color.g, color.b));

@@ -1,10 +1,6 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,52 +8,16 @@ using Xunit;
 /// Digging, building, upgrading and removing rooms in the player's own district, through the console
 /// player's new game: world objects are clicked, buttons pressed, money read off the screen.
 /// </summary>
-public class BuildingTests : IDisposable
+public class BuildingTests : Game
 {
-	readonly string folder = Path.Combine(Path.GetTempPath(), "building-tests-" + Guid.NewGuid());
-
 	public BuildingTests()
 	{
-		PlayerPrefs.folder = folder;
-		Player.Start();
-		Run("click newGame", "wait 1");
+		NewGame();
 	}
 
-	public void Dispose()
-	{
-		SelectionManager.ResetCurrentSelection();
-		EngineHost.Clear();
-		SceneManager.sceneBuilder = null;
-		PlayerPrefs.folder = null;
-		Directory.Delete(folder, true);
-	}
+	static Basement Basement { get { return Home.basement; } }
 
-	static string Run(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var command in commands)
-			Player.Run(command, output);
-		return output.ToString();
-	}
-
-	static Basement Home { get { return City.GetCurrentDistrict().basement; } }
-
-	static int Money()
-	{
-		return int.Parse(Run("screen").Split('\n').Single(line => line.StartsWith("moneyView: ")).Split('$')[1]);
-	}
-
-	/// <summary> Clicks the world object as the player's touch command does. </summary>
-	static void Touch(Component target)
-	{
-		EventSystem.current.pointerOverUI = false;
-		Input.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
-		Player.Frame();
-		Input.SetMouseButton(0, true);
-		Player.Frame();
-		Input.SetMouseButton(0, false);
-		Player.Frame();
-	}
+	static void Touch(Component target) { Touch(target.transform.position); }
 
 	static void Wait(float gameDays)
 	{
@@ -93,60 +53,60 @@ public class BuildingTests : IDisposable
 		return cells[City.GetCurrentDistrict().cityIndex].cells;
 	}
 
-	static Room ProductionRoom() { return Home.GetRooms<ProductionRoom>()[0].GetRoom(); }
+	static Room ProductionRoom() { return Basement.GetRooms<ProductionRoom>()[0].GetRoom(); }
 
 	[Fact]
 	public void DiggingChargesTheShownPriceAndHollowsTheCellIntoAnEmptyRoom()
 	{
-		var ground = Home.cells.OfType<GroundCell>().First(c => c.GetComponentInChildren<GroundCellView>() != null && (c.leftNeighbour is WalkableCell || c.rightNeighbour is WalkableCell));
+		var ground = Basement.cells.OfType<GroundCell>().First(c => c.GetComponentInChildren<GroundCellView>() != null && (c.leftNeighbour is WalkableCell || c.rightNeighbour is WalkableCell));
 		int id = ground.id, money = Money();
 
 		int price = Dig(ground);
 
 		Assert.Equal(money - price, Money());
-		var hollowed = Assert.IsType<EmptyRoomCell>(Home.cells[id]);
+		var hollowed = Assert.IsType<EmptyRoomCell>(Basement.cells[id]);
 		Assert.True(hollowed.IsHollowing());
 		Assert.Null(NavigationBarCells()[id]);
 		Wait(Settings.GetSettings<GameSettings>().cellHollowingTime);
 		Assert.False(hollowed.IsHollowing());
 		Assert.NotNull(NavigationBarCells()[id]);
 		// The ground below can be dug next.
-		Assert.NotNull(Home.cells[id + Home.GetHorizontalSize()].GetComponentInChildren<GroundCellView>());
+		Assert.NotNull(Basement.cells[id + Basement.GetHorizontalSize()].GetComponentInChildren<GroundCellView>());
 	}
 
 	[Fact]
 	public void DiggingBelowALadderLeadsTheLadderDown()
 	{
-		var ground = Home.cells.OfType<GroundCell>().First(c => c.topNeighbour is LadderCell);
+		var ground = Basement.cells.OfType<GroundCell>().First(c => c.topNeighbour is LadderCell);
 		int id = ground.id, money = Money();
 
 		Assert.Equal(money - Dig(ground), Money());
 		Wait(Settings.GetSettings<GameSettings>().cellHollowingTime);
 
-		Assert.IsType<LadderCell>(Home.cells[id]);
-		Assert.NotNull(Home.GetPath(Home.GetEntranceCell(), Home.cells[id]));
+		Assert.IsType<LadderCell>(Basement.cells[id]);
+		Assert.NotNull(Basement.GetPath(Basement.GetEntranceCell(), Basement.cells[id]));
 	}
 
 	[Fact]
 	public void ARoomBoughtInTheShopIsChargedAndWorksOnceBuilt()
 	{
-		var shop = OpenShopOn(Home.cells.OfType<EmptyRoomCell>().First(c => Home.IsInUpperFloor(c.id)));
+		var shop = OpenShopOn(Basement.cells.OfType<EmptyRoomCell>().First(c => Basement.IsInUpperFloor(c.id)));
 		Assert.True(UIManager.Instance.IsWindowOpen(shop));
 		// The shop opens with its first room selected.
 		var data = shop.GetComponentsInChildren<RoomShopItem>()[0].GetRoomData();
-		int money = Money(), rooms = Home.rooms.Count;
+		int money = Money(), rooms = Basement.rooms.Count;
 
 		Run("click placeButton");
 
 		Assert.False(UIManager.Instance.IsWindowOpen(shop));
 		Assert.Equal(money - data.price, Money());
-		var room = Home.rooms.Last();
-		Assert.Equal(rooms + 1, Home.rooms.Count);
+		var room = Basement.rooms.Last();
+		Assert.Equal(rooms + 1, Basement.rooms.Count);
 		Assert.True(room.IsBuilding());
 		Wait(data.roomBuildTime);
 		Assert.False(room.IsBuilding());
 		Assert.Equal(data.name, room.name);
-		Assert.Contains(room.GetComponent<RoomBehaviour>(), Home.GetRooms<RoomBehaviour>());
+		Assert.Contains(room.GetComponent<RoomBehaviour>(), Basement.GetRooms<RoomBehaviour>());
 	}
 
 	[Fact]
@@ -187,9 +147,9 @@ public class BuildingTests : IDisposable
 		Run("click demolishButton");
 
 		Assert.Equal(money + room.GetRoomData().price / 2, Money());
-		Assert.Equal(0, Home.GetRoomCount<ProductionRoom>());
-		Assert.DoesNotContain(room, Home.rooms);
-		Assert.All(Home.cells.Skip(first).Take(size), cell => Assert.IsType<EmptyRoomCell>(cell));
+		Assert.Equal(0, Basement.GetRoomCount<ProductionRoom>());
+		Assert.DoesNotContain(room, Basement.rooms);
+		Assert.All(Basement.cells.Skip(first).Take(size), cell => Assert.IsType<EmptyRoomCell>(cell));
 	}
 
 	[Fact]
@@ -199,28 +159,28 @@ public class BuildingTests : IDisposable
 
 		district.ChangeAuthority(DistrictAuthority.Police);
 		Run("wait 0.1");
-		Assert.Equal(0, Home.GetRoomCount<ProductionRoom>());
+		Assert.Equal(0, district.basement.GetRoomCount<ProductionRoom>());
 		Assert.Empty(City.GetDistrictView(district).GetComponentsInChildren<GroundCellView>());
 
 		district.ChangeAuthority(DistrictAuthority.Player);
 		Run("wait 0.1");
-		Assert.Equal(1, Home.GetRoomCount<ProductionRoom>());
+		Assert.Equal(1, district.basement.GetRoomCount<ProductionRoom>());
 		Assert.NotEmpty(City.GetDistrictView(district).GetComponentsInChildren<GroundCellView>());
 	}
 
 	[Fact]
 	public void TheShopRefusesARoomThatTheDistrictHasNoPowerFor()
 	{
-		var shop = OpenShopOn(Home.cells.OfType<EmptyRoomCell>().First(c => Home.IsInUpperFloor(c.id)));
+		var shop = OpenShopOn(Basement.cells.OfType<EmptyRoomCell>().First(c => Basement.IsInUpperFloor(c.id)));
 		var item = ShopItem<ProductionRoomData>(shop);
 		Assert.True(City.GetCurrentDistrict().resourceManager.GetElectricityFreeSlots() < item.GetRoomData().electricityConsumption);
-		int money = Money(), rooms = Home.rooms.Count;
+		int money = Money(), rooms = Basement.rooms.Count;
 
 		item.GetComponent<Button>().Press();
 		Run("click placeButton");
 
 		Assert.Equal(money, Money());
-		Assert.Equal(rooms, Home.rooms.Count);
+		Assert.Equal(rooms, Basement.rooms.Count);
 		Assert.True(UIManager.Instance.IsWindowOpen(shop));
 	}
 
@@ -228,7 +188,7 @@ public class BuildingTests : IDisposable
 	public void AShopIsBuiltOnlyOnTheUpperFloor()
 	{
 		// Two empty cells side by side below the upper floor.
-		var cell = Home.cells.OfType<EmptyRoomCell>().First(c => !Home.IsInUpperFloor(c.id) && c.rightNeighbour is GroundCell);
+		var cell = Basement.cells.OfType<EmptyRoomCell>().First(c => !Basement.IsInUpperFloor(c.id) && c.rightNeighbour is GroundCell);
 		Dig(cell.rightNeighbour as GroundCell);
 		Wait(Settings.GetSettings<GameSettings>().cellHollowingTime);
 
@@ -236,11 +196,11 @@ public class BuildingTests : IDisposable
 		var item = ShopItem<SellRoomData>(shop);
 		item.GetComponent<Button>().Press();
 		Assert.True(item.IsAvailableForPurchase());
-		int money = Money(), rooms = Home.rooms.Count;
+		int money = Money(), rooms = Basement.rooms.Count;
 		Run("click placeButton");
 
 		Assert.Equal(money, Money());
-		Assert.Equal(rooms, Home.rooms.Count);
+		Assert.Equal(rooms, Basement.rooms.Count);
 	}
 
 	[Fact]
@@ -250,13 +210,11 @@ public class BuildingTests : IDisposable
 		Touch(ProductionRoom());
 		Run("click upgradeButton", "click installButton");
 		float rate = data.productionRate;
-		int room = Home.rooms.IndexOf(ProductionRoom()), district = City.GetCurrentDistrict().cityIndex;
+		int room = Basement.rooms.IndexOf(ProductionRoom()), district = City.GetCurrentDistrict().cityIndex;
 		// Saves are at least five seconds apart; pausing saves.
 		Run("wait 6", "key Escape");
 
-		EngineHost.Clear();
-		Player.Start();
-		Run("click continueGame", "wait 1");
+		Continue();
 
 		var loaded = City.GetDistrict(district).basement.rooms[room].GetRoomData() as ProductionRoomData;
 		Assert.Equal(new[] { 0 }, loaded.currentUpgrades);

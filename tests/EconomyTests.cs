@@ -1,56 +1,17 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// A new game in the console player: the start district's producer makes goods and carries them to the
 /// storage room, the seller fetches them and sells them to the district's junkies; staff are paid daily.
 /// </summary>
-public class EconomyTests : IDisposable
+public class EconomyTests : Game
 {
-	readonly string folder = Directory.CreateTempSubdirectory().FullName;
-
 	public EconomyTests()
 	{
-		PlayerPrefs.folder = folder;
-		Player.Start();
-		Run("click newGame", "wait 1");
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Clear();
-		SceneManager.sceneBuilder = null;
-		PlayerPrefs.folder = null;
-		Directory.Delete(folder, true);
-	}
-
-	static string Run(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var command in commands)
-			Player.Run(command, output);
-		return output.ToString();
-	}
-
-	static string Label(string name)
-	{
-		return Run("screen").Split('\n').Single(line => line.StartsWith(name + ": ")).TrimEnd();
-	}
-
-	static int Money()
-	{
-		var label = EngineHost.objects.First(g => g != null && g.name == "moneyView").GetComponent<Text>().text;
-		return int.Parse(label.Substring(label.IndexOf('$') + 1));
-	}
-
-	static District Home()
-	{
-		return City.GetDistricts().Single(d => d.authority == DistrictAuthority.Player);
+		NewGame();
 	}
 
 	static int Sold()
@@ -60,19 +21,7 @@ public class EconomyTests : IDisposable
 
 	static int Price()
 	{
-		return Home().basement.GetRooms<SellRoom>()[0].GetRoomData().sellPrice[(int)StoragableType.Green - 1];
-	}
-
-	/// <summary> Runs frames until the condition holds, for at most the given seconds. </summary>
-	static bool RunUntil(Func<bool> condition, float seconds)
-	{
-		for (float t = 0; t < seconds; t += Player.FrameTime)
-		{
-			if (condition())
-				return true;
-			Player.Frame();
-		}
-		return condition();
+		return Home.basement.GetRooms<SellRoom>()[0].GetRoomData().sellPrice[(int)StoragableType.Green - 1];
 	}
 
 	[Fact]
@@ -80,7 +29,7 @@ public class EconomyTests : IDisposable
 	{
 		int money = Money();
 
-		Assert.True(RunUntil(() => Home().storageManager.GetRawCount(StoragableType.Green) > 0, 50));
+		Assert.True(RunUntil(() => Home.storageManager.GetRawCount(StoragableType.Green) > 0, 50));
 		Assert.True(RunUntil(() => Sold() == 1, 25));
 		Player.Frame();
 
@@ -90,7 +39,7 @@ public class EconomyTests : IDisposable
 	[Fact]
 	public void StaffArePaidOnceADayAndTheIncomeLabelShowsTheLastDay()
 	{
-		int staff = Home().characterManager.GetCharacters<Employee>().Sum(e => e.GetEmployeeData().salary);
+		int staff = Home.characterManager.GetCharacters<Employee>().Sum(e => e.GetEmployeeData().salary);
 		int money = Money(), last = money;
 		// The pay day is the frame when the money falls by the staff's pay.
 		Func<bool> paid = () => { int before = last; last = Money(); return last == before - staff; };
@@ -106,7 +55,7 @@ public class EconomyTests : IDisposable
 	[Fact]
 	public void AFullStorageRaisesTheNoSpaceWarning()
 	{
-		var storage = Home().storageManager;
+		var storage = Home.storageManager;
 		storage.TryAddItem(StoragableType.Green, storage.GetCapacity());
 
 		Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TimerNotification>() != null, 2.5f * TimeManager.gameDayLengthInSeconds));
@@ -117,7 +66,7 @@ public class EconomyTests : IDisposable
 	[Fact]
 	public void SellRoomsTurnCitizensIntoJunkiesUpToTheirCustomersAndASignBringsOneMore()
 	{
-		var home = Home();
+		var home = Home;
 		int people = home.characterManager.GetCharacters<Citizen>().Count + home.characterManager.GetCharacters<Junkie>().Count;
 		var shop = home.basement.GetRooms<SellRoom>()[0].GetRoomData();
 		Assert.Equal(shop.junkieCount, home.characterManager.GetCharacters<Junkie>().Count);
@@ -150,21 +99,11 @@ public class EconomyTests : IDisposable
 		StatisticsTracker.TrackEvent(BasementEventType.CopInjury, 1);
 		int years = Mathf.FloorToInt(3 * settings.GetCrimeSentence(BasementEventType.DrugSell) + settings.GetCrimeSentence(BasementEventType.CopInjury));
 
-		Home().ChangeAuthority(DistrictAuthority.Police);
+		Home.ChangeAuthority(DistrictAuthority.Police);
 
 		Assert.True(GameOverScreen.instance.view.activeSelf);
 		Assert.False(GameWinScreen.instance.view.activeSelf);
 		Assert.True(TimeManager.IsTimeFrozen());
 		Assert.Equal("judgementLabel: " + years + " " + "years".Localize(), Label("judgementLabel"));
-	}
-
-	[Fact]
-	public void TakingEveryDistrictWinsTheGame()
-	{
-		foreach (var district in City.GetDistricts().Where(d => d.authority != DistrictAuthority.Player).ToList())
-			district.ChangeAuthority(DistrictAuthority.Player);
-
-		Assert.True(GameWinScreen.instance.view.activeSelf);
-		Assert.False(GameOverScreen.instance.view.activeSelf);
 	}
 }

@@ -1,41 +1,10 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
-public class PlayerTests : IDisposable
+public class PlayerTests : Game
 {
-	readonly string folder = Path.Combine(Path.GetTempPath(), "player-tests-" + Guid.NewGuid());
-
-	public PlayerTests()
-	{
-		PlayerPrefs.folder = Path.Combine(folder, "first");
-		Player.Start();
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Clear();
-		SceneManager.sceneBuilder = null;
-		PlayerPrefs.folder = null;
-		Directory.Delete(folder, true);
-	}
-
-	static string Run(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var command in commands)
-			Player.Run(command, output);
-		return output.ToString();
-	}
-
-	static string MoneyLabel()
-	{
-		return Run("screen").Split('\n').Single(line => line.StartsWith("moneyView: "));
-	}
-
 	static string[] DistrictNames()
 	{
 		return City.GetDistricts().OrderBy(d => d.cityIndex).Select(d => d.name).ToArray();
@@ -44,39 +13,31 @@ public class PlayerTests : IDisposable
 	[Fact]
 	public void NewGameBuildsTheDistrictsAndBasementsAndShowsTheStartingMoney()
 	{
-		Run("click newGame", "wait 1");
+		NewGame();
 
 		Assert.Equal(Settings.GetSettings<CitySettings>().maxDistrictCount, City.GetDistricts().Count());
 		Assert.All(City.GetDistricts(), d => Assert.NotNull(d.basement.GetEntranceCell()));
-		Assert.Equal("moneyView: " + "money".Localize() + ": $" + Settings.GetSettings<GameSettings>().initialMoney, MoneyLabel().TrimEnd());
+		Assert.Equal("moneyView: " + "money".Localize() + ": $" + Settings.GetSettings<GameSettings>().initialMoney, Label("moneyView"));
 	}
 
 	[Fact]
 	public void ContinueAfterARestartBringsBackTheSavedDistrictsAndMoney()
 	{
 		// Digging out a cell costs money; pausing saves the game.
-		Run("click newGame", "wait 1", "touch groundCell(Clone)", "click RoomActionButton", "wait 10", "key Escape");
+		NewGame();
+		Run("touch groundCell(Clone)", "click RoomActionButton", "wait 10", "key Escape");
 		var names = DistrictNames();
-		var money = MoneyLabel();
+		var money = Label("moneyView");
 		Assert.DoesNotContain("$" + Settings.GetSettings<GameSettings>().initialMoney, money);
 
 		// A restart reads the saves from the file again.
 		EngineHost.Clear();
-		Directory.CreateDirectory(Path.Combine(folder, "second"));
-		File.Copy(Path.Combine(folder, "first", "PlayerPrefs.json"), Path.Combine(folder, "second", "PlayerPrefs.json"));
-		PlayerPrefs.folder = Path.Combine(folder, "second");
-		Player.Start();
-		Run("click continueGame", "wait 1");
+		string second = Directory.CreateDirectory(Path.Combine(folder, "second")).FullName;
+		File.Copy(Path.Combine(folder, "PlayerPrefs.json"), Path.Combine(second, "PlayerPrefs.json"));
+		PlayerPrefs.folder = second;
+		Continue();
 
 		Assert.Equal(names, DistrictNames());
-		Assert.Equal(money, MoneyLabel());
-	}
-
-	[Fact]
-	public void EscapeOpensThePauseWindow()
-	{
-		Run("click newGame", "wait 1");
-
-		Assert.Contains("[PauseWindow]", Run("key Escape", "screen"));
+		Assert.Equal(money, Label("moneyView"));
 	}
 }

@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,50 +8,8 @@ using Xunit;
 /// InspectionManager, the raid dialog (bribe or fight), and districts taken by staff sent from the
 /// attack window.
 /// </summary>
-public class PoliceTests : IDisposable
+public class PoliceTests : Game
 {
-	readonly string folder = Path.Combine(Path.GetTempPath(), "police-tests-" + Guid.NewGuid());
-
-	public PoliceTests()
-	{
-		PlayerPrefs.folder = folder;
-		Player.Start();
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Clear();
-		SceneManager.sceneBuilder = null;
-		PlayerPrefs.folder = null;
-		Directory.Delete(folder, true);
-	}
-
-	static string Run(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var command in commands)
-			Player.Run(command, output);
-		return output.ToString();
-	}
-
-	/// <summary> Runs the game a second at a time until the condition holds. </summary>
-	static void WaitUntil(Func<bool> done, int seconds = 120)
-	{
-		for (int i = 0; i < seconds && !done(); i++)
-			Player.Frames(1);
-		Assert.True(done());
-	}
-
-	static District Home()
-	{
-		return City.GetDistricts().Single(d => d.authority == DistrictAuthority.Player);
-	}
-
-	static int Money()
-	{
-		return int.Parse(Run("screen").Split('\n').Single(line => line.StartsWith("moneyView: ")).Split('$')[1]);
-	}
-
 	/// <summary> As a junkie dying in the district does, once the cooldown has run out. </summary>
 	static void SendCopCar(District target)
 	{
@@ -67,7 +22,7 @@ public class PoliceTests : IDisposable
 	static void RaidAt(District target)
 	{
 		SendCopCar(target);
-		WaitUntil(() => Run("screen").Contains("[BasementEncounterDialogWindow]"));
+		Assert.True(RunUntil(() => Run("screen").Contains("[BasementEncounterDialogWindow]"), 120));
 	}
 
 	static int PoliceCars()
@@ -79,10 +34,9 @@ public class PoliceTests : IDisposable
 	[Fact]
 	public void ABribeSendsTheRaidAwayAndTimeRunsAgain()
 	{
-		Run("click newGame", "wait 1");
-		RaidAt(Home());
+		RaidAt(NewGame());
 		Assert.True(TimeManager.IsTimeFrozen());
-		int bribe = int.Parse(Run("screen").Split('\n').Single(line => line.StartsWith("bribeLabel: ")).Split('$')[1]);
+		int bribe = int.Parse(Label("bribeLabel").Split('$')[1]);
 		int money = Money();
 
 		var screen = Run("click OnBribe", "screen");
@@ -95,9 +49,9 @@ public class PoliceTests : IDisposable
 	[Fact]
 	public void ABribeThePlayerCannotPayLeavesTheDialogOpen()
 	{
-		Run("click newGame", "wait 1");
+		NewGame();
 		Profile.Instance.TryProcessTransaction(10 - Money());
-		RaidAt(Home());
+		RaidAt(Home);
 		int money = Money();
 
 		var screen = Run("click OnBribe", "screen");
@@ -110,27 +64,26 @@ public class PoliceTests : IDisposable
 	[Fact]
 	public void ThePoliceCarWaitsOutItsCooldownSoDeathsInQuickSuccessionSendOneCar()
 	{
-		Run("click newGame", "wait 1");
+		NewGame();
 
-		InspectionManager.Instance.SendCopCar(Home());
+		InspectionManager.Instance.SendCopCar(Home);
 		Assert.Equal(0, PoliceCars());
-		SendCopCar(Home());
-		InspectionManager.Instance.SendCopCar(Home());
+		SendCopCar(Home);
+		InspectionManager.Instance.SendCopCar(Home);
 		Assert.Equal(1, PoliceCars());
 	}
 
 	[Fact]
 	public void FightingARaidWithNoStaffHandsTheLastDistrictToThePoliceAndTheGameIsLost()
 	{
-		Run("click newGame", "wait 1");
-		var home = Home();
+		var home = NewGame();
 		foreach (var employee in home.characterManager.GetCharacters<Employee>())
 			EmployeeManager.FireEmployee(employee.GetEmployeeData());
-		WaitUntil(() => home.characterManager.GetCharacters<Employee>().Count == 0);
+		Assert.True(RunUntil(() => home.characterManager.GetCharacters<Employee>().Count == 0, 120));
 		RaidAt(home);
 
 		Run("click OnFight");
-		WaitUntil(() => home.authority == DistrictAuthority.Police);
+		Assert.True(RunUntil(() => home.authority == DistrictAuthority.Police, 120));
 
 		Assert.Empty(home.basement.GetRooms<SellRoom>());
 		Assert.True(GameOverScreen.instance.view.activeSelf);
@@ -144,10 +97,9 @@ public class PoliceTests : IDisposable
 		for (int seed = 0; ; seed++)
 		{
 			UnityEngine.Random.InitState(seed);
-			Run("click newGame", "wait 1");
+			NewGame();
 			if (City.GetDistricts().Any(d => d.authority == DistrictAuthority.Neutral && d.basement.rooms.Count > 0))
 				break;
-			Run("key Escape", "click MainMenu", "wait 1");
 		}
 		var market = City.GetDistricts().First(d => d.authority == DistrictAuthority.Neutral && d.basement.rooms.Count > 0);
 		var marketCell = NavigationBar.Instance.GetComponentsInChildren<DistrictCell>().Single(c => c.indexInNavBar == market.cityIndex);
@@ -159,12 +111,13 @@ public class PoliceTests : IDisposable
 		{
 			City.GetDistrictView(target).GetComponentsInChildren<Button>().Single(b => b.name == "OnAttackClicked").Press();
 			Run("wait 1", "click SelectAll", "click AttackClicked");
-			WaitUntil(() => target.authority == DistrictAuthority.Player);
+			Assert.True(RunUntil(() => target.authority == DistrictAuthority.Player, 120));
 		}
 
 		Assert.Single(market.basement.GetRooms<SellRoom>());
 		Assert.Equal(Color.magenta, marketCell.cells[0].color);
 		Assert.Equal(1, InspectionManager.Instance.inspectionManagerData.inspectionLevel);
 		Assert.True(GameWinScreen.instance.view.activeSelf);
+		Assert.False(GameOverScreen.instance.view.activeSelf);
 	}
 }

@@ -1,38 +1,11 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary> The app shell through the console player: menus, saving and continuing, navigation, music, errors. </summary>
-public class ShellTests : IDisposable
+public class ShellTests : Game
 {
-	readonly string folder = Path.Combine(Path.GetTempPath(), "shell-tests-" + Guid.NewGuid());
-
-	public ShellTests()
-	{
-		PlayerPrefs.folder = folder;
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Clear();
-		SceneManager.sceneBuilder = null;
-		Application.quitRequested = false;
-		LocalizationManager.Instance.SetLocale(LocalizationManager.Instance.GetSupportedLanguages()[0]);
-		PlayerPrefs.folder = null;
-		Directory.Delete(folder, true);
-	}
-
-	static string Run(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var command in commands)
-			Player.Run(command, output);
-		return output.ToString();
-	}
-
 	static string Buttons(string screen)
 	{
 		return screen.Split('\n').Last(line => line.StartsWith("buttons: "));
@@ -47,9 +20,9 @@ public class ShellTests : IDisposable
 	[Fact]
 	public void AContinuedGameKeepsTheStaffAssignmentsTheTakenDistrictAndTheInspectionLevel()
 	{
-		Player.Start();
 		// A hired employee is put to work on the free production place.
-		Run("click newGame", "wait 2", "touch employee_room_view(Clone)", "click RoomActionButton", "click hireButton", "click Close", "wait 20");
+		NewGame();
+		Run("wait 1", "touch employee_room_view(Clone)", "click RoomActionButton", "click hireButton", "click Close", "wait 20");
 		var police = City.GetDistricts().First(d => d.authority == DistrictAuthority.Police);
 		police.ChangeAuthority(DistrictAuthority.Player);
 		int policeIndex = police.cityIndex;
@@ -59,9 +32,7 @@ public class ShellTests : IDisposable
 		Assert.Equal(1, InspectionManager.Instance.inspectionManagerData.inspectionLevel);
 		Run("key Escape");
 
-		EngineHost.Clear();
-		Player.Start();
-		Run("click continueGame", "wait 1");
+		Continue();
 
 		Assert.Equal(assignments, Assignments());
 		Assert.Equal(DistrictAuthority.Player, City.GetDistrict(policeIndex).authority);
@@ -92,8 +63,8 @@ public class ShellTests : IDisposable
 	[Fact]
 	public void TheOptionsLanguageSwitchChangesTheMoneyLabel()
 	{
-		Player.Start();
-		Run("click newGame", "wait 1", "key Escape", "click Options", "click NextLanguage", "click ApplyChanges");
+		NewGame();
+		Run("key Escape", "click Options", "click NextLanguage", "click ApplyChanges");
 
 		Assert.Contains("moneyView: Деньги: $", Run("screen"));
 	}
@@ -111,8 +82,8 @@ public class ShellTests : IDisposable
 	[Fact]
 	public void ADistrictCellOfTheNavigationBarAndTheQKeyMoveTheCameraBetweenDistricts()
 	{
-		Player.Start();
-		Run("click newGame", "wait 1", "click DistrictCell(Clone) 4", "wait 2");
+		NewGame();
+		Run("click DistrictCell(Clone) 4", "wait 2");
 		Assert.Equal(City.GetDistrictView(3).transform.position.x, Camera.main.transform.position.x, 2);
 
 		Run("key Q", "wait 1");
@@ -122,8 +93,9 @@ public class ShellTests : IDisposable
 	[Fact]
 	public void ThePauseWindowLeadsToTheMainMenuWithTheGameToContinueAndQuitsAfterTheFeedbackQuestion()
 	{
-		Player.Start();
-		Assert.Contains("continueGame", Buttons(Run("click newGame", "wait 10", "key Escape", "click MainMenu", "screen")));
+		NewGame();
+		Assert.Contains("[PauseWindow]", Run("wait 9", "key Escape", "screen"));
+		Assert.Contains("continueGame", Buttons(Run("click MainMenu", "screen")));
 
 		Run("click continueGame", "wait 1", "key Escape", "click Quit");
 		Assert.Contains("caption: " + "give_feedback".Localize(), Run("screen"));
@@ -146,8 +118,7 @@ public class ShellTests : IDisposable
 	[Fact]
 	public void AnErrorOffersARestartThatReloadsTheGame()
 	{
-		Player.Start();
-		Run("click newGame", "wait 1");
+		NewGame();
 		int builds = Scenes.builds;
 
 		Debug.LogError("test error");

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,35 +10,12 @@ using Xunit;
 /// room by touching it, training, tiring and resting, the staff table, firing, and moving staff to another
 /// district by the transfer truck.
 /// </summary>
-public class StaffTests : IDisposable
+public class StaffTests : Game
 {
-	readonly string folder = Directory.CreateTempSubdirectory().FullName;
-
 	public StaffTests()
 	{
-		PlayerPrefs.folder = folder;
-		Player.Start();
-		Run("click newGame", "wait 1");
+		NewGame();
 	}
-
-	public void Dispose()
-	{
-		SelectionManager.ResetCurrentSelection();
-		EngineHost.Clear();
-		SceneManager.sceneBuilder = null;
-		PlayerPrefs.folder = null;
-		Directory.Delete(folder, true);
-	}
-
-	static string Run(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var command in commands)
-			Player.Run(command, output);
-		return output.ToString();
-	}
-
-	static District Home { get { return City.GetDistricts().Single(d => d.authority == DistrictAuthority.Player); } }
 
 	static List<Employee> Staff(District district) { return district.characterManager.GetCharacters<Employee>(); }
 
@@ -49,27 +23,9 @@ public class StaffTests : IDisposable
 
 	static string Name(Employee employee) { return StoryGenerator.Instance.GetNameByID(employee.GetEmployeeData().nameID); }
 
-	static int Money()
-	{
-		var label = EngineHost.objects.First(g => g != null && g.name == "moneyView").GetComponent<Text>().text;
-		return int.Parse(label.Substring(label.IndexOf('$') + 1));
-	}
-
 	static string Label(Component parent, string name)
 	{
 		return parent.GetComponentsInChildren<Text>().First(t => t.name == name).text;
-	}
-
-	/// <summary> Clicks the world at that point as the player's touch command does. </summary>
-	static void Touch(Vector3 point)
-	{
-		EventSystem.current.pointerOverUI = false;
-		Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
-		Player.Frame();
-		Input.SetMouseButton(0, true);
-		Player.Frame();
-		Input.SetMouseButton(0, false);
-		Player.Frame();
 	}
 
 	/// <summary> An employee is touched at the middle of its body, above the room it stands in. </summary>
@@ -77,13 +33,6 @@ public class StaffTests : IDisposable
 
 	/// <summary> A room or cell is touched at its upper edge, above the heads of those walking through it. </summary>
 	static void TouchTop(Component roomOrCell) { Touch(roomOrCell.transform.position + Vector3.up * 0.18f); }
-
-	static bool RunUntil(Func<bool> condition, float seconds)
-	{
-		for (float t = 0; t < seconds && !condition(); t += Player.FrameTime)
-			Player.Frame();
-		return condition();
-	}
 
 	static HireWindowItem[] OpenHireWindow()
 	{
@@ -261,9 +210,7 @@ public class StaffTests : IDisposable
 		Assert.Equal(target.basement.GetEntranceCell().CharacterPosition().x, target.characterManager.GetCharacter(data).transform.position.x, 1);
 
 		// The arrival is saved: the continued game has the employee in the target district.
-		EngineHost.Clear();
-		Player.Start();
-		Run("click continueGame", "wait 1");
+		Continue();
 		Assert.Contains(City.GetDistrict(target.cityIndex).characterManager.GetCharacters<Employee>(), e => Name(e) == name);
 	}
 }

@@ -1,10 +1,7 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,39 +9,9 @@ using Xunit;
 /// Trucks: in the console player's new game (the home district produces, a district taken by the
 /// player sells, a garage gives the truck), and in a bare scene of the parts trucks use.
 /// </summary>
-public class TruckTests : IDisposable
+public class TruckTests : Game
 {
 	const BindingFlags AnyField = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-	readonly string folder = Path.Combine(Path.GetTempPath(), "truck-tests-" + Guid.NewGuid());
-
-	public void Dispose()
-	{
-		TimeManager.UnfreezeTime();
-		SelectionManager.ResetCurrentSelection();
-		EngineHost.Clear();
-		SceneManager.sceneBuilder = null;
-		PlayerPrefs.folder = null;
-		if (Directory.Exists(folder))
-			Directory.Delete(folder, true);
-	}
-
-	static string Run(params string[] commands)
-	{
-		var output = new StringWriter();
-		foreach (var command in commands)
-			Player.Run(command, output);
-		return output.ToString();
-	}
-
-	/// <summary> A new game in the console player; the home district is the player's only one. </summary>
-	District NewGame()
-	{
-		PlayerPrefs.folder = folder;
-		Player.Start();
-		Run("click newGame", "wait 1");
-		return City.GetPlayerDistricts().Single();
-	}
 
 	/// <summary> Places the room on the first two free cells of the upper floor, as the room shop does. </summary>
 	static Room Build(District district, string roomName)
@@ -52,19 +19,6 @@ public class TruckTests : IDisposable
 		var cell = district.basement.cells.OfType<EmptyRoomCell>().First(c => c.id < district.basement.GetHorizontalSize() && c.rightNeighbour is EmptyRoomCell);
 		Assert.True(district.basement.TryPlaceRoom(cell, RoomSettings.GetAllRoomData().Single(r => r.name == roomName)));
 		return district.basement.rooms.Last();
-	}
-
-	/// <summary> Runs the game a second at a time until the condition holds, for at most the given seconds. </summary>
-	static void WaitUntil(Func<bool> condition, int seconds)
-	{
-		for (int i = 0; i < seconds && !condition(); i++)
-			Run("wait 1");
-		Assert.True(condition());
-	}
-
-	static int Money()
-	{
-		return int.Parse(Run("screen").Split('\n').Single(line => line.StartsWith("moneyView: ")).Split('$')[1]);
 	}
 
 	/// <summary> Sets a field that the scene fills in the inspector. </summary>
@@ -146,7 +100,7 @@ public class TruckTests : IDisposable
 		Build(home, "room_garage");
 
 		// The taken district makes nothing: what reaches its storage was made at home and carried.
-		WaitUntil(() => taken.storageManager.GetRawCount(StoragableType.Green) > 0, 180);
+		Assert.True(RunUntil(() => taken.storageManager.GetRawCount(StoragableType.Green) > 0, 180));
 		Assert.Equal(0, taken.basement.GetRoomCount<ProductionRoom>());
 	}
 
@@ -155,16 +109,14 @@ public class TruckTests : IDisposable
 	{
 		District home = NewGame();
 		Build(home, "room_garage");
-		WaitUntil(() => City.GetActiveTrucks().Count == 1, 60);
+		Assert.True(RunUntil(() => City.GetActiveTrucks().Count == 1, 60));
 		DeliveryTruck truck = City.GetActiveTrucks()[0];
 		truck.GetCurrentStorage().AddItem(StoragableType.Purple, 4);
 		truck.deliverySettings.destinationDistricts = new List<int> { home.cityIndex };
 		// Pausing saves the game.
 		Run("wait 10", "key Escape");
 
-		EngineHost.Clear();
-		Player.Start();
-		Run("click continueGame", "wait 1");
+		Continue();
 
 		truck = City.GetActiveTrucks().Single();
 		Assert.Equal(TruckState.Waiting, truck.state);
@@ -180,7 +132,7 @@ public class TruckTests : IDisposable
 		taken.ChangeAuthority(DistrictAuthority.Player);
 		Build(taken, "room_sell");
 		Build(home, "room_garage");
-		WaitUntil(() => City.GetActiveTrucks().Count == 1 && City.GetDstDistricts().Count == 2, 60);
+		Assert.True(RunUntil(() => City.GetActiveTrucks().Count == 1 && City.GetDstDistricts().Count == 2, 60));
 		DeliveryTruck truck = City.GetActiveTrucks()[0];
 		SelectionManager.RegisterSelection(truck.truckView);
 
@@ -197,7 +149,7 @@ public class TruckTests : IDisposable
 	{
 		Room garage = Build(NewGame(), "room_garage");
 		// The garage comes with a truck of its own; it has room for one more.
-		WaitUntil(() => City.GetActiveTrucks().Count == 1, 60);
+		Assert.True(RunUntil(() => City.GetActiveTrucks().Count == 1, 60));
 		int money = Money();
 		int price = ((DeliveryTruck)Settings.GetSettings<TruckSettings>().GetDeliveryTrucks().First()).price;
 
@@ -218,7 +170,7 @@ public class TruckTests : IDisposable
 	public void ADemolishedGarageTakesItsSlotsAway()
 	{
 		Room garage = Build(NewGame(), "room_garage");
-		WaitUntil(() => City.Instance.truckSlots > 0, 60);
+		Assert.True(RunUntil(() => City.Instance.truckSlots > 0, 60));
 
 		garage.DeleteRoom();
 

@@ -8,9 +8,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 	/// <summary>Host: the music ids PlayMusicPlaylist cycles through, in order.</summary>
 	public List<string> musicPlaylist = new List<string>();
 
-	/// <summary>Host: every audio id played, oldest first (the host clears it).</summary>
-	public static readonly List<string> playedAudioIDs = new List<string>();
-
 	readonly Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
 	AudioObject currentMusic;
 	int playlistIndex = -1;
@@ -64,14 +61,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 		return music != null ? music : null;
 	}
 
-	public static void StopMusic()
-	{
-		var controller = Instance;
-		if (controller.currentMusic != null)
-			controller.currentMusic.Stop();
-		controller.currentMusic = null;
-	}
-
 	public static void SetCategoryVolume(string name, float volume)
 	{
 		Instance.categoryVolumes[name] = volume;
@@ -104,7 +93,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 
 	static AudioObject CreateAudioObject(string audioID, float startTime)
 	{
-		playedAudioIDs.Add(audioID);
 		var sound = new GameObject("AudioObject " + audioID).AddComponent<AudioObject>();
 		sound.audioID = audioID;
 		sound.audioTime = startTime;

@@ -81,16 +81,6 @@ namespace DG.Tweening
 		{
 			switch (ease) {
 				case Ease.Linear: return t;
-				case Ease.InSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-				case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-				case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1f);
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-				case Ease.InCubic: return t * t * t;
-				case Ease.OutCubic: return (t - 1f) * (t - 1f) * (t - 1f) + 1f;
-				case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
-				case Ease.InBack: return t * t * (2.70158f * t - 1.70158f);
-				case Ease.OutBack: return (t - 1f) * (t - 1f) * (2.70158f * (t - 1f) + 1.70158f) + 1f;
 				// OutQuad: DOTween's default ease; it also stands in for the eases not modelled here.
 				default: return t * (2f - t);
 			}

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
 		Material m_Material;
 
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 
 		/// <summary>The shared UI material used when none is set.</summary>
 		public virtual Material defaultMaterial {

@@ -18,19 +18,18 @@ namespace UnityEngine.UI
 					m_TargetGraphic = GetComponent<Graphic>();
 				return m_TargetGraphic;
 			}
-			set { m_TargetGraphic = value; }
 		}
 
 		public Image image {
 			get { return targetGraphic as Image; }
-			set { targetGraphic = value; }
 		}
 
 		public virtual bool IsInteractable() { return interactable; }
 
 		protected bool IsActive() { return isActiveAndEnabled; }
 
-		public virtual void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
+		/// <summary>Nothing here keeps a selection.</summary>
+		public virtual void Select() { }
 
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{

@@ -26,8 +26,6 @@ namespace UnityEngine
 			set { persistentPath = value; }
 		}
 
-		public static bool isPlaying { get { return true; } }
-
 		/// <summary>Set by Quit(); the host ends the run when it sees it.</summary>
 		public static bool quitRequested;
 

@@ -4,11 +4,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public Color backgroundColor = Color.black;
 		public RenderTexture targetTexture;
 
 		/// <summary>The first live, enabled camera on an active object.</summary>
@@ -21,8 +18,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public void Render() { }
@@ -54,11 +49,6 @@ namespace UnityEngine
 		{
 			var cam = transform.position;
 			return new Vector3((position.x - cam.x) / (2f * HalfWidth) + 0.5f, (position.y - cam.y) / (2f * HalfHeight) + 0.5f, position.z - cam.z);
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
 		}
 
 		/// <summary>A ray along +z from the near plane under the screen point.</summary>

@@ -1,5 +1,5 @@
 // Stand-ins for UnityEngine.Component, Behaviour and MonoBehaviour (coroutines included), and the yield
-// instructions a coroutine may return: Coroutine, WaitForSeconds, WaitForEndOfFrame.
+// instructions a coroutine may return: Coroutine, WaitForSeconds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,18 +12,11 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return (object)m_GameObject != null ? m_GameObject.m_Transform : null; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-		public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 	}
 
 	public class Behaviour : Component
@@ -70,26 +63,6 @@ namespace UnityEngine
 			EngineHost.Step(coroutine);
 			return coroutine;
 		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.owner == this)
-				routine.done = true;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in EngineHost.coroutines)
-				if (c.owner == this && c.routine == routine)
-					c.done = true;
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineHost.StopCoroutines(this);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction
@@ -100,7 +73,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitFor;
 		internal double resumeAt;
@@ -110,7 +82,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.routine = routine;
 			stack.Push(routine);
 		}
 	}
@@ -121,10 +92,5 @@ namespace UnityEngine
 		internal readonly float m_Seconds;
 
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-	}
-
-	/// <summary>Resumes the coroutine in the next frame.</summary>
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
 	}
 }

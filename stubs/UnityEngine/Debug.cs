@@ -7,13 +7,10 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Application.Log(Text(message), "", LogType.Log); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Application.Log(Text(message), "", LogType.Warning); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Application.Log(Text(message), Environment.StackTrace, LogType.Error); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
 		public static void LogException(Exception exception)
 		{

@@ -9,33 +9,21 @@ namespace UnityEngine.EventSystems
 		/// <summary>The last EventSystem that woke, or a detached default one.</summary>
 		public static EventSystem current {
 			get { return currentSystem ?? (currentSystem = new EventSystem()); }
-			set { currentSystem = value; }
 		}
 
 		/// <summary>Host: whether the pointer is over a UI element.</summary>
 		public bool pointerOverUI;
 
-		public GameObject currentSelectedGameObject { get; private set; }
-
 		void Awake() { currentSystem = this; }
 
 		public bool IsPointerOverGameObject() { return pointerOverUI; }
-		public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 	}
 
-	public class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-
-	public class PointerEventData : BaseEventData
+	public class PointerEventData
 	{
 		public enum InputButton { Left, Right, Middle }
 
 		public Vector2 position;
 		public InputButton button;
-
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 }

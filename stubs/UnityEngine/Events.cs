@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 
 		/// <summary>Calls the listeners present when the call starts, in the order they were added.</summary>
 		public void Invoke()
@@ -29,7 +28,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 
 		/// <summary>Calls the listeners present when the call starts, in the order they were added.</summary>
 		public void Invoke(T0 arg0)

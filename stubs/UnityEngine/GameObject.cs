@@ -2,7 +2,6 @@
 // activity (SetActive / activeSelf / activeInHierarchy), AddComponent and the GetComponent family.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_ActiveSelf = true;
 
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 
@@ -61,8 +59,6 @@ namespace UnityEngine
 				EngineHost.RefreshSubtree(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		internal void Attach(Component c)
 		{
 			c.m_GameObject = this;
@@ -90,9 +86,8 @@ namespace UnityEngine
 				return null;
 			}
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var required in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (required != null && !required.IsAbstract && GetComponent(required) == null)
-						AddComponent(required);
+				if (req.m_Type0 != null && !req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null)
+					AddComponent(req.m_Type0);
 			var component = (Component)Activator.CreateInstance(componentType, true);
 			Attach(component);
 			if (component is MonoBehaviour mb && activeInHierarchy)
@@ -146,11 +141,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return components.FindAll(type.IsInstanceOfType).ToArray();
-		}
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		/// <summary>Depth first, this object first; inactive objects are skipped unless includeInactive.</summary>
@@ -168,23 +158,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			if (!includeInactive && !activeInHierarchy)
-				return null;
-			var found = GetComponent(type);
-			if (found != null)
-				return found;
-			foreach (var child in m_Transform.children) {
-				found = child.m_GameObject.GetComponentInChildren(type, includeInactive);
-				if (found != null)
-					return found;
-			}
-			return null;
-		}
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -212,15 +185,6 @@ namespace UnityEngine
 					return found;
 			}
 			return default(T);
-		}
-
-		/// <summary>The first active live GameObject with this name, or null.</summary>
-		public static GameObject Find(string name)
-		{
-			foreach (var go in EngineHost.liveObjects.ToArray())
-				if (!go.destroyed && go.m_Name == name && go.activeInHierarchy)
-					return go;
-			return null;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-ins for Unity's geometry value types: Rect, Bounds (axis-aligned box), Ray and Plane.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -13,34 +12,9 @@ namespace UnityEngine
 		public float height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) { x = position.x; y = position.y; width = size.x; height = size.y; }
 
-		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-		public Vector2 min { get { return new Vector2(xMin, yMin); } }
-		public Vector2 max { get { return new Vector2(xMax, yMax); } }
+		public Vector2 size { get { return new Vector2(width, height); } }
 		public float xMin { get { return Math.Min(x, x + width); } }
-		public float xMax { get { return Math.Max(x, x + width); } }
-		public float yMin { get { return Math.Min(y, y + height); } }
-		public float yMax { get { return Math.Max(y, y + height); } }
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-		}
 	}
 
 	[Serializable]
@@ -54,17 +28,8 @@ namespace UnityEngine
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
 		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
-
-		public void SetMinMax(Vector3 min, Vector3 max)
-		{
-			m_Extents = (max - min) * 0.5f;
-			m_Center = min + m_Extents;
-		}
-
-		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
+		public Vector3 min { get { return m_Center - m_Extents; } }
+		public Vector3 max { get { return m_Center + m_Extents; } }
 
 		public bool Contains(Vector3 point)
 		{
@@ -97,8 +62,6 @@ namespace UnityEngine
 			distance = (float)Math.Max(0, tmin);
 			return true;
 		}
-
-		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 
 	public struct Ray
@@ -108,12 +71,10 @@ namespace UnityEngine
 
 		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
 
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+		public Vector3 origin { get { return m_Origin; } }
+		public Vector3 direction { get { return m_Direction; } }
 
 		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
-
-		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}
 
 	public struct Plane
@@ -126,13 +87,6 @@ namespace UnityEngine
 			m_Normal = inNormal.normalized;
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
-
-		public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
-
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
 
 		/// <summary>Like Unity: false when parallel (enter 0) or when the plane is behind the ray (enter negative).</summary>
 		public bool Raycast(Ray ray, out float enter)

@@ -12,8 +12,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition { get; private set; }
-		public static Vector2 mouseScrollDelta { get { return new Vector2(0f, GetAxis("Mouse ScrollWheel")); } }
-		public static bool anyKey { get { return keys.Count > 0 || buttons.Count > 0; } }
 
 		// Host side. Axis values stay until set again (per-frame deltas such as "Mouse X" must be set back to 0).
 		public static void SetKey(KeyCode key, bool held) { if (held) keys.Add(key); else keys.Remove(key); }
@@ -31,11 +29,8 @@ namespace UnityEngine
 		}
 
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
-		public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName) && !lastButtons.Contains(buttonName); }
-		public static bool GetButtonUp(string buttonName) { return !buttons.Contains(buttonName) && lastButtons.Contains(buttonName); }
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }

@@ -37,7 +37,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetInstanceID() { return instanceId; }
 		public override int GetHashCode() { return instanceId; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override string ToString() { return name; }
@@ -76,40 +75,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var found = new List<T>();
-			foreach (var go in EngineHost.liveObjects.ToArray())
-				if (!go.destroyed && go.activeInHierarchy)
-					foreach (var c in go.components)
-						if (c is T t && !c.destroyed)
-							found.Add(t);
-			return found.ToArray();
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Clone(original, null, false, null, null);
+			return (T)Cloner.Clone(original, null, null);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)Cloner.Clone(original, null, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Clone(original, parent, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Clone(original, parent, false, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
+			return (T)Cloner.Clone(original, position, rotation);
 		}
 	}
 
@@ -127,7 +100,7 @@ namespace UnityEngine
 		static readonly Assembly engineAssembly = typeof(Object).Assembly;
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -148,18 +121,8 @@ namespace UnityEngine
 			root.m_Name = source.m_Name + "(Clone)";
 			var t = root.transform;
 			if (position.HasValue) {
-				if (parent != null)
-					t.SetParentRaw(parent);
 				t.position = position.Value;
 				t.rotation = rotation.Value;
-			} else if (parent != null) {
-				if (worldPositionStays) {
-					t.localPosition = source.transform.position;
-					t.localRotation = source.transform.rotation;
-					t.SetParent(parent, true);
-				} else {
-					t.SetParentRaw(parent);
-				}
 			} else {
 				t.localPosition = source.transform.position;
 				t.localRotation = source.transform.rotation;
@@ -174,7 +137,6 @@ namespace UnityEngine
 			var go = new GameObject(src.m_Name, true);
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			go.layer = src.layer;
-			go.tag = src.tag;
 			map[src] = go;
 			foreach (var c in src.components.ToArray()) {
 				if (c.destroyed)

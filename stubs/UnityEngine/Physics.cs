@@ -43,11 +43,6 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = -5;
 
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity)
-		{
-			return Raycast(ray, out _, maxDistance);
-		}
-
 		/// <summary>The nearest enabled collider on an active object that the ray enters within maxDistance (triggers
 		/// included, like Unity's default; a box the ray starts inside is not hit).</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)

@@ -54,7 +54,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, new JValue(value)); }
 		public static bool HasKey(string key) { return Prefs[key] != null; }
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.RemoveAll(); Save(); }
 
 		public static void Save()
 		{

@@ -19,14 +19,5 @@ namespace UnityEngine
 			if (max <= min) return min;
 			return rng.Next(min, max);
 		}
-
-		public static Vector2 insideUnitCircle {
-			get {
-				while (true) {
-					var p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (p.sqrMagnitude <= 1f) return p;
-				}
-			}
-		}
 	}
 }

@@ -7,10 +7,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		/// <summary>-1: the stand-in keeps no build list.</summary>
-		public int buildIndex { get; internal set; }
-
-		public bool IsValid() { return name != null; }
 	}
 
 	public static class SceneManager
@@ -18,7 +14,7 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Host: builds the scene of the given name into the emptied world.</summary>
 		public static Action<string> sceneBuilder;
 
-		static Scene active = new Scene { name = "", buildIndex = -1 };
+		static Scene active = new Scene { name = "" };
 
 		public static Scene GetActiveScene() { return active; }
 
@@ -28,7 +24,7 @@ namespace UnityEngine.SceneManagement
 		internal static void Load(string sceneName)
 		{
 			EngineHost.Clear();
-			active = new Scene { name = sceneName, buildIndex = -1 };
+			active = new Scene { name = sceneName };
 			if (sceneBuilder != null)
 				sceneBuilder(sceneName);
 		}

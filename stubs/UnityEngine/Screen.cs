@@ -6,8 +6,6 @@ namespace UnityEngine
 		public int width { get; set; }
 		public int height { get; set; }
 		public int refreshRate { get; set; }
-
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
 	}
 
 	public static class Screen
@@ -20,8 +18,8 @@ namespace UnityEngine
 			get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
 		}
 
-		/// <summary>The resolutions the (pretend) monitor supports; settable by the host.</summary>
-		public static Resolution[] resolutions { get; set; } = {
+		/// <summary>The resolutions the (pretend) monitor supports.</summary>
+		public static Resolution[] resolutions { get; } = {
 			new Resolution { width = 1024, height = 768, refreshRate = 60 },
 			new Resolution { width = 1280, height = 720, refreshRate = 60 },
 			new Resolution { width = 1600, height = 900, refreshRate = 60 },

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		/// <summary>Pivot in pixels from the rect's bottom-left corner.</summary>
 		public Vector2 pivot { get; private set; }
@@ -14,7 +13,7 @@ namespace UnityEngine
 		/// <summary>pivot is normalized (0..1) as in Unity.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit,
+			return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit,
 				pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
 		}
 

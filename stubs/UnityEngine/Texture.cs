@@ -1,5 +1,5 @@
 // Stand-ins for UnityEngine textures: Texture, Texture2D (pixels kept in memory, real PNG encoding),
-// RenderTexture (a blank target: black pixels), MovieTexture (play state only) and their enums.
+// RenderTexture (a blank target: black pixels), MovieTexture (no video) and their enums.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -23,25 +23,11 @@ namespace UnityEngine
 	{
 		Color32[] pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
 			pixels = new Color32[width * height];
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < width && y < height)
-				pixels[y * width + x] = ToColor32(color);
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			var c = pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
-			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 		}
 
 		/// <summary>Copies pixels from RenderTexture.active (a blank target reads as opaque black).</summary>
@@ -55,8 +41,6 @@ namespace UnityEngine
 						pixels[dy * width + dx] = active != null ? active.GetPixel32((int)source.x + x, (int)source.y + y) : new Color32(0, 0, 0, 255);
 				}
 		}
-
-		public void Apply() { }
 
 		/// <summary>A real 8-bit RGBA PNG of the pixels (row 0 of the texture is the bottom row of the image).</summary>
 		public byte[] EncodeToPNG()
@@ -85,12 +69,6 @@ namespace UnityEngine
 			WriteChunk(png, "IDAT", raw.ToArray());
 			WriteChunk(png, "IEND", new byte[0]);
 			return png.ToArray();
-		}
-
-		static Color32 ToColor32(Color c)
-		{
-			return new Color32((byte)Math.Round(Math.Clamp(c.r, 0f, 1f) * 255), (byte)Math.Round(Math.Clamp(c.g, 0f, 1f) * 255),
-				(byte)Math.Round(Math.Clamp(c.b, 0f, 1f) * 255), (byte)Math.Round(Math.Clamp(c.a, 0f, 1f) * 255));
 		}
 
 		static void WriteInt(byte[] buffer, int offset, int value)
@@ -142,12 +120,10 @@ namespace UnityEngine
 		internal Color32 GetPixel32(int x, int y) { return new Color32(0, 0, 0, 255); }
 	}
 
-	/// <summary>Keeps the play state only; there is no video.</summary>
+	/// <summary>There is no video: Play shows nothing.</summary>
 	public class MovieTexture : Texture
 	{
 		public bool loop;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
 	}
 }

@@ -8,12 +8,10 @@ namespace UnityEngine
 
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 
 		public static float time { get { return (float)time_; } }
 		public static double timeAsDouble { get { return time_; } }
-		public static float unscaledTime { get { return (float)unscaledTime_; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledTime_; } }
 		public static float timeSinceLevelLoad { get { return (float)(time_ - levelStart); } }
 
@@ -21,7 +19,7 @@ namespace UnityEngine
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			unscaledTime_ += dt;
 			time_ += deltaTime;
 		}

@@ -1,12 +1,11 @@
 // Stand-ins for UnityEngine.Transform (hierarchy, local and world position / rotation / scale as a chain of
 // translate-rotate-scale) and RectTransform (anchors, pivot, size; anchoredPosition is localPosition's x and y).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform m_Parent;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -19,30 +18,11 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public Transform root {
-			get {
-				var t = this;
-				while (t.m_Parent != null)
-					t = t.m_Parent;
-				return t;
-			}
-		}
-
-		public int childCount { get { return children.Count; } }
-
 		public Transform GetChild(int index)
 		{
 			if (index < 0 || index >= children.Count)
 				throw new UnityException("Transform child out of bounds");
 			return children[index];
-		}
-
-		public Transform Find(string n)
-		{
-			foreach (var child in children)
-				if (child.name == n)
-					return child;
-			return null;
 		}
 
 		public bool IsChildOf(Transform parent)
@@ -52,21 +32,6 @@ namespace UnityEngine
 					return true;
 			return false;
 		}
-
-		public int GetSiblingIndex() { return m_Parent != null ? m_Parent.children.IndexOf(this) : 0; }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent == null)
-				return;
-			m_Parent.children.Remove(this);
-			m_Parent.children.Insert(Mathf.Clamp(index, 0, m_Parent.children.Count), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -103,18 +68,11 @@ namespace UnityEngine
 				p.children.Add(this);
 		}
 
-		public void DetachChildren()
-		{
-			foreach (var child in children.ToArray())
-				child.SetParent(null, true);
-		}
-
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return m_Parent != null ? m_Parent.TransformPoint(m_LocalPosition) : m_LocalPosition; }
@@ -126,16 +84,10 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent != null ? Quaternion.Inverse(m_Parent.rotation) * value : value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		/// <summary>The product of the local scales up the chain (exact while rotations are about z or none).</summary>
 		public Vector3 lossyScale {
 			get { return m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale; }
 		}
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		/// <summary>From this transform's local space to world space.</summary>
 		public Vector3 TransformPoint(Vector3 point)
@@ -151,9 +103,6 @@ namespace UnityEngine
 			p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
-
-		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 	}
 
 	public class RectTransform : Transform
@@ -168,7 +117,6 @@ namespace UnityEngine
 		public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
 		public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 
 		public Vector2 anchoredPosition {
 			get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
@@ -182,16 +130,6 @@ namespace UnityEngine
 				Vector2 offset = value - offsetMin;
 				m_SizeDelta -= offset;
 				anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
-			}
-		}
-
-		/// <summary>The upper right corner relative to the anchors.</summary>
-		public Vector2 offsetMax {
-			get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-			set {
-				Vector2 offset = value - offsetMax;
-				m_SizeDelta += offset;
-				anchoredPosition += Vector2.Scale(offset, m_Pivot);
 			}
 		}
 
@@ -216,7 +154,6 @@ namespace UnityEngine
 
 	public class UnityException : Exception
 	{
-		public UnityException() { }
 		public UnityException(string message) : base(message) { }
 	}
 }
