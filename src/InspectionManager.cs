@@ -99,17 +99,18 @@ public class InspectionManager : PersistantBehaviour {
 	}
 
 	/// <summary>
-	/// Does nothing until the cooldown has run out; a successful call resets it to zero, so deaths
-	/// in quick succession send only one car.
+	/// Does nothing until the cooldown has run out, nor while the police hold no district to send a
+	/// car from; a successful call resets it to zero, so deaths in quick succession send only one car.
 	/// </summary>
 	public void SendCopCar(District district) {
 		if (inspectionManagerData.waitProgress >= inspectionManagerData.waitTime) {
+			var originDistrict = GetOriginDistrict();
+			if (originDistrict == null) {
+				return;
+			}
 			Debug.Log("Sending car to " + district);
 			inspectionManagerData.waitProgress = 0f;
 			var targetDistrict = district;
-			// Needs at least one police district; with none, the random pick has nothing to
-			// return.
-			var originDistrict = GetOriginDistrict();
 
 			var car = City.CreateTruck("police_car").truckView;
 			car.transform.position = City.GetDistrictView(originDistrict).transform.position;
@@ -150,7 +151,7 @@ public class InspectionManager : PersistantBehaviour {
 				districts.Add(district);
 			}
 		}
-		return districts[Random.Range(0, districts.Count)];
+		return districts.Count > 0 ? districts[Random.Range(0, districts.Count)] : null;
 	}
 
 	private Troup GetInspection() {
