@@ -64,12 +64,12 @@ public class Fighter : MonoBehaviour {
     }
 
     private void OnTriggerEnter(Collider other) {
-        // Only an unpaired, non-neutral fighter engages, and only an unpaired target of the
+        // Only an unpaired, non-neutral fighter engages, and only a living, unpaired target of the
         // configured enemy faction.
         if (fightCollider.isTrigger && fightCollider.enabled && GetFraction() != DistrictAuthority.Neutral && opponent == null) {
             Fighter otherFighter = other.GetComponent<Fighter>();
             if (otherFighter != null) {
-                if (otherFighter.opponent == null && otherFighter.GetFraction() != DistrictAuthority.Neutral && otherFighter.GetFraction() == enemyFraction) {
+                if (otherFighter.opponent == null && otherFighter.Health > 0 && otherFighter.GetFraction() != DistrictAuthority.Neutral && otherFighter.GetFraction() == enemyFraction) {
                     SetupFight(otherFighter);
                 }
             }
