@@ -99,7 +99,7 @@ public class City : PersistantBehaviour
 
     /// <summary>
     /// Rebuilds from the saved JSON. Districts must exist before trucks, because each truck is
-    /// placed at the garage of the main district.
+    /// placed at a garage of the player's.
     /// </summary>
     protected override void Load()
     {
@@ -113,7 +113,7 @@ public class City : PersistantBehaviour
             // Each saved truck is cloned before it gets a view, so the deserialized object is not
             // the key used in the view map.
             var truck = CreateTruck(truckSave.Clone());
-            truck.truckView.transform.position = new Vector3(GetDistrict(mainDistrictIndex).basement.GetGarageRoom().transform.position.x
+            truck.truckView.transform.position = new Vector3(GetDistricts().Where(d => d.authority == DistrictAuthority.Player).Select(d => d.basement.GetGarageRoom()).First(g => g != null).transform.position.x
                 , truck.truckView.transform.position.y
                 , truck.truckView.transform.position.z);
             // Reloaded trucks start Idle wherever they were when saved.
@@ -260,7 +260,7 @@ public class City : PersistantBehaviour
     }
 
     /// <summary>
-    /// Get the index of the main district, starting position of the trucks.
+    /// Get the index of the main district, where the camera starts.
     /// </summary>
     public static int GetMainDistrictIndex()
     {
@@ -575,7 +575,7 @@ public class City : PersistantBehaviour
                         }
                     }
 
-                    // The first district placed becomes the main district, where trucks start.
+                    // The first district placed becomes the main district, where the camera starts.
                     if (mainDistrictIndex == -1)
                     {
                         mainDistrictIndex = rndIndex;
