@@ -74,6 +74,59 @@ public class PoliceTests : Game
 	}
 
 	[Fact]
+	public void WithEveryPoliceDistrictTakenAJunkiesDeathSendsNoCarAndRaisesNoError()
+	{
+		var home = NewGame();
+		foreach (var police in City.GetDistricts().Where(d => d.authority == DistrictAuthority.Police).ToList())
+		{
+			City.GetDistrictView(police).GetComponentsInChildren<Button>().Single(b => b.name == "OnAttackClicked").Press();
+			Run("wait 1", "click SelectAll", "click AttackClicked");
+			Assert.True(RunUntil(() => police.authority == DistrictAuthority.Player, 120));
+		}
+		var data = InspectionManager.Instance.inspectionManagerData;
+		data.waitProgress = data.waitTime;
+		// The junkies queue at once, never turn angry and die of the wait.
+		var junkies = home.characterManager.GetCharacters<Junkie>();
+		foreach (var junkie in junkies.Select(j => j.GetJunkieData()))
+		{
+			junkie.maxTimeBetweenDoses = junkie.maxWaitTime = junkie.agressionChance = 0;
+			junkie.injurySpeed = 1000;
+		}
+		int count = junkies.Count;
+
+		Assert.True(RunUntil(() => home.characterManager.GetCharacters<Junkie>().Count < count, 60));
+		Run("wait 1");
+
+		Assert.Equal(0, PoliceCars());
+		Assert.True(data.waitProgress >= data.waitTime);
+		Assert.DoesNotContain("[ModalWindow]", Run("screen"));
+	}
+
+	[Fact]
+	public void TheWinnerOverAnAngryJunkieDoesNotPairWithItsCorpseAndGoesBackToWork()
+	{
+		var home = NewGame();
+		Assert.True(RunUntil(() => home.characterManager.GetCharacters<Junkie>().Count > 0, 60));
+		// It turns angry at once and falls to the first kick.
+		var junkie = home.characterManager.GetCharacters<Junkie>()[0].GetJunkieData();
+		junkie.maxTimeBetweenDoses = junkie.maxWaitTime = 0;
+		junkie.agressionChance = 1;
+		junkie.currentHealth = 1;
+		var staff = home.characterManager.GetCharacters<Employee>().Select(e => e.GetComponent<Fighter>()).ToList();
+		Assert.True(RunUntil(() => staff.Any(f => f.HasOpponent()), 60));
+		var winner = staff.Single(f => f.HasOpponent());
+
+		// It falls right beside the winner.
+		home.characterManager.GetCharacters<Junkie>()[0].transform.position = winner.transform.position;
+
+		Assert.True(RunUntil(() => junkie.currentHealth <= 0, 30));
+		Run("wait 1");
+
+		Assert.False(winner.HasOpponent());
+		Assert.NotEqual(CharacterState.Fighting, winner.GetComponent<CharacterStateMachine>().GetCurrentState());
+	}
+
+	[Fact]
 	public void FightingARaidWithNoStaffHandsTheLastDistrictToThePoliceAndTheGameIsLost()
 	{
 		var home = NewGame();

@@ -125,6 +125,24 @@ public class TruckTests : Game
 	}
 
 	[Fact]
+	public void AGameWhoseOnlyGarageIsInATakenDistrictContinuesWithItsTruckAtThatGarageAndSavesAgain()
+	{
+		NewGame();
+		District taken = City.GetDistricts().First(d => d.authority == DistrictAuthority.Neutral);
+		taken.ChangeAuthority(DistrictAuthority.Player);
+		float garage = Build(taken, "room_garage").transform.position.x;
+		Assert.True(RunUntil(() => City.GetActiveTrucks().Count == 1, 60));
+		Run("wait 10", "key Escape");
+
+		Continue();
+
+		Assert.Equal(garage, City.GetActiveTrucks().Single().truckView.transform.position.x);
+		Assert.Equal("districtLabel: 2 / 5", Label("districtLabel"));
+		// The load ran to its end, so the game saves again.
+		Assert.False(PersistanceManager.isLoadingFromSave);
+	}
+
+	[Fact]
 	public void TheTruckPanelChoosesTheDistrictsTheTruckDeliversTo()
 	{
 		District home = NewGame();
