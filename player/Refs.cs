@@ -33,7 +33,7 @@ public static partial class Scenes
 
 	static void GameScene()
 	{
-		var cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraController));
+		var cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraController), typeof(Screener));
 		cam.transform.position = new Vector3(0, 0, -10);
 		singletons.Add(cam.GetComponent<CameraController>());
 		// Moves snap to whole pixels, at 100 pixels a unit.
@@ -47,6 +47,17 @@ public static partial class Scenes
 			typeof(GameOverScreen), typeof(GameWinScreen), typeof(ErrorWatchdog), typeof(DebugInterface), typeof(GroundSetup),
 			typeof(BackgroundLayerComposer), typeof(ParallaxEffect) })
 			singletons.Add(Obj(type.Name, null, type).GetComponent(type));
+		// The debug interface's views start hidden; the control view's buttons change the resolution and take a
+		// screenshot, the info view holds the labels.
+		var debug = singletons.OfType<DebugInterface>().First();
+		debug.controlView = Obj("controlView", debug.transform, typeof(Image));
+		debug.infoView = Obj("infoView", debug.transform, typeof(Image));
+		Wire(debug, "SetRecordResolution", debug.controlView.transform);
+		Wire(cam.GetComponent<Screener>(), "SaveCameraToPNG", debug.controlView.transform);
+		foreach (var label in new[] { "inspectionLevel", "copsCount", "bribeAmount", "inspectionTime" })
+			Set(debug, label, Label(debug.infoView.transform, label, ""));
+		debug.controlView.SetActive(false);
+		debug.infoView.SetActive(false);
 		var nav = Obj("NavigationBar", null, typeof(NavScrollbar), typeof(NavigationBar)).GetComponent<NavigationBar>();
 		// Moving the bar (a click on a district cell) moves the camera.
 		nav.GetComponent<Scrollbar>().onValueChanged.AddListener(nav.MoveCameraToDistrict);

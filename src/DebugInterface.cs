@@ -33,4 +33,21 @@ public class DebugInterface : MonoBehaviour
 		// Fetched once in Awake and kept for the lifetime of this object.
 		inspectionSetting = Settings.GetSettings<InspectionSettings>();
 	}
+
+	private void Update()
+	{
+		if (Input.GetKeyDown(controlToggleKey))
+			controlView.SetActive(!controlView.activeSelf);
+		if (Input.GetKeyDown(infoToggleKey))
+			infoView.SetActive(!infoView.activeSelf);
+		if (infoView.activeSelf)
+		{
+			// The cops and the bribe are drawn from the level's curves as a raid draws them, anew each frame.
+			var data = inspectionManager.inspectionManagerData;
+			inspectionLevel.text = data.inspectionLevel.ToString();
+			copsCount.text = inspectionSetting.troupsCount.GetIntegerValue(data.inspectionLevel).ToString();
+			bribeAmount.text = Mathf.FloorToInt(inspectionSetting.bribeAmount.GetValue(data.inspectionLevel).FloorToSpecificInt(50)).ToString();
+			inspectionTime.text = (data.waitTime - data.waitProgress).ToString("0.");
+		}
+	}
 }

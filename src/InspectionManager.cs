@@ -54,6 +54,7 @@ public class InspectionManager : PersistantBehaviour {
 	protected override void Init() {
 		inspectionManagerData = new InspectorManagerData();
 		inspectionManagerData.waitTime = settings.attacksWaitTime.GetValue(inspectionManagerData.inspectionLevel);
+		copLevelLabel.text = inspectionManagerData.inspectionLevel.ToString();
 	}
 
 	/// <summary>

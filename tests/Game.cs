@@ -19,6 +19,7 @@ public abstract class Game : IDisposable
 	protected Game()
 	{
 		PlayerPrefs.folder = folder;
+		Application.persistentDataPath = folder;
 		// The same city and the same citizens' walks on every run.
 		UnityEngine.Random.InitState(0);
 	}
@@ -33,6 +34,7 @@ public abstract class Game : IDisposable
 		Application.quitRequested = false;
 		LocalizationManager.Instance.SetLocale(LocalizationManager.Instance.GetSupportedLanguages()[0]);
 		PlayerPrefs.folder = oldFolder;
+		Application.persistentDataPath = null;
 		Directory.Delete(folder, true);
 	}
 

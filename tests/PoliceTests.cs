@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -71,6 +72,21 @@ public class PoliceTests : Game
 		SendCopCar(Home);
 		InspectionManager.Instance.SendCopCar(Home);
 		Assert.Equal(1, PoliceCars());
+	}
+
+	[Fact]
+	public void ANewGameShowsLevelZeroAndTheDebugKeysShowTheCurrentLevelsFiguresAndTakeAScreenshot()
+	{
+		NewGame();
+		Assert.Equal("copLevelLabel: 0", Label("copLevelLabel"));
+		InspectionManager.Instance.inspectionManagerData.inspectionLevel = 3;
+
+		Run("key I");
+
+		Assert.Equal("inspectionLevel: 3", Label("inspectionLevel"));
+		Assert.InRange(int.Parse(Label("bribeAmount").Split(' ')[1]), 1000, 1400);
+		Run("key H", "click SaveCameraToPNG");
+		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(folder, "screenshot.png")).Take(4));
 	}
 
 	[Fact]
