@@ -58,6 +58,7 @@ public static class Player
 				case "wait": Frames(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "click": Click(arg, output); break;
 				case "touch": Touch(arg, output); break;
+				case "drag": Drag(arg); break;
 				case "key": Key(arg); break;
 				case "screen": Screen(output); break;
 				case "list":
@@ -123,6 +124,22 @@ public static class Player
 		Input.SetMousePosition(Camera.main.WorldToScreenPoint(go.transform.position));
 		Frame();
 		Input.SetMouseButton(0, true);
+		Frame();
+		Input.SetMouseButton(0, false);
+		Frame();
+	}
+
+	/// <summary> Drags from the pointer by DX,DY pixels over a few frames (button down, moves, up), as the camera is panned. </summary>
+	static void Drag(string arg)
+	{
+		var words = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		var step = new Vector3(float.Parse(words[0], CultureInfo.InvariantCulture), words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 0, 0) / 5;
+		Input.SetMouseButton(0, true);
+		for (int i = 0; i < 5; i++)
+		{
+			Frame();
+			Input.SetMousePosition(Input.mousePosition + step);
+		}
 		Frame();
 		Input.SetMouseButton(0, false);
 		Frame();

@@ -48,7 +48,8 @@ public static partial class Scenes
 			typeof(BackgroundLayerComposer), typeof(ParallaxEffect) })
 			singletons.Add(Obj(type.Name, null, type).GetComponent(type));
 		var nav = Obj("NavigationBar", null, typeof(NavScrollbar), typeof(NavigationBar)).GetComponent<NavigationBar>();
-		// Moving the bar (a click on a district cell) moves the camera.
+		// The bar follows the camera; moving it (a click on a district cell) moves the camera.
+		nav.analogControl = true;
 		nav.GetComponent<Scrollbar>().onValueChanged.AddListener(nav.MoveCameraToDistrict);
 		singletons.Add(nav);
 		// Closed until a selection offers an action.

@@ -83,11 +83,23 @@ public class ShellTests : Game
 	public void ADistrictCellOfTheNavigationBarAndTheQKeyMoveTheCameraBetweenDistricts()
 	{
 		NewGame();
-		Run("click DistrictCell(Clone) 4", "wait 2");
+		// Clicked again after panning away, the cell brings the camera back.
+		Run("click DistrictCell(Clone) 4", "wait 2", "key RightArrow 3", "click DistrictCell(Clone) 4", "wait 2");
 		Assert.Equal(City.GetDistrictView(3).transform.position.x, Camera.main.transform.position.x, 2);
 
 		Run("key Q", "wait 1");
 		Assert.Equal(City.GetDistrictView(2).transform.position.x, Camera.main.transform.position.x, 2);
+	}
+
+	[Fact]
+	public void ADragPansTheCameraAndTouchesNothing()
+	{
+		NewGame();
+		float x = Camera.main.transform.position.x;
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(Home.basement.GetEntranceCell().transform.position));
+		Run("drag 100");
+		Assert.NotEqual(x, Camera.main.transform.position.x);
+		Assert.Null(SelectionManager.GetCurrentSelection());
 	}
 
 	[Fact]
