@@ -47,6 +47,11 @@ public static partial class Scenes
 			typeof(GameOverScreen), typeof(GameWinScreen), typeof(ErrorWatchdog), typeof(DebugInterface), typeof(GroundSetup),
 			typeof(BackgroundLayerComposer), typeof(ParallaxEffect) })
 			singletons.Add(Obj(type.Name, null, type).GetComponent(type));
+		// Decor on empty cells and decor rooms: a middle one on one cell in five, a bottom one on one in four.
+		var decor = singletons.OfType<DecorBuilder>().First();
+		Set(decor, "decorChance", 0.5f);
+		Set(decor, "middleDecorChance", 0.4f);
+		Set(decor, "bottomDecorChance", 0.5f);
 		var nav = Obj("NavigationBar", null, typeof(NavScrollbar), typeof(NavigationBar)).GetComponent<NavigationBar>();
 		// Moving the bar (a click on a district cell) moves the camera.
 		nav.GetComponent<Scrollbar>().onValueChanged.AddListener(nav.MoveCameraToDistrict);

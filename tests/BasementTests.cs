@@ -73,6 +73,18 @@ public class BasementTests : Game
 	}
 
 	[Fact]
+	public void ADecorRoomOfAShippedLayoutPutsDecorOnItsCellsOnceBuilt()
+	{
+		ContinueShippedDistricts();
+
+		var room = City.GetDistricts().SelectMany(d => d.basement.rooms).First(r => r.GetRoomData() is DecorRoomData);
+		for (int i = 0; i < room.GetRoomData().size; i++)
+			Assert.Contains(room.GetRoomCell(i).GetComponentsInChildren<Transform>(), t => t.name == "Decor");
+		// The scene's chances put decor sprites on some of the city's cells.
+		Assert.Contains(EngineHost.objects, g => g != null && g.transform.parent != null && g.transform.parent.name == "Decor" && g.GetComponent<SpriteRenderer>().sprite != null);
+	}
+
+	[Fact]
 	public void StartStaffWorkInTheirRoomsAndAreSavedThere()
 	{
 		ContinueShippedDistricts();
