@@ -58,6 +58,11 @@ public static partial class Scenes
 			Set(debug, label, Label(debug.infoView.transform, label, ""));
 		debug.controlView.SetActive(false);
 		debug.infoView.SetActive(false);
+		// Decor on empty cells and decor rooms: a middle one on one cell in five, a bottom one on one in four.
+		var decor = singletons.OfType<DecorBuilder>().First();
+		Set(decor, "decorChance", 0.5f);
+		Set(decor, "middleDecorChance", 0.4f);
+		Set(decor, "bottomDecorChance", 0.5f);
 		var nav = Obj("NavigationBar", null, typeof(NavScrollbar), typeof(NavigationBar)).GetComponent<NavigationBar>();
 		// The bar follows the camera; moving it (a click on a district cell) moves the camera.
 		nav.analogControl = true;
