@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Turns a click on the world into ProcessTouch on the touchable under the pointer, and the pointer
 /// moving onto or off a hoverable into OnHoverIn / OnHoverOut. The object is found by a ray from
-/// the main camera through the pointer; the nearest collider hit wins, and its GameObject must
-/// carry the ITouchable. Clicks and hovering over the UI never reach the world.
+/// the main camera through the pointer; the nearest collider hit wins (trigger volumes, such as a
+/// fighter's, never take a click), and its GameObject must carry the ITouchable. Clicks and
+/// hovering over the UI never reach the world.
 /// </summary>
 public class TouchController : MonoBehaviour
 {
@@ -72,7 +73,7 @@ public class TouchController : MonoBehaviour
     private T GetUnderPointer<T>() where T : class
     {
         RaycastHit hit;
-        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
         {
             return hit.collider.GetComponent<T>();
         }

@@ -62,6 +62,18 @@ public class StaffTests : Game
 	}
 
 	[Fact]
+	public void AClickOnARoomReachesItThroughTheFightTriggerOfACharacterInFront()
+	{
+		var room = Home.basement.GetRooms<EmployeeRoom>()[0].GetRoom();
+		// Its body is off, its fight trigger stands in front of the room's middle.
+		Home.characterManager.GetCharacters<Citizen>()[0].transform.position = room.transform.position - Vector3.up * 0.1f;
+
+		Touch(room.transform.position);
+
+		Assert.Same(room, SelectionManager.GetCurrentSelection());
+	}
+
+	[Fact]
 	public void AHireIsChargedItsPriceComesInAtTheEntranceTakesTheFreeWorkplaceAndANewCandidateComesADayLater()
 	{
 		var candidates = OpenHireWindow();

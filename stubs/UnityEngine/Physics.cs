@@ -39,18 +39,22 @@ namespace UnityEngine
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
+	public enum QueryTriggerInteraction { UseGlobal, Ignore }
+
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
 
 		/// <summary>The nearest enabled collider on an active object that the ray enters within maxDistance (triggers
-		/// included, like Unity's default; a box the ray starts inside is not hit).</summary>
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		/// included, like Unity's default, unless Ignore is asked; a box the ray starts inside is not hit).</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
+			QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			hitInfo = default(RaycastHit);
 			bool hit = false;
 			foreach (var c in EngineHost.colliders) {
-				if (c.destroyed || !c.enabled || !c.m_GameObject.activeInHierarchy || (layerMask & (1 << c.m_GameObject.layer)) == 0)
+				if (c.destroyed || !c.enabled || !c.m_GameObject.activeInHierarchy || (layerMask & (1 << c.m_GameObject.layer)) == 0
+					|| c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore)
 					continue;
 				var box = c.bounds;
 				if (box.Contains(ray.origin) || !box.IntersectRay(ray, out float distance) || distance > maxDistance)
