@@ -39,7 +39,7 @@ public class RoomShopItem : ShopItem, IUIContainerItem {
         // Needs enough money, plus enough free electricity unless the room makes electricity or
         // uses none.
         return Profile.Instance.CanProcessTransaction(-roomData.price)
-               && (City.GetCurrentDistrict().resourceManager.GetElectricityFreeSlots() >= roomData.electricityConsumption
+               && (SingletonMonoBehaviour<UIManager>.Instance.GetWindow<RoomShopWindow>().GetBuildingDistrict().resourceManager.GetElectricityFreeSlots() >= roomData.electricityConsumption
                    || roomData is ElectricityRoomData
                    || roomData.electricityConsumption == 0);
     }

@@ -67,7 +67,7 @@ public class RoomShopWindow : ShopWindow {
         descElcBacking.gameObject.SetActive(selectedRoomData.electricityConsumption != 0);
         // Unlike IsAvailableForPurchase, an electricity room that lacks free slots is still marked
         // red here.
-        if (City.GetCurrentDistrict().resourceManager.GetElectricityFreeSlots() >= selectedRoomData.electricityConsumption
+        if (GetBuildingDistrict().resourceManager.GetElectricityFreeSlots() >= selectedRoomData.electricityConsumption
             || selectedRoomData.electricityConsumption == 0) {
             descElcBacking.color = descBackNormalColor;
         } else {
@@ -99,6 +99,15 @@ public class RoomShopWindow : ShopWindow {
 
     public void SetBuildingCell(EmptyRoomCell cell) {
         buildingCell = cell;
+        // The window opens before the cell is set: its checks are made again for the cell's district.
+        UpdateElementsState();
+    }
+
+    /// <summary>
+    /// The district of the cell the room is bought for; the viewed one until a cell is set.
+    /// </summary>
+    public District GetBuildingDistrict() {
+        return buildingCell ? buildingCell.district : City.GetCurrentDistrict();
     }
 
     private RoomData selectedRoomData;
@@ -142,7 +151,7 @@ public class RoomShopWindow : ShopWindow {
                 // which is presumably the first row.
                 if (!(selectedRoomData is SellRoomData || selectedRoomData is GarageRoomData)
                     || buildingCell.id < buildingCell.district.districtSettings.horizontalSize) {
-                    if (City.GetCurrentDistrict().basement.TryPlaceRoom(buildingCell, selectedRoomData)) {
+                    if (buildingCell.district.basement.TryPlaceRoom(buildingCell, selectedRoomData)) {
                         Profile.Instance.TryProcessTransaction(-selectedRoomData.price);
                         SelectionManager.ResetCurrentSelection();
 

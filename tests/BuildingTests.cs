@@ -169,6 +169,24 @@ public class BuildingTests : Game
 	}
 
 	[Fact]
+	public void ARoomBoughtForACellOfAnotherDistrictIsBuiltThereWhereverTheCameraStandsAndIsSaved()
+	{
+		var home = Basement;
+		var taken = City.GetDistricts().First(d => d.authority == DistrictAuthority.Neutral);
+		taken.ChangeAuthority(DistrictAuthority.Player);
+		int rooms = taken.basement.rooms.Count, homeRooms = home.rooms.Count;
+
+		// The camera stays on the home district.
+		OpenShopOn(taken.basement.cells.OfType<EmptyRoomCell>().First(c => taken.basement.IsInUpperFloor(c.id)));
+		Run("click placeButton", "wait 10", "key Escape");
+
+		Assert.Equal(rooms + 1, taken.basement.rooms.Count);
+		Assert.Equal(homeRooms, home.rooms.Count);
+		Continue();
+		Assert.Equal(rooms + 1, City.GetDistrict(taken.cityIndex).basement.rooms.Count);
+	}
+
+	[Fact]
 	public void TheShopRefusesARoomThatTheDistrictHasNoPowerFor()
 	{
 		var shop = OpenShopOn(Basement.cells.OfType<EmptyRoomCell>().First(c => Basement.IsInUpperFloor(c.id)));
