@@ -133,6 +133,7 @@ public static partial class Scenes
 		["CharacterAvatarsGenerator.singleAvatars"] = c => PerSkin(c, "singleAvatars"),
 		["DistrictView.moveButton"] = c => Wire(c, "MoveHereClicked"),
 		["DistrictView.attackButton"] = c => Wire(c, "OnAttackClicked"),
+		["TruckContextView.items"] = c => GoodsToggles((TruckContextView)c),
 	};
 
 	/// <summary> Buttons named after their field that call a method of their owner, as the editor wires them. </summary>
@@ -149,6 +150,9 @@ public static partial class Scenes
 		["HireWindow.rerollButton"] = "Reroll",
 		["MoveCharactersWindow.actionButton"] = "MoveClicked",
 		["CharacterContextView.fireButton"] = "Fire",
+		["DistrictManagementWindow.applyButton"] = "OnApplyClick",
+		["DistrictManagementWindow.selectAllButton"] = "SelectAll",
+		["DistrictManagementWindow.selectNoneButton"] = "SelectNone",
 	};
 
 	/// <summary> A prefab of that class, named after it. </summary>
@@ -198,7 +202,7 @@ public static partial class Scenes
 		Field(target, field).SetValue(target, value);
 	}
 
-	/// <summary> The object's own button calls the method, as the editor wires it. </summary>
+	/// <summary> The object's own button or toggle calls the method, as the editor wires it. </summary>
 	static GameObject OnClick(GameObject go, Component target, string method)
 	{
 		var relay = go.AddComponent<Relay>();
@@ -228,6 +232,15 @@ public static partial class Scenes
 		var toggle = Child<Toggle>(window.transform, "x2scale");
 		toggle.onValueChanged.AddListener(window.SetX2Scale);
 		return toggle;
+	}
+
+	/// <summary> The goods toggles (in the view) copy their states to the truck when one changes. </summary>
+	static Toggle[] GoodsToggles(TruckContextView owner)
+	{
+		var toggles = (Toggle[])Default(typeof(Toggle[]), "items", ((GameObject)Get(owner, "view")).transform, 0);
+		foreach (var toggle in toggles)
+			OnClick(toggle.gameObject, owner, "OnToggleClicked");
+		return toggles;
 	}
 
 	static Slider Volume(Component owner, string name)

@@ -197,7 +197,7 @@ public static partial class Scenes
 	}
 }
 
-/// <summary> Calls a method of the target when its button is pressed. </summary>
+/// <summary> Calls a method of the target when its button is pressed or its toggle changes. </summary>
 public class Relay : MonoBehaviour
 {
 	public Component target;
@@ -205,7 +205,7 @@ public class Relay : MonoBehaviour
 
 	void Awake()
 	{
-		GetComponent<Button>().onClick.AddListener(() =>
+		UnityEngine.Events.UnityAction call = () =>
 		{
 			try
 			{
@@ -215,6 +215,10 @@ public class Relay : MonoBehaviour
 			{
 				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 			}
-		});
+		};
+		if (GetComponent<Button>() != null)
+			GetComponent<Button>().onClick.AddListener(call);
+		else
+			GetComponent<Toggle>().onValueChanged.AddListener(on => call());
 	}
 }

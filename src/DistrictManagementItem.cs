@@ -154,10 +154,11 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
 
     public void SetSelection(bool selectionState)
     {
+        // The window toggles on each report, so only a change is reported.
+        if (selected == selectionState)
+            return;
         selected = selectionState;
         checkboxSign.SetActive(selected);
-        // The window toggles on each report, so calling this twice with the same state removes the
-        // district again.
         UIManager.Instance.GetWindow<DistrictManagementWindow>().OnItemSelected(d);
     }
 

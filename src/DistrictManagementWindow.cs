@@ -154,6 +154,9 @@ public class DistrictManagementWindow : BaseManagementWindow
         districtsList = base.SortBy<District>(sortTag, districtsList, sortingDelegates, sortingButtons);
 
         UpdateListView();
+        // The new rows are ticked again from the truck, so the selection is read again with them.
+        if (multiSelectionEnabled)
+            selectionList.Clear();
 		foreach (IUIContainerItem item in container.items)
 		{
             // Whether rows pick sources or destinations is decided by comparing the localized
@@ -199,8 +202,7 @@ public class DistrictManagementWindow : BaseManagementWindow
     }
 
     /// <summary>
-    /// Each row reports to the window, which toggles it, so already selected rows are removed from
-    /// the list.
+    /// Rows report only a change to the window, so rows already selected stay in the list.
     /// </summary>
     public void SelectAll()
     {

@@ -137,11 +137,15 @@ public class TruckTests : Game
 		SelectionManager.RegisterSelection(truck.truckView);
 
 		// Both selling districts come checked while the choice is automatic; one is unchecked.
-		Run("click OnDstEditButtonClicked", "click OnClick 1", "click OnApplyClick");
+		Run("click OnDstEditButtonClicked", "click OnClick 1", "click applyButton");
 		Assert.Single(truck.deliverySettings.destinationDistricts);
 
-		Run("click OnDstEditButtonClicked", "click OnSelectAllClicked");
+		// With one row checked, select all checks both and select none neither.
+		Run("click OnDstEditButtonClicked", "click selectAllButton", "click applyButton");
 		Assert.Equal(new[] { home.cityIndex, taken.cityIndex }.OrderBy(i => i), truck.deliverySettings.destinationDistricts.OrderBy(i => i));
+
+		Run("click OnDstEditButtonClicked", "click OnClick 1", "click selectNoneButton", "click applyButton");
+		Assert.Empty(truck.deliverySettings.destinationDistricts);
 	}
 
 	[Fact]
