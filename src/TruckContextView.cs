@@ -52,10 +52,13 @@ public class TruckContextView : MonoBehaviour, IViewComposer
             capacity.text = truck.storageViewConfig.storageSettings.GetCapacity().ToString();
             speed.text = truck.speed.ToString();
 
-            // items must have at least as many toggles as loadType has entries.
-            for (int i = 0; i < truck.deliverySettings.loadType.Length; i++)
+            // items must have at least as many toggles as loadType has entries. Each toggle that
+            // changes runs OnToggleClicked, which copies every toggle into this truck, so they are
+            // set from a copy of its choices.
+            bool[] loadType = (bool[])truck.deliverySettings.loadType.Clone();
+            for (int i = 0; i < loadType.Length; i++)
             {
-                items[i].isOn = truck.deliverySettings.loadType[i];
+                items[i].isOn = loadType[i];
             }
 
             UpdateHighlights();

@@ -189,6 +189,23 @@ public class TruckTests : Game
 	}
 
 	[Fact]
+	public void TheGoodsTogglesChangeTheLoadOfTheSelectedTruckOnly()
+	{
+		Room garage = Build(NewGame(), "room_garage");
+		Assert.True(RunUntil(() => City.GetActiveTrucks().Count == 1, 60));
+		SelectionManager.RegisterSelection(garage);
+		Run("click RoomActionButton", "click Buy", "wait 1");
+		var trucks = City.GetActiveTrucks();
+
+		SelectionManager.RegisterSelection(trucks[0].truckView);
+		Run("click items0", "click items1");
+		SelectionManager.RegisterSelection(trucks[1].truckView);
+
+		Assert.Equal(new[] { false, false, true, true }, trucks[0].deliverySettings.loadType);
+		Assert.Equal(new[] { true, true, true, true }, trucks[1].deliverySettings.loadType);
+	}
+
+	[Fact]
 	public void ADemolishedGarageTakesItsSlotsAway()
 	{
 		Room garage = Build(NewGame(), "room_garage");
