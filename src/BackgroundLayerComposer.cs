@@ -54,9 +54,9 @@ public class BackgroundLayerComposer : MonoBehaviour {
     {
         foreach (var obj in placedObjects)
         {
-            // The candidate is a local position but is measured against world positions. After 20
-            // failed tries any spot is accepted.
-            if (Vector3.Distance (obj.transform.position, futurePos) < minDistance && attempts < 20) {
+            // The candidate is a local position, measured against the placed objects' local
+            // positions. After 20 failed tries any spot is accepted.
+            if (Vector3.Distance (obj.transform.localPosition, futurePos) < minDistance && attempts < 20) {
 				attempts++;
 				return false;
 			}

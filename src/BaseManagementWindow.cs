@@ -55,8 +55,8 @@ public class BaseManagementWindow : BlockInteractionWindow
 	public virtual void OnItemSelected(object item)
 	{
 		selection = item;
-        // Throws when no callback was given, since the default is null.
-        callback(selection);
+        // A window set up without a callback only keeps the selection.
+        callback?.Invoke(selection);
     }
 
     public override void Close()

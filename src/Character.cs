@@ -81,16 +81,20 @@ public class Character : MonoBehaviour {
 
     /// <summary>
     /// The callback is stored in a single field, so a second call before arrival replaces the first
-    /// callback.
+    /// callback. With no path to the entrance nothing changes.
     /// </summary>
     public void GoToBasementEntrance(System.Action<CharacterData> callback = null) {
         Vector3 destTarget = data.district.basement.GetEntranceCell().CharacterPosition();
         if (IsOutdoor) {
             destTarget.y = 0;
         }
-        TryMoveTo(destTarget);
+        if (!TryMoveTo(destTarget)) {
+            return;
+        }
         doorReachedCallback = callback;
-        // Subscribing after TryMoveTo is fine because arrival is only detected in a later Update.
+        // Subscribing after TryMoveTo is fine because arrival is only detected in a later Update;
+        // a second call before arrival keeps one subscription.
+        this.TargetReachedEvent -= OnEntranceReached;
         this.TargetReachedEvent += OnEntranceReached;
     }
 

@@ -116,8 +116,8 @@ public class City : PersistantBehaviour
             truck.truckView.transform.position = new Vector3(GetDistricts().Where(d => d.authority == DistrictAuthority.Player).Select(d => d.basement.GetGarageRoom()).First(g => g != null).transform.position.x
                 , truck.truckView.transform.position.y
                 , truck.truckView.transform.position.z);
-            // Reloaded trucks start Idle wherever they were when saved.
-            truck.state = TruckState.Idle;
+            // Reloaded trucks wait there for their next delivery, so the save that follows keeps them.
+            truck.state = TruckState.Waiting;
         }
 
         if (OnCityGenerationComplete != null)
@@ -605,8 +605,7 @@ public class City : PersistantBehaviour
         }
         else
         {
-            // Color takes values from 0 to 1, so 204 is clamped to full red.
-            truckLabel.transform.parent.GetComponent<Image>().color = new Color(204f, 0f, 0.14f, 0.5f);
+            truckLabel.transform.parent.GetComponent<Image>().color = new Color(0.8f, 0f, 0.14f, 0.5f);
         }
     }
 

@@ -99,15 +99,14 @@ public class DeliveryBehaviour : MonoBehaviour
 		for (int i = 0; i < reservedLoad.Length; i++)
 		{
 			StoragableType type = (StoragableType)(i + 1);
-			// Once the count is there, TryGetReservedItem gives the reservation up even when
-			// others' reservations keep the goods back.
+			// A taken load is no longer reserved; what stays behind is released below.
 			if (reservedLoad[i] > 0 && source.GetRawCount(type) >= reservedLoad[i])
 			{
 				if (source.TryGetReservedItem(type, reservedLoad[i]))
 				{
 					truck.GetCurrentStorage().AddItem(type, reservedLoad[i]);
+					reservedLoad[i] = 0;
 				}
-				reservedLoad[i] = 0;
 			}
 		}
 		ReleaseReservation();

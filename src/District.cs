@@ -221,8 +221,8 @@ public class District
     }
 
     /// <summary>
-    /// The production term does not depend on productIndex. Only the sell term is filtered by
-    /// product.
+    /// Production of that product (productIndex is the product type minus one) less what the
+    /// staffed sell rooms can sell.
     /// </summary>
     public float GetProduction(int productIndex)
     {
@@ -230,7 +230,7 @@ public class District
 
         foreach (var productionRoom in basement.GetRooms<ProductionRoom>())
         {
-            if (productionRoom.GetRoom().HasAssignedWorkers())
+            if (productionRoom.GetRoom().HasAssignedWorkers() && (int)productionRoom.GetRoomData().productionType - 1 == productIndex)
             {
                 result += productionRoom.GetTotalProduction();
             }

@@ -49,6 +49,8 @@ public class DistrictManagementWindow : BaseManagementWindow
 
 	private List<object> selectionList;
 
+	private bool selectionFromTruck;
+
     private DeliveryTruck deliveryTruck;
 
     private List<District> districtsList;
@@ -113,7 +115,9 @@ public class DistrictManagementWindow : BaseManagementWindow
             SetupForView();
         }
 
+        selectionFromTruck = true;
         Sort(lastSort);
+        selectionFromTruck = false;
 
     }
 
@@ -154,9 +158,14 @@ public class DistrictManagementWindow : BaseManagementWindow
         districtsList = base.SortBy<District>(sortTag, districtsList, sortingDelegates, sortingButtons);
 
         UpdateListView();
-        // The new rows are ticked again from the truck, so the selection is read again with them.
+        // The new rows are ticked again, so the selection is read again with them: from the truck
+        // as the window opens, and as they were ticked on a re-sort.
+        List<object> ticked = null;
         if (multiSelectionEnabled)
+        {
+            ticked = new List<object>(selectionList);
             selectionList.Clear();
+        }
 		foreach (IUIContainerItem item in container.items)
 		{
             // Whether rows pick sources or destinations is decided by comparing the localized
@@ -170,12 +179,12 @@ public class DistrictManagementWindow : BaseManagementWindow
             }
 
             (item as DistrictManagementItem).Highlight(sortTag);
-			// Each rebuild re-reads the truck's saved districts, so checks made since the window
-			// opened are lost on re-sort.
 			if (multiSelectionEnabled)
 			{
                 (item as DistrictManagementItem).SetTruck(deliveryTruck);
                 (item as DistrictManagementItem).EnableCheckbox();
+                if (!selectionFromTruck)
+                    (item as DistrictManagementItem).SetSelection(ticked.Contains(districtsList[container.items.IndexOf(item)]));
             }
             UpdateSelectAllButtonState();
         }

@@ -145,9 +145,8 @@ public class EmployeeManager : MonoBehaviour {
 
 	private void UpdateCapacityLabels() {
 		int occupiedSlots = employees.Count + CharacterFactory.GetQueuedEmployeeSpawnCount(CharacterType.Employee);
-		// The red tint shows only on an exact match, so a count above capacity keeps the normal
-		// colour.
-		capacityBack.color = occupiedSlots == capacity ? new Color(204f, 0f, 0.14f, 0.5f) : new Color(1f, 0.8f, 0.28f, 0.5f);
+		// The red tint shows once the slots are full, and above capacity too.
+		capacityBack.color = occupiedSlots >= capacity ? new Color(0.8f, 0f, 0.14f, 0.5f) : new Color(1f, 0.8f, 0.28f, 0.5f);
 		capacityLabel.text =  $"{occupiedSlots} / {capacity}";
 	}
 

@@ -150,7 +150,21 @@ public class Fighter : MonoBehaviour {
             StartCoroutine(HitRoutine(hit));
     }
 
+    /// <summary>
+    /// A fighter killed in a fight releases its opponent and leaves the fight, as a fall does; a
+    /// dead one is not killed again.
+    /// </summary>
     public void Kill() {
+        if (stateMachine.GetCurrentState() == CharacterState.Dead) {
+            return;
+        }
+        if (opponent != null) {
+            opponent.StopFighting();
+            StopFighting();
+            if (data.district.fightingManager.IsFighting()) {
+                data.district.fightingManager.DeregisterFighter(this);
+            }
+        }
         stateMachine.SetState(CharacterState.Dead);
         StartCoroutine(RemoveSelfCoroutine());
     }
@@ -162,7 +176,7 @@ public class Fighter : MonoBehaviour {
             Health -= hit;
             NotificationManager.ShowNotification("-" + HelperClass.Round(hit, 1), transform.position + Vector3.up * 0.2f, Color.red, false);
         }
-        if (Health <= 0) {
+        if (Health <= 0 && stateMachine.GetCurrentState() != CharacterState.Dead) {
             var mySequence = DOTween.Sequence().SetAutoKill();
             var dir = Vector3.right * 0.1f;
             var ftransform = animator.GetView().transform;

@@ -73,10 +73,9 @@ public class HealRoom : RoomBehaviour
                 }
                 else
                 {
-                    // Rates are per game day; dividing by the day length gives the per-call
-                    // amount, so one call per frame ties progress to frame rate.
-                    e.GetComponent<Employee>().Rest(healRoomData.restSpeed / TimeManager.gameDayLengthInSeconds);
-                    e.GetComponent<Fighter>().Heal(healRoomData.healSpeed / TimeManager.gameDayLengthInSeconds);
+                    // Rates are per game day, applied for the game time of this frame.
+                    e.GetComponent<Employee>().Rest(healRoomData.restSpeed * TimeManager.deltaTime);
+                    e.GetComponent<Fighter>().Heal(healRoomData.healSpeed * TimeManager.deltaTime);
                 }
             }
         }

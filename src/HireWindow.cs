@@ -192,9 +192,10 @@ public class HireWindow : BaseManagementWindow
 					}
 				}
 			}
+			// Saved once the hire is in the staff, with the price it was charged.
+			PersistanceManager.Save();
 		}, false);
-		// Saves and removes the candidate right away, before the queued spawn finishes.
-		PersistanceManager.Save();
+		// Removes the candidate right away, before the queued spawn finishes.
 		EmployeeManager.Instance.UpdateSlotLabels();
 		currentHireList.Remove(data);
 		UpdateListView();

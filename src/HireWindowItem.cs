@@ -102,12 +102,11 @@ public class HireWindowItem : MonoBehaviour, IUIContainerItem
             }
             AudioController.Play("Selection negative");
         }
-        else if (Profile.Instance.TryProcessTransaction(-data.hireValue, false))
+        else if (EmployeeManager.GetAvailableSlots() > 0 && Profile.Instance.TryProcessTransaction(-data.hireValue, false))
         {
-            // The money is taken before the slot check, so with no free slot the price is charged
-            // and nobody is hired.
-            if (EmployeeManager.GetAvailableSlots() > 0)
-                UIManager.Instance.GetWindow<HireWindow>().Hire(data);
+            // The slot is checked before the money is taken, so with no free slot nothing is
+            // charged.
+            UIManager.Instance.GetWindow<HireWindow>().Hire(data);
         } else
         {
             AudioController.Play("Selection negative");

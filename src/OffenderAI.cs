@@ -45,7 +45,11 @@ public class OffenderAI : MonoBehaviour
 			else
 			{
 				POI = GetClothestPOICell();
-				character.TryMoveTo(POI.transform.position);
+				// Off the basement's cells there is no spot to search from.
+				if (POI != null)
+				{
+					character.TryMoveTo(POI.transform.position);
+				}
 			}
 		}
 	}
@@ -91,7 +95,7 @@ public class OffenderAI : MonoBehaviour
 			}
 		}
 
-		// The current cell is returned when no neighbour qualifies.
+		// The current cell is returned when no neighbour qualifies, null when there is none.
 		return cell;
 	}
 }

@@ -59,8 +59,8 @@ public class Profile : PersistantBehaviour
     private void Update()
     {
         moneyView.text = "money".Localize() + ": $" + profileData.money.ToString("0.");
-        moneyBacking.color = profileData.money < 0 ? new Color(204, 0, 0.14f, 0.5f) : new Color(1, 0.8f, 0.28f, 0.5f);
-        incomeBacking.color = prevIncome < 0 ? new Color(204, 0, 0.14f, 0.5f) : new Color(1, 0.8f, 0.28f, 0.5f);
+        moneyBacking.color = profileData.money < 0 ? new Color(0.8f, 0, 0.14f, 0.5f) : new Color(1, 0.8f, 0.28f, 0.5f);
+        incomeBacking.color = prevIncome < 0 ? new Color(0.8f, 0, 0.14f, 0.5f) : new Color(1, 0.8f, 0.28f, 0.5f);
         dailyIncomeView.text = "income".Localize() + ": $" + prevIncome.ToString("0.");
     }
 

@@ -69,10 +69,9 @@ public class RestRoom : RoomBehaviour
                 }
                 else
                 {
-                    // Per-day rates divided by day length, applied once per frame with no delta
-                    // time.
-                    e.GetComponent<Employee>().Rest(restRoomData.restSpeed/ TimeManager.gameDayLengthInSeconds);
-                    e.GetComponent<Fighter>().Heal(restRoomData.healSpeed / TimeManager.gameDayLengthInSeconds);
+                    // Per-day rates, applied for the game time of this frame.
+                    e.GetComponent<Employee>().Rest(restRoomData.restSpeed * TimeManager.deltaTime);
+                    e.GetComponent<Fighter>().Heal(restRoomData.healSpeed * TimeManager.deltaTime);
 
                 }
             }

@@ -10,16 +10,15 @@ public class RoomBehaviour : MonoBehaviour
     protected virtual void Awake()
     {
         room = GetComponent<Room>();
-        // Room-level events are subscribed once in Awake, but lock and unlock are removed again on
-        // every disable.
+        // Build and remove are subscribed once in Awake; lock and unlock follow enable and disable.
         room.onRoomBuild += OnRoomBuild;
-        room.onRoomUnlock += OnRoomUnlock;  
-        room.onRoomLock += OnRoomLock;
         room.onRoomRemove += OnRoomRemove;
     }
     
     protected virtual void OnEnable()
     {
+        room.onRoomUnlock += OnRoomUnlock;
+        room.onRoomLock += OnRoomLock;
         room.onEmployeeLeavesRoomCell += OnEmployeeLeavesRoomCell;
         room.onEmployeeReachedRoomCell += OnEmployeeReachedRoomCell;
         room.onEmployeeAssignesToRoomCell += OnEmployeeAssignesToRoomCell;

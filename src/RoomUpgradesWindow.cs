@@ -49,11 +49,12 @@ public class RoomUpgradesWindow : BlockInteractionWindow {
 
         /// <summary>
         /// Clicking the first item selects it, so the description shows as soon as the window
-        /// opens.
+        /// opens. The installed upgrades are counted first, so every item sees the free slots.
         /// </summary>
         public void SetRoom (Room r) {
             this.room = r;
             this.roomData = room.GetRoomData ();
+            selectedUpgrades.AddRange (roomData.currentUpgrades);
 
             for (int i = 0; i < roomData.availabaleUpgrades.Count; ++i) {
                 var itemOfUpgrade = container.CreateItem (roomData.availabaleUpgrades[i], roomUpgradesItem) as RoomUpgradeShopItem;
@@ -64,7 +65,6 @@ public class RoomUpgradesWindow : BlockInteractionWindow {
                 // i as installed.
                 if (roomData.currentUpgrades.Contains (i)) {
                     itemOfUpgrade.SetInstalled (true);
-                    selectedUpgrades.Add (i);
                 }
             }
             // Free slots are upgradeSlots minus installed, e.g. 3 slots with 1 installed shows 2.
@@ -152,10 +152,11 @@ public class RoomUpgradesWindow : BlockInteractionWindow {
         }
 
         /// <summary>
-        /// The whole index list is written back to roomData, then saved before closing.
+        /// The whole index list is written back to roomData, then saved before closing; an
+        /// installed upgrade is not bought again.
         /// </summary>
         public void OnBuy () {
-            if (selectedUpgrade != null && MeetsReq(selectedUpgrade)) {
+            if (selectedUpgrade != null && MeetsReq(selectedUpgrade) && !selectedUpgrades.Contains (roomData.availabaleUpgrades.IndexOf (selectedUpgrade))) {
                 Profile.Instance.TryProcessTransaction (-selectedUpgrade.price);
                 selectedUpgrades.Add (roomData.availabaleUpgrades.IndexOf (selectedUpgrade));
                 roomData.UpdateUpgrades (selectedUpgrades.ToArray ());

@@ -19,6 +19,9 @@ public class Screener : MonoBehaviour
 		RenderTexture.active = null;
 		GetComponent<Camera>().targetTexture = null;
 		byte[] bytes = screenShot.EncodeToPNG();
+		// Both textures are made anew for each shot, so they go once it is encoded.
+		Destroy(img);
+		Destroy(screenShot);
 		// Each call overwrites the same file.
 		File.WriteAllBytes(GetScreenshotFileName(), bytes);
 	}

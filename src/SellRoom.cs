@@ -186,7 +186,9 @@ public class SellRoom : RoomBehaviour
                         else
                         {
                             progressBar[i].gameObject.SetActive(false);
-                            if (currentSellType != StoragableType.Empty)
+                            // A cell sells the chosen type only while it holds one; otherwise it
+                            // chooses again from its own stock.
+                            if (currentSellType != StoragableType.Empty && localStorage[i].GetCount(currentSellType) > 0)
                             {
                                 // Price is read by type index; the transaction must succeed before
                                 // stock and customer are released.
@@ -211,8 +213,8 @@ public class SellRoom : RoomBehaviour
                                     currentSellProgress[i] = 0;
                                 }
                             }
-                            // After a sale or with nothing chosen, picks the next stocked cell's
-                            // type to sell.
+                            // After a sale, with nothing chosen or with a type this cell lacks,
+                            // picks the type of this cell's next stocked storage cell to sell.
                             StorageCell c = localStorage[i].GetUnemptyCell();
                             if (c != null)
                             {

@@ -104,8 +104,13 @@ public class StorageManager
             // to slot 0; with four slots, only four types fit.
             reservation[(int)(type-1)] -= count;
             // The reservation is released before removal, so the unreserved count GetCount checks
-            // includes these items again.
-            return TryGetItem(type, count);
+            // includes these items again; when others' reservations still keep them back, it is
+            // held again.
+            if (TryGetItem(type, count))
+            {
+                return true;
+            }
+            reservation[(int)(type-1)] += count;
         }
         return false;
     }

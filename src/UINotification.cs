@@ -16,7 +16,7 @@ public class UINotification : MonoBehaviour
     {
         textMesh.text = text;
         transform.DOMove(transform.position + moveAmount, moveTime).SetEase(easeType);
-        DOTween.To(() => textMesh.color, x => textMesh.color = x, new Color(1f, 1f, 1f, 0), moveTime).SetEase(easeType);
+        DOTween.To(() => textMesh.color, x => textMesh.color = x, new Color(textMesh.color.r, textMesh.color.g, textMesh.color.b, 0), moveTime).SetEase(easeType);
     }
 
     public void Setup(string text, Color color)

@@ -128,12 +128,20 @@ public class BuildingTests : Game
 		Assert.Equal(money - upgrade.price, Money());
 		Assert.True(device.activeSelf);
 
-		// The room stays selected: its panel opens the upgrades again, with the installed one first.
-		Run("click upgradeButton", "click removeButton");
+		// The room stays selected: its panel opens the upgrades again, with the installed one first;
+		// clicking it again buys nothing, though a slot, the money and the power are there.
+		var generator = RoomSettings.GetAllRoomData().Single(r => r.name == "room_electricity");
+		Assert.True(Basement.TryPlaceRoom(Basement.cells.OfType<EmptyRoomCell>().First(c => Basement.IsInUpperFloor(c.id)), generator));
+		Wait(generator.roomBuildTime);
+		money = Money();
+		Run("click upgradeButton", "click OnClick");
+		Assert.Equal(new[] { 0 }, data.currentUpgrades);
+		Assert.Equal(money, Money());
+		Run("click removeButton");
 
 		Assert.Empty(data.currentUpgrades);
 		Assert.Equal(rate, data.productionRate);
-		Assert.Equal(money - upgrade.price + upgrade.price / 2, Money());
+		Assert.Equal(money + upgrade.price / 2, Money());
 		Assert.False(device.activeSelf);
 	}
 

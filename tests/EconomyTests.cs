@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +35,37 @@ public class EconomyTests : Game
 		Player.Frame();
 
 		Assert.Equal(money + Price(), Money());
+	}
+
+	[Fact]
+	public void TwoCountersOfTheShopHoldingOtherGoodsSellOnlyWhatTheyHold()
+	{
+		var shop = Home.basement.GetRooms<SellRoom>()[0];
+		var producer = Home.characterManager.GetCharacters<Employee>().Single(e => e.GetCurrentAssignment() == Home.basement.GetRooms<ProductionRoom>()[0].GetRoom());
+		producer.SetAssignment(shop.GetRoom());
+		producer.GoToLastAssignment();
+		Assert.True(RunUntil(() => shop.GetRoom().HasEmployeePresent(0) && shop.GetRoom().HasEmployeePresent(1), 30));
+		var counters = (StorageModel[])typeof(SellRoom).GetField("localStorage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
+		counters[0].AddItem(StoragableType.White, 1);
+		counters[1].AddItem(StoragableType.Green, 1);
+		// The second counter is the quicker one.
+		producer.GetEmployeeData().sellability.initialValue = 1000;
+
+		Assert.True(RunUntil(() => Sold() == 1, 60));
+
+		Assert.Equal(1, counters[0].GetTotalCount() + counters[1].GetTotalCount());
+	}
+
+	[Fact]
+	public void EachProductsColumnOfTheDistrictTableCountsOnlyItsOwnProductionLessWhatTheShopsCanSell()
+	{
+		var home = Home;
+		float selling = home.basement.GetRooms<SellRoom>().Where(s => s.GetRoom().HasAssignedWorkers()).Sum(s => s.GetTotalSellability(0));
+		for (int product = 0; product < 4; product++)
+		{
+			float made = home.basement.GetRooms<ProductionRoom>().Where(p => p.GetRoom().HasAssignedWorkers() && (int)p.GetRoomData().productionType - 1 == product).Sum(p => p.GetTotalProduction());
+			Assert.Equal(made - selling, home.GetProduction(product), 3);
+		}
 	}
 
 	[Fact]

@@ -118,19 +118,26 @@ public class PoliceTests : Game
 		Assert.DoesNotContain("[ModalWindow]", Run("screen"));
 	}
 
+	/// <summary> A junkie of the new game turns angry at once and is fought; gives the one of the staff who fights it. </summary>
+	static Fighter FightAnAngryJunkie(District home, float junkieHealth)
+	{
+		Assert.True(RunUntil(() => home.characterManager.GetCharacters<Junkie>().Count > 0, 60));
+		var junkie = home.characterManager.GetCharacters<Junkie>()[0].GetJunkieData();
+		junkie.maxTimeBetweenDoses = junkie.maxWaitTime = 0;
+		junkie.agressionChance = 1;
+		junkie.currentHealth = junkieHealth;
+		var staff = home.characterManager.GetCharacters<Employee>().Select(e => e.GetComponent<Fighter>()).ToList();
+		Assert.True(RunUntil(() => staff.Any(f => f.HasOpponent()), 60));
+		return staff.Single(f => f.HasOpponent());
+	}
+
 	[Fact]
 	public void TheWinnerOverAnAngryJunkieDoesNotPairWithItsCorpseAndGoesBackToWork()
 	{
 		var home = NewGame();
-		Assert.True(RunUntil(() => home.characterManager.GetCharacters<Junkie>().Count > 0, 60));
-		// It turns angry at once and falls to the first kick.
+		// It falls to the first kick.
+		var winner = FightAnAngryJunkie(home, 1);
 		var junkie = home.characterManager.GetCharacters<Junkie>()[0].GetJunkieData();
-		junkie.maxTimeBetweenDoses = junkie.maxWaitTime = 0;
-		junkie.agressionChance = 1;
-		junkie.currentHealth = 1;
-		var staff = home.characterManager.GetCharacters<Employee>().Select(e => e.GetComponent<Fighter>()).ToList();
-		Assert.True(RunUntil(() => staff.Any(f => f.HasOpponent()), 60));
-		var winner = staff.Single(f => f.HasOpponent());
 
 		// It falls right beside the winner.
 		home.characterManager.GetCharacters<Junkie>()[0].transform.position = winner.transform.position;
@@ -140,6 +147,21 @@ public class PoliceTests : Game
 
 		Assert.False(winner.HasOpponent());
 		Assert.NotEqual(CharacterState.Fighting, winner.GetComponent<CharacterStateMachine>().GetCurrentState());
+	}
+
+	[Fact]
+	public void AFighterKilledByADirectHitLetsItsOpponentGo()
+	{
+		var home = NewGame();
+		var winner = FightAnAngryJunkie(home, 1000);
+		var junkie = home.characterManager.GetCharacters<Junkie>()[0].GetComponent<Fighter>();
+
+		junkie.Hit(junkie.Health);
+		Run("wait 1");
+
+		Assert.False(winner.HasOpponent());
+		Assert.NotEqual(CharacterState.Fighting, winner.GetComponent<CharacterStateMachine>().GetCurrentState());
+		Assert.Equal(CharacterState.Dead, junkie.GetComponent<CharacterStateMachine>().GetCurrentState());
 	}
 
 	[Fact]

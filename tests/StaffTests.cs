@@ -161,9 +161,46 @@ public class StaffTests : Game
 
 		Assert.True(RunUntil(() => state.GetCurrentState() == CharacterState.Relaxing && rest.GetPresentEmployees().Contains(worker), 60));
 		Assert.Same(production, worker.GetCurrentAssignment());
-		Assert.True(RunUntil(() => state.GetCurrentState() == CharacterState.Working, 60));
+		// The room's rest speed is a game day's, whatever the frame rate.
+		float stamina = worker.GetEmployeeData().stamina;
+		Run("wait 1");
+		Assert.Equal(((RestRoomData)rest.GetRoomData()).restSpeed / TimeManager.gameDayLengthInSeconds, worker.GetEmployeeData().stamina - stamina, 3);
+		Assert.True(RunUntil(() => state.GetCurrentState() == CharacterState.Working, TimeManager.gameDayLengthInSeconds / ((RestRoomData)rest.GetRoomData()).restSpeed + 10));
 		Assert.Contains(worker, production.GetPresentEmployees());
 		Assert.True(worker.GetEmployeeData().stamina > 0.9f);
+	}
+
+	[Fact]
+	public void AnInjuredWorkerSentToTheHealRoomHealsThereAtItsDailyRate()
+	{
+		var heal = Build<HealRoomData>();
+		var worker = Producer();
+		var fighter = worker.GetComponent<Fighter>();
+		fighter.Health = 10;
+
+		Touch(worker);
+		TouchTop(heal);
+
+		Assert.True(RunUntil(() => heal.GetPresentEmployees().Contains(worker), 10));
+		float health = fighter.Health;
+		Run("wait 1");
+		Assert.Equal(((HealRoomData)heal.GetRoomData()).healSpeed / TimeManager.gameDayLengthInSeconds, fighter.Health - health, 1);
+	}
+
+	[Fact]
+	public void AWorkerSentToTheEntranceAgainOnTheWayGoesOutOnce()
+	{
+		var worker = Producer();
+		var character = worker.GetComponent<Character>();
+		int arrivals = 0;
+
+		worker.LeaveBasement(d => arrivals++);
+		character.GoToBasementEntrance(d => arrivals++);
+
+		Assert.True(RunUntil(() => arrivals > 0, 20));
+		Run("wait 1");
+		Assert.Equal(1, arrivals);
+		Assert.True(character.IsOutdoor);
 	}
 
 	[Fact]

@@ -55,5 +55,12 @@ public class StorageTests
 
 		Assert.Equal(4, manager.GetCount(StoragableType.White));
 		Assert.True(manager.TryGetItem(StoragableType.White, 4));
+
+		// A reserved pickup that others' reservations keep back takes nothing and keeps its reservation.
+		Assert.True(manager.TryAddItem(StoragableType.White, 8));
+		manager.RegisterPlannedTransaction(new[] { 0, 0, 0, 12 });
+		Assert.False(manager.TryGetReservedItem(StoragableType.White, 6));
+		Assert.Equal(8, manager.GetRawCount(StoragableType.White));
+		Assert.Equal(8 - 12, manager.GetCount(StoragableType.White));
 	}
 }

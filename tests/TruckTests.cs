@@ -122,6 +122,10 @@ public class TruckTests : Game
 		Assert.Equal(TruckState.Waiting, truck.state);
 		Assert.Equal(4, truck.GetCurrentStorage().GetCount(StoragableType.Purple));
 		Assert.Equal(new List<int> { home.cityIndex }, truck.deliverySettings.destinationDistricts);
+
+		// The save made as the game loads keeps it too.
+		Continue();
+		Assert.Single(City.GetActiveTrucks());
 	}
 
 	[Fact]
@@ -154,8 +158,9 @@ public class TruckTests : Game
 		DeliveryTruck truck = City.GetActiveTrucks()[0];
 		SelectionManager.RegisterSelection(truck.truckView);
 
-		// Both selling districts come checked while the choice is automatic; one is unchecked.
-		Run("click OnDstEditButtonClicked", "click OnClick 1", "click applyButton");
+		// Both selling districts come checked while the choice is automatic; one is unchecked, and
+		// stays so when the rows are sorted.
+		Run("click OnDstEditButtonClicked", "click OnClick 1", "click nameButton", "click applyButton");
 		Assert.Single(truck.deliverySettings.destinationDistricts);
 
 		// With one row checked, select all checks both and select none neither.

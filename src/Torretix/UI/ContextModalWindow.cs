@@ -22,6 +22,7 @@ namespace Torretix.UI
 		[SerializeField] private Image header;
 
 		[SerializeField] private Text caption;
+		[SerializeField] private Text message;
 
 		[SerializeField] private Button firstButton;
 		[SerializeField] private Button secondButton;
@@ -103,9 +104,10 @@ namespace Torretix.UI
 	    
 		void OnDisable()
 		{
-			// Show hides the caption and buttons when their text is empty or their action is null.
-			// Re-enabling them here lets the next Show start fully visible.
+			// Show hides the caption, message and buttons when their text is empty or their action
+			// is null. Re-enabling them here lets the next Show start fully visible.
 			caption.gameObject.SetActive(true);
+			message.gameObject.SetActive(true);
 			firstButton.gameObject.SetActive(true);
 			secondButton.gameObject.SetActive(true);
 			SelectionManager.deselectedEvent -= Close;
@@ -117,6 +119,7 @@ namespace Torretix.UI
 		void SetAllTextLabels(string captionText, string messageText)
 		{
 			SetTextLabel(caption, captionText);
+			SetTextLabel(message, messageText);
 		}
 
 		/// <summary> Установить текст в текстовом поле на экране </summary>
