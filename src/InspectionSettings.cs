@@ -4,7 +4,6 @@ using DG.Tweening;
 using Torretix.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Location = UnityEngine.Vector3;
 using Random = UnityEngine.Random;
 
 /// <summary>
