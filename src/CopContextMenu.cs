@@ -32,7 +32,7 @@ public class CopContextMenu : MonoBehaviour, IViewComposer
         caption.text = StoryGenerator.Instance.GetNameByID(characterData.nameID);
         health.text = characterData.health.currentValue.ToString();
         damage.text = characterData.damage.currentValue.ToString();
-        avatar.sprite = SingletonMonoBehaviour<CharacterAvatarsGenerator>.Instance.GetSingleImageAvatar(characterData.characterSkin);
+        avatar.sprite = CharacterAvatarsGenerator.Instance.GetSingleImageAvatar(characterData.characterSkin);
         // Resizes the image to the sprite's own pixel size, because avatar sprites may differ in
         // size.
         avatar.SetNativeSize();

@@ -83,7 +83,7 @@ public class EmployeeManager : MonoBehaviour {
 
 	public static void SelectEmployee(EmployeeData employeeData) {
 		SelectionManager.RegisterSelection(employeeData.district.characterManager.GetCharacter(employeeData).GetComponent<ISelectable>());
-        SingletonMonoBehaviour<CameraController>.Instance.MoveToPosition(employeeData.district.characterManager.GetCharacter(employeeData).transform.position);
+        CameraController.Instance.MoveToPosition(employeeData.district.characterManager.GetCharacter(employeeData).transform.position);
     }
 
 	public int GetCurrentUnassignedEmployeeCount() {

@@ -110,7 +110,7 @@ public class FightingManager
             MusicController.BackToNormalTheme();
         }
 
-        SingletonMonoBehaviour<NavigationBar>.Instance.SetAlarm(district.cityIndex, false);
+        NavigationBar.Instance.SetAlarm(district.cityIndex, false);
         PersistanceManager.Save();
     }
 

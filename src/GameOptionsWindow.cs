@@ -7,11 +7,11 @@ public class GameOptionsWindow : MenuOptionsWindow {
 
     public override void Open() {
         base.Open();
-        SingletonMonoBehaviour<CameraController>.Instance.BlockInteraction();
+        CameraController.Instance.BlockInteraction();
     }
 
     public override void Close() {
         base.Close();
-        SingletonMonoBehaviour<CameraController>.Instance.AllowInteraction();
+        CameraController.Instance.AllowInteraction();
     }
 }

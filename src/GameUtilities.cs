@@ -60,9 +60,9 @@ public class GameUtilities : SingletonMonoBehaviour<GameUtilities>
     private void ApplyPixelScale(int scale)
     {
         // The main menu has no camera controller.
-        if (SingletonMonoBehaviour<CameraController>.DoesInstanceExist())
+        if (CameraController.DoesInstanceExist())
         {
-            SingletonMonoBehaviour<CameraController>.Instance.SetZoomFactor(scale);
+            CameraController.Instance.SetZoomFactor(scale);
         }
     }
 }

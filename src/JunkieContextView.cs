@@ -57,7 +57,7 @@ public class JunkieContextView : MonoBehaviour, IViewComposer
         fighter = junkie.GetComponent<Fighter>();
 
         titleLabel.text = StoryGenerator.Instance.GetNameByID(data.nameID);
-        avatarPlaceholder.sprite = SingletonMonoBehaviour<CharacterAvatarsGenerator>.Instance.GetSingleImageAvatar(data.characterSkin);
+        avatarPlaceholder.sprite = CharacterAvatarsGenerator.Instance.GetSingleImageAvatar(data.characterSkin);
     }
 
     public void Hide()

@@ -45,7 +45,7 @@ public class MenuOptionsWindow : Torretix.UI.Window {
     private float monitorAspectRatio;
 
     public void Show() {
-        SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(this);
+        UIManager.Instance.OpenWindow(this);
     }
 
     public override void Open() {
@@ -102,7 +102,7 @@ public class MenuOptionsWindow : Torretix.UI.Window {
     public void SetX2Scale(bool scaleState) {
         Debug.Log("SetX2Scale: "+scaleState);
         // Reads the toggle state rather than the argument; 4 when on, otherwise 2.
-        SingletonMonoBehaviour<GameUtilities>.Instance.SetPixelScale(x2scale.isOn ? 4 : 2);
+        GameUtilities.Instance.SetPixelScale(x2scale.isOn ? 4 : 2);
     }
 
     bool IsNativeAspectRation(float aspectRatio) {
@@ -162,8 +162,8 @@ public class MenuOptionsWindow : Torretix.UI.Window {
 
         UpdateResolutionLabel(resolution);
 
-        if (SingletonMonoBehaviour<CameraController>.DoesInstanceExist()) {
-            SingletonMonoBehaviour<CameraController>.Instance.UpdateCameraView(resolution.width, resolution.height);
+        if (CameraController.DoesInstanceExist()) {
+            CameraController.Instance.UpdateCameraView(resolution.width, resolution.height);
         }
     }
 
@@ -176,8 +176,8 @@ public class MenuOptionsWindow : Torretix.UI.Window {
 
         UpdateResolutionLabel(resolution);
 
-        if (SingletonMonoBehaviour<CameraController>.DoesInstanceExist()) {
-            SingletonMonoBehaviour<CameraController>.Instance.UpdateCameraView(resolution.width, resolution.height);
+        if (CameraController.DoesInstanceExist()) {
+            CameraController.Instance.UpdateCameraView(resolution.width, resolution.height);
         }
     }
 

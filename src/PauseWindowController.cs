@@ -9,7 +9,7 @@ public class PauseWindowController : MonoBehaviour {
     private bool paused;
 
     public void Continue() {
-        SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+        UIManager.Instance.CloseActiveWindow();
         paused = false;
     }
 
@@ -17,28 +17,28 @@ public class PauseWindowController : MonoBehaviour {
     /// Sets paused even though ToggleWindow could instead close an open pause window.
     /// </summary>
     public void Pause() {
-        SingletonMonoBehaviour<UIManager>.Instance.ToggleWindow<PauseWindow>();
+        UIManager.Instance.ToggleWindow<PauseWindow>();
         paused = true;
     }
 
     public void Quit() {
-        SingletonMonoBehaviour<UIManager>
+        UIManager
             .Instance
             .GetWindow<ModalWindow>()
             .Show(
                 "give_feedback".Localize(),
                 null,
                 ModalWindow.InformationType.INFO,
-                SingletonMonoBehaviour<GameUtilities>.Instance.OpenFeedbackForm,
+                GameUtilities.Instance.OpenFeedbackForm,
                 "sure".Localize(),
-                SingletonMonoBehaviour<GameUtilities>.Instance.Exit,
+                GameUtilities.Instance.Exit,
                 "quit".Localize());
     }
 
     public void MainMenu() {
         // Loads the main menu before closing the pause window.
-        SingletonMonoBehaviour<GameUtilities>.Instance.LoadMainMenu();
-        SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+        GameUtilities.Instance.LoadMainMenu();
+        UIManager.Instance.CloseActiveWindow();
     }
 
     private void Update() {
@@ -50,9 +50,9 @@ public class PauseWindowController : MonoBehaviour {
     public void TogglePause() {
         // Escape resumes only from the pause window and pauses only when no window is open, so it
         // does nothing over other windows.
-        if (paused && SingletonMonoBehaviour<UIManager>.Instance.IsWindowOpen(SingletonMonoBehaviour<UIManager>.Instance.GetWindow<PauseWindow>())) {
+        if (paused && UIManager.Instance.IsWindowOpen(UIManager.Instance.GetWindow<PauseWindow>())) {
             Continue();
-        } else if (!SingletonMonoBehaviour<UIManager>.Instance.IsAnyWindowOpen()) {
+        } else if (!UIManager.Instance.IsAnyWindowOpen()) {
             Pause();
         }
     }

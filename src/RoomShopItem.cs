@@ -28,7 +28,7 @@ public class RoomShopItem : ShopItem, IUIContainerItem {
     public void UpdateState() {
         button.image.material = IsAvailableForPurchase()
             ? button.image.defaultMaterial
-            : SingletonMonoBehaviour<UIManager>.Instance.GetWindow<RoomShopWindow>().unavailableItemMaterial;
+            : UIManager.Instance.GetWindow<RoomShopWindow>().unavailableItemMaterial;
     }
 
     public GameObject GetGameObject() {
@@ -39,7 +39,7 @@ public class RoomShopItem : ShopItem, IUIContainerItem {
         // Needs enough money, plus enough free electricity unless the room makes electricity or
         // uses none.
         return Profile.Instance.CanProcessTransaction(-roomData.price)
-               && (SingletonMonoBehaviour<UIManager>.Instance.GetWindow<RoomShopWindow>().GetBuildingDistrict().resourceManager.GetElectricityFreeSlots() >= roomData.electricityConsumption
+               && (UIManager.Instance.GetWindow<RoomShopWindow>().GetBuildingDistrict().resourceManager.GetElectricityFreeSlots() >= roomData.electricityConsumption
                    || roomData is ElectricityRoomData
                    || roomData.electricityConsumption == 0);
     }
@@ -63,6 +63,6 @@ public class RoomShopItem : ShopItem, IUIContainerItem {
     }
 
     private void OnDoubleClick() {
-        SingletonMonoBehaviour<UIManager>.Instance.GetWindow<RoomShopWindow>().PlaceSelectedRoom();
+        UIManager.Instance.GetWindow<RoomShopWindow>().PlaceSelectedRoom();
     }
 }
