@@ -169,8 +169,7 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
     {
         // Clears inertia so the fling does not push against the tween.
         inertia = 0;
-        var dist = City.GetDistrictView(districtID).transform.position;
-        MoveToPosition(dist, customMoveTime, onComplete, tempBlockInteraction);
+        MoveToPosition(City.GetDistrictView(districtID).transform.position, customMoveTime, onComplete, tempBlockInteraction);
     }
 
     public void MoveToPosition(Vector3 pos, TweenCallback onComplete = default, bool tempBlockInteraction = false)

@@ -47,9 +47,7 @@ public class CellFactory : MonoBehaviour {
     /// </summary>
     public static T UpgradeCell<T>(Cell cell) where T : Cell {
         Basement basement = cell.district.basement;
-        int id = cell.id;
-
-        T newCell = CreateCell<T>(cell.district, id, cell.transform.position);
+        T newCell = CreateCell<T>(cell.district, cell.id, cell.transform.position);
         newCell.neighbours = cell.neighbours;
         if (newCell.leftNeighbour) newCell.leftNeighbour.rightNeighbour = newCell;
         if (newCell.rightNeighbour) newCell.rightNeighbour.leftNeighbour = newCell;

@@ -87,7 +87,6 @@ public class CharacterFactory : MonoBehaviour {
     }
 
     private static GameObject Spawn(District district, CharacterType t, Vector3 spawnPoint) {        
-        GameObject e = Instantiate(Instance.character, spawnPoint, Quaternion.identity) as GameObject;
-        return e;
+        return Instantiate(Instance.character, spawnPoint, Quaternion.identity);
     }
 }

@@ -147,12 +147,12 @@ public class District
         // Range upper bound is exclusive.
         Character citizen = CharacterFactory.SpawnImmediateInPoint(this, CharacterType.Citizen, new Vector3(cityIndex * distance + UnityEngine.Random.Range(-3, 3), 0, 0)).GetComponent<Character>();
         citizen.Setup(this, Settings.GetSettings<CharacterSettings>().GetRandomCharacterData<CitizenDataContainer>().CloneRandomized());
-        citizen.GetComponent<Character>().IsOutdoor = true;
+        citizen.IsOutdoor = true;
         // Citizens are neutral toward neutral, which keeps them out of district fights.
         citizen.GetComponent<Fighter>().SetFraction(DistrictAuthority.Neutral);
         citizen.GetComponent<Fighter>().SetEnemyFraction(DistrictAuthority.Neutral);
 
-        return citizen.GetComponent<Character>();
+        return citizen;
     }
 
     public int GetCurrentJunkieCap()

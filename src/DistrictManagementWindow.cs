@@ -101,7 +101,7 @@ public class DistrictManagementWindow : BaseManagementWindow
 
         // Needs the data to be a District array; any other type makes the cast null and this
         // throws.
-        districtsList = (data as District[]).ToList<District>().ToList();
+        districtsList = (data as District[]).ToList();
 
 		// Base setup creates the rows, but Sort rebuilds them right after in sorted order.
 		base.SetupView(titleText, data, callbackHandler);

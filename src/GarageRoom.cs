@@ -44,14 +44,14 @@ public class GarageRoom : RoomBehaviour
         {
             // Picks a random name; truckName must not be empty when spawnsTruck is set.
             truck = City.CreateTruck(garageRoomData.truckName[UnityEngine.Random.Range(0, garageRoomData.truckName.Length)]);
-            truck.truckView.transform.position = transform.position + Vector3.zero - Vector3.up * 0.18f;
+            truck.truckView.transform.position = transform.position - Vector3.up * 0.18f;
         }
     }
 
     public TruckView SpawnTruck(DeliveryTruck spawnTruck)
     {
         Truck truck = City.CreateTruck(spawnTruck.truckNameId);
-        truck.truckView.transform.position = transform.position + Vector3.zero - Vector3.up * 0.18f;
+        truck.truckView.transform.position = transform.position - Vector3.up * 0.18f;
         return truck.truckView;
     }
 

@@ -23,7 +23,7 @@ public class GroundSetup : MonoBehaviour
 		{
 			for (int spriteNo = 0; spriteNo < spritesPerDistrict; spriteNo++)
 			{
-				var newGroundSprite = Instantiate(goundSprite, spawnPosition, Quaternion.identity) as SpriteRenderer;
+				var newGroundSprite = Instantiate(goundSprite, spawnPosition, Quaternion.identity);
 				// worldPositionStays false turns spawnPosition into a local offset from this
 				// object.
 				newGroundSprite.transform.SetParent(transform, false);

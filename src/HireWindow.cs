@@ -155,15 +155,14 @@ public class HireWindow : BaseManagementWindow
 
 	public void Hire(EmployeeData data)
 	{
-		EmployeeData locD = data;
 		// The spawn runs later, so the callback uses the captured data and district state at spawn
 		// time.
 		CharacterFactory.EnqueueSpawnRequest(currentDistrict, data.characterType, go => {
 			// Opens the entrance door for the new character.
 			currentDistrict.basement.GetEntranceCell().ToggleDoor();
-			go.GetComponent<Character>().Setup(currentDistrict, locD);
-			Employee e = (Employee)go.GetComponent<Employee>();
-			EmployeeManager.AddEmployee(locD);
+			go.GetComponent<Character>().Setup(currentDistrict, data);
+			Employee e = go.GetComponent<Employee>();
+			EmployeeManager.AddEmployee(data);
 			// During a fight new hires go straight to defence and skip room assignment.
 			if (currentDistrict.fightingManager.IsFighting())
 			{
@@ -171,7 +170,7 @@ public class HireWindow : BaseManagementWindow
 			}
 			else
 			{
-				if (locD.characterType == CharacterType.Employee)
+				if (data.characterType == CharacterType.Employee)
 				{
 					// Preferred room first, then the nearest production, sell and training room in
 					// that order.
@@ -260,16 +259,16 @@ public class HireWindow : BaseManagementWindow
 		
 		foreach (EmployeeData data in currentHireList.hireList) 
 		{
-			container.CreateItem ((EmployeeData)data, itemPrefab);
+			container.CreateItem (data, itemPrefab);
 		}
 
 		// A placeholder row shows the wait for the next candidate while the list is short.
 		if (!currentHireList.IsHireListFilled()) 
 		{
-			HireWindowItemNext view = (HireWindowItemNext)Instantiate(hireWindowItemNext);
+			HireWindowItemNext view = Instantiate(hireWindowItemNext);
 			view.Setup(this, container);
 			view.UpdateState();
-			container.AddItem ((IUIContainerItem)view);
+			container.AddItem (view);
 		}
 
 		// Checked on every redraw, since money can change between views.

@@ -58,14 +58,14 @@ public class NotificationManager : MonoBehaviour {
             pos = instance.uiCamera.ScreenToWorldPoint(pos);
         }
 
-        var newNotification = Instantiate(instance.notificationPrefab, pos, Quaternion.identity) as GameObject;
+        var newNotification = Instantiate(instance.notificationPrefab, pos, Quaternion.identity);
         newNotification.GetComponent<Notification>().Setup(text, textColor);
         // Parented after instantiation, so the spawn position is kept as a world position.
         newNotification.transform.SetParent(instance.worldUICanvas.transform);
     }
 
     public static void ShowUINotification(string text, Vector3 pos, Color textColor) {
-        var newNotification = Instantiate(instance.UINotificationPrefab, pos, Quaternion.identity) as GameObject;
+        var newNotification = Instantiate(instance.UINotificationPrefab, pos, Quaternion.identity);
         newNotification.transform.parent = instance.canvas.transform;
         newNotification.GetComponent<UINotification>().Setup(text, textColor);
     }

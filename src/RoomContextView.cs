@@ -59,12 +59,12 @@ public class RoomContextView : MonoBehaviour, IViewComposer
 		room = c as Room;
 		container = (IUIContainer)layoutInflator.GetComponent (typeof(IUIContainer));
 		// Throws KeyNotFoundException when no prefab is registered for this room data type.
-		AddView (roomDataComposerBase[room.GetRoomData ().GetType ()] as GameObject);
+		AddView (roomDataComposerBase[room.GetRoomData ().GetType ()]);
 	}
 
 	private void AddView (GameObject prefab) 
 	{
-		IUIContainerItem view = ((GameObject)Instantiate(prefab)).GetComponent (typeof(IUIContainerItem)) as IUIContainerItem;
+		IUIContainerItem view = Instantiate(prefab).GetComponent (typeof(IUIContainerItem)) as IUIContainerItem;
 		view.Setup (room, container);
 		container.AddItem (view);
 	}

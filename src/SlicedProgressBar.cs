@@ -17,8 +17,7 @@ public class SlicedProgressBar : MonoBehaviour {
 		// The slider is only fetched here, so Setup must run before the first Update.
 		slider = GetComponent<Slider>();
 		progress = 0.0f;
-		var self = GetComponent<RectTransform>();
-		self.sizeDelta = size;
+		GetComponent<RectTransform>().sizeDelta = size;
 		fill.color = color;
 	}
 
