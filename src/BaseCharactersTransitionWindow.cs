@@ -177,7 +177,7 @@ public class BaseCharactersTransitionWindow : BaseManagementWindow
     /// </summary>
     private List<EmployeeData> PrepareData()
     {
-        List<EmployeeData> alljunkies = new List<EmployeeData>();
+        List<EmployeeData> availableEmployees = new List<EmployeeData>();
 
         var empList = EmployeeManager.GetAllEmployees();
 
@@ -190,12 +190,12 @@ public class BaseCharactersTransitionWindow : BaseManagementWindow
                 {
                     Employee eComponent = character.GetComponent<Employee>();
                     emp.tempStatus = CharacterHelper.GetCharacterStatusName(eComponent);
-                    alljunkies.Add(emp);
+                    availableEmployees.Add(emp);
                 }
             }
         }
 
-        return alljunkies;
+        return availableEmployees;
     }
 
     /// <summary>

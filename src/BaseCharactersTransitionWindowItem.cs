@@ -54,10 +54,10 @@ public class BaseCharactersTransitionWindowItem : MonoBehaviour, IUIContainerIte
     public virtual void UpdateState()
     {
         var offender = data.district.characterManager.GetCharacter(data);
-        var role = offender.GetComponent<Fighter>();
+        var fighter = offender.GetComponent<Fighter>();
 
         charName.text = StoryGenerator.Instance.GetNameByID(data.nameID);
-        charHP.text = ((int)role.Health).ToString() + " / " + data.health.currentValue;
+        charHP.text = ((int)fighter.Health).ToString() + " / " + data.health.currentValue;
 
         originLabel.text = "location".Localize() + ":\n" + data.district.name;
         // Current health as a fraction of maximum, for example 30 / 60 gives 0.5, which also picks
@@ -82,11 +82,11 @@ public class BaseCharactersTransitionWindowItem : MonoBehaviour, IUIContainerIte
     }
 
     /// <summary>
-    /// s must be one of the keys in highlightImages.
+    /// sortTag must be one of the keys in highlightImages.
     /// </summary>
-    public void Highlight(string s)
+    public void Highlight(string sortTag)
     {
-        Image img = highlightImages[s];
+        Image img = highlightImages[sortTag];
         img.color = selectedColor;
 
     }

@@ -13,8 +13,7 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
 {
     public Action OnCameraMovement;
     /// <summary>
-    /// This must equal the length of mouseDeltas, which is used as a ring buffer indexed modulo
-    /// this value.
+    /// The length of mouseDeltas, which is used as a ring buffer indexed modulo this value.
     /// </summary>
     private const int framesToColletDelta = 3;
     
@@ -67,13 +66,13 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
 
     [SerializeField] private float followSpeed = 2f;
     
-    int districtsCount;
+    int maxDistrictIndex;
     CitySettings citySettings;
     bool blockInteraction, monopolyBlock;
     bool followMode;
     Transform followTarget;
     static int currFrame;
-    float[] mouseDeltas = new float[3];
+    float[] mouseDeltas = new float[framesToColletDelta];
     float delay;
 
     protected override void Awake()
@@ -87,11 +86,11 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
         citySettings = Settings.GetSettings<CitySettings>();
         // This holds the highest district index, not the count. It is the upper limit for the
         // viewed-district clamp and for the right-district jump.
-        districtsCount = citySettings.maxDistrictCount - 1;
+        maxDistrictIndex = citySettings.maxDistrictCount - 1;
         // because only corner is meaningful, we don't need to divide y by two,
         // Camera starts from center of a map,
         // so x is divided by 2, and moved to the left for half of a district width.
-        SetCityMapBounds(districtsCount);
+        SetCityMapBounds(maxDistrictIndex);
     }
     
     public void SetZoomFactor(float newZoomFactor)
@@ -147,11 +146,11 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
 
     public int GetCurrentlyViewedDistrictID()
     {
-        // The districtsCount factors cancel, so this rounds x / distanceBetweenDistricts. With
+        // The maxDistrictIndex factors cancel, so this rounds x / distanceBetweenDistricts. With
         // distance 10, x = 23 gives 2.3, which rounds to district 2.
-        float amount = transform.position.x / ((citySettings.distanceBetweenDistricts * districtsCount));
-        int district = Mathf.RoundToInt(amount * districtsCount);
-        district = Mathf.Clamp(district, 0, districtsCount);
+        float amount = transform.position.x / ((citySettings.distanceBetweenDistricts * maxDistrictIndex));
+        int district = Mathf.RoundToInt(amount * maxDistrictIndex);
+        district = Mathf.Clamp(district, 0, maxDistrictIndex);
         return district;
     }
 
@@ -286,7 +285,7 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
             if (Input.GetButtonDown("Right district"))
             {
                 var currentDistrictView = GetCurrentlyViewedDistrictID();
-                if (currentDistrictView + 1 <= districtsCount)
+                if (currentDistrictView + 1 <= maxDistrictIndex)
                     MoveToDistrict(currentDistrictView + 1, qeMovementTime);
             }
         }

@@ -273,9 +273,8 @@ public class Character : MonoBehaviour {
                 idleWaitProgress = 0;
                 idleWaitTime = Random.Range(0.05f, 0.5f);
                 if (isOutdoor) {
-                    // Shadows the target field; only this local is passed to TryMoveTo.
-                    var target = Vector3.right * (City.GetDistrictView(data.district).transform.position.x + Random.Range(-idleOutdoorWalkDist, idleOutdoorWalkDist));
-                    TryMoveTo(target);
+                    var wanderTarget = Vector3.right * (City.GetDistrictView(data.district).transform.position.x + Random.Range(-idleOutdoorWalkDist, idleOutdoorWalkDist));
+                    TryMoveTo(wanderTarget);
                 } else {
                     List<Cell> neighbours = new List<Cell>();
                     Cell currCell = GetCurrentCell();

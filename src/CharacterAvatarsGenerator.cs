@@ -115,15 +115,15 @@ public class CharacterAvatarsGenerator : SingletonMonoBehaviour<CharacterAvatars
     {
         string[] values = combinationId.Split('_');
         // Any part that isn't a number makes int.Parse throw.
-        int[] ranges = Array.ConvertAll(values, int.Parse);
+        int[] indices = Array.ConvertAll(values, int.Parse);
 
         CharacterAvatar avatar = Instantiate(avatarPrefab);
-        avatar.body.sprite = avatarParts[ranges[0]].parts.bodies[ranges[2]];
-        avatar.hair.sprite = avatarParts[ranges[0]].parts.hairs[ranges[7]];
-        avatar.head.sprite = avatarParts[ranges[0]].parts.heads[ranges[3]];
-        avatar.eyes.sprite = avatarParts[ranges[0]].parts.eyes[ranges[4]];
-        avatar.nose.sprite = avatarParts[ranges[0]].parts.noses[ranges[5]];
-        avatar.mouth.sprite = avatarParts[ranges[0]].parts.mouths[ranges[6]];
+        avatar.body.sprite = avatarParts[indices[0]].parts.bodies[indices[2]];
+        avatar.hair.sprite = avatarParts[indices[0]].parts.hairs[indices[7]];
+        avatar.head.sprite = avatarParts[indices[0]].parts.heads[indices[3]];
+        avatar.eyes.sprite = avatarParts[indices[0]].parts.eyes[indices[4]];
+        avatar.nose.sprite = avatarParts[indices[0]].parts.noses[indices[5]];
+        avatar.mouth.sprite = avatarParts[indices[0]].parts.mouths[indices[6]];
         return avatar;
     }
 }

@@ -31,7 +31,7 @@ public class CharacterSettings : ScriptableObject
 
     public CharacterData GetCharData(string charName)
     {
-        CharacterData char_p  = null; 
+        CharacterData characterData  = null; 
         // Loads every container under settingsPath on each call. The first asset whose name equals
         // charName wins, and the result stays null when none does.
         var sets = Resources.LoadAll<DataContainer<CharacterData>>(settingsPath);
@@ -39,11 +39,11 @@ public class CharacterSettings : ScriptableObject
         {
             if(sets[i].name == charName)
             {
-                char_p = sets[i].GetData();
+                characterData = sets[i].GetData();
                 break;
             }
         }
-        return char_p;
+        return characterData;
     }
 
     public CharacterData GetRandomCharacterData<T>() where T: DataContainer<CharacterData>

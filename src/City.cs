@@ -141,20 +141,20 @@ public class City : PersistantBehaviour
         citySaveData.mainDistrictIndex = mainDistrictIndex;
         // Only trucks that are not Idle are written, which means idle trucks never show up in the
         // save.
-        foreach (var truckView in deliveryTruckViews.Keys)
+        foreach (var truck in deliveryTruckViews.Keys)
         {
-            if (truckView.state == TruckState.Idle) continue; //Trucks resting in garage are ignored. They initialize themselves when the districts go online
+            if (truck.state == TruckState.Idle) continue; //Trucks resting in garage are ignored. They initialize themselves when the districts go online
 
-            citySaveData.trucks.Add(truckView);
+            citySaveData.trucks.Add(truck);
         }
 
         // The districts are stored by cityIndex so the array order matches the row positions. This
         // assumes the indexes run from 0 to count-1 with no gaps.
         District[] districts = new District[districtViews.Keys.Count];
-        foreach (var districtView in districtViews.Keys)
+        foreach (var district in districtViews.Keys)
         {
-            districtView.Save();
-            districts[districtView.cityIndex] = districtView;
+            district.Save();
+            districts[district.cityIndex] = district;
         }
 
         citySaveData.districts.AddRange(districts);

@@ -30,7 +30,7 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
 
     [SerializeField] private Color selectedColor;
 
-    private District d;
+    private District district;
 
     private DeliveryTruck deliveryTruck;
 
@@ -64,7 +64,7 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
 
 	public void Setup(object itemData, IUIContainer parent)
 	{
-        d = itemData as District;
+        district = itemData as District;
         UpdateState();
 
         // Keys must match the window's sort tags, since Highlight looks them up by the active sort
@@ -99,7 +99,7 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
                     // SetSelection also reports to the window, which adds this district to its
                     // selection list.
                     SetSelection(true);
-                } else if (deliveryTruck.deliverySettings.sourceDistricts.Contains(d.cityIndex))
+                } else if (deliveryTruck.deliverySettings.sourceDistricts.Contains(district.cityIndex))
                 {
                     SetSelection(true);
                 }
@@ -109,7 +109,7 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
                 if (deliveryTruck.deliverySettings.destinationDistricts == null)
                 {
                     SetSelection(true);
-                } else if (deliveryTruck.deliverySettings.destinationDistricts.Contains(d.cityIndex))
+                } else if (deliveryTruck.deliverySettings.destinationDistricts.Contains(district.cityIndex))
                 {
                     SetSelection(true);
                 }
@@ -119,32 +119,32 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
 
     public void UpdateState()
     {
-        nameLabel.text = d.name;
-        electricityLabel.text = d.resourceManager.GetElectricityConsumption() + " / " + d.resourceManager.GetElectricityCapacity();
+        nameLabel.text = district.name;
+        electricityLabel.text = district.resourceManager.GetElectricityConsumption() + " / " + district.resourceManager.GetElectricityCapacity();
         // Shown as junkies over the whole population, e.g. 3 junkies and 7 citizens gives "3 /
         // 10".
-        populationLabel.text = "" + d.characterManager.GetCharacters<Junkie>().Count + " / " + (d.characterManager.GetCharacters<Citizen>().Count + d.characterManager.GetCharacters<Junkie>().Count) ;
-        storageLabel.text = d.storageManager.GetTotalCount() + " / " + d.storageManager.GetCapacity();
-        staffLabel.text = d.characterManager.GetCharacters<Employee>().Count.ToString();
+        populationLabel.text = "" + district.characterManager.GetCharacters<Junkie>().Count + " / " + (district.characterManager.GetCharacters<Citizen>().Count + district.characterManager.GetCharacters<Junkie>().Count) ;
+        storageLabel.text = district.storageManager.GetTotalCount() + " / " + district.storageManager.GetCapacity();
+        staffLabel.text = district.characterManager.GetCharacters<Employee>().Count.ToString();
 
         // Production types start at 1, so type 1 goes into slot 0; only four types fit here.
         float[] productionValues = new float[4];
-        for (int i = 0; i < d.basement.GetRooms<ProductionRoom>().Count; i++)
+        for (int i = 0; i < district.basement.GetRooms<ProductionRoom>().Count; i++)
         {
             // Rooms without assigned workers add nothing to the totals.
-            if (d.basement.GetRooms<ProductionRoom>()[i].GetRoom().HasAssignedWorkers())
-                productionValues[(int)d.basement.GetRooms<ProductionRoom>()[i].GetRoomData().productionType - 1] +=  d.basement.GetRooms<ProductionRoom>()[i].GetTotalProduction();
+            if (district.basement.GetRooms<ProductionRoom>()[i].GetRoom().HasAssignedWorkers())
+                productionValues[(int)district.basement.GetRooms<ProductionRoom>()[i].GetRoomData().productionType - 1] +=  district.basement.GetRooms<ProductionRoom>()[i].GetTotalProduction();
         }
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < productionValues.Length; i++)
         {
             productionLabels[i].text = productionValues[i].ToString();
         }
     }
 
-    public void Highlight(string s)
+    public void Highlight(string sortTag)
     {
-        highlightImages[s].color = selectedColor;
+        highlightImages[sortTag].color = selectedColor;
     }
 
     public GameObject GetGameObject()
@@ -159,7 +159,7 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
             return;
         selected = selectionState;
         checkboxSign.SetActive(selected);
-        UIManager.Instance.GetWindow<DistrictManagementWindow>().OnItemSelected(d);
+        UIManager.Instance.GetWindow<DistrictManagementWindow>().OnItemSelected(district);
     }
 
     public void SetWindowConf(DistrictManagementConfiguration windowConfiguration)
@@ -178,7 +178,7 @@ public class DistrictManagementItem : MonoBehaviour, IUIContainerItem, IUITypedC
         // in its selection list.
         selected = !selected;
         checkboxSign.SetActive(selected);
-        UIManager.Instance.GetWindow<DistrictManagementWindow>().OnItemSelected(d);
+        UIManager.Instance.GetWindow<DistrictManagementWindow>().OnItemSelected(district);
 
     }
 }

@@ -30,8 +30,8 @@ public class EmployeeManager : MonoBehaviour {
 			int outRes = 0;
 			foreach (var district in City.GetDistricts()) {
 				if (district.authority == DistrictAuthority.Player) {
-					foreach (var employees in district.basement.GetRooms<EmployeeRoom>()) {
-						outRes += (employees.GetRoom().GetRoomData() as EmployeeRoomData).employeeSlots;
+					foreach (var employeeRoom in district.basement.GetRooms<EmployeeRoom>()) {
+						outRes += (employeeRoom.GetRoom().GetRoomData() as EmployeeRoomData).employeeSlots;
 					}
 				}
 			}

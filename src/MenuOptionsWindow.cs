@@ -144,10 +144,10 @@ public class MenuOptionsWindow : Torretix.UI.Window {
 
     void SetCurrentResolutionIndex(int width, int height) {
         // Leaves currResolutionIndex unchanged when no allowed resolution matches.
-        for (int a = 0; a < allowedResolutions.Count; ++a) {
-            if (allowedResolutions[a].width == width) {
-                if (allowedResolutions[a].height == height) {
-                    currResolutionIndex = a;
+        for (int i = 0; i < allowedResolutions.Count; ++i) {
+            if (allowedResolutions[i].width == width) {
+                if (allowedResolutions[i].height == height) {
+                    currResolutionIndex = i;
                 }
             }
         }

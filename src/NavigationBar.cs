@@ -107,9 +107,9 @@ public class NavigationBar : SingletonMonoBehaviour<NavigationBar>
         }
     }
 
-    public void OnProductSell(int district, int amount)
+    public void OnProductSell(int districtIndex, int amount)
     {
-        NotificationManager.ShowUINotification("+" + amount.ToString(), districtCells[district].transform.position + notificationOffset, Color.green);
+        NotificationManager.ShowUINotification("+" + amount.ToString(), districtCells[districtIndex].transform.position + notificationOffset, Color.green);
     }
 
     public void OnRoomDelete(Cell roomCell)
@@ -245,8 +245,8 @@ public class NavigationBar : SingletonMonoBehaviour<NavigationBar>
         if (analogControl)
         {
             // The inverse of UpdateSelectorPos: 0.5 over 40 units places the camera at x 20.
-            float i = Mathf.Lerp(0.0f, citySettings.distanceBetweenDistricts * (districtsCount - 1), navBarValue);
-            CameraController.Instance.SetCameraPosition(i);
+            float cameraXPos = Mathf.Lerp(0.0f, citySettings.distanceBetweenDistricts * (districtsCount - 1), navBarValue);
+            CameraController.Instance.SetCameraPosition(cameraXPos);
 
         }
         else if (navBarValue != prevValue)

@@ -33,13 +33,13 @@ public class NotificationPanel : MonoBehaviour
     }
 
 
-    public void AddView(GameObject prefab, object o)
+    public void AddView(GameObject prefab, object notification)
     {
         var item = GameobjectHelpers.GetComponentOrInterface<Torretix.UI.IUIContainerItem>(Instantiate(prefab));
-		item.Setup(o, container);
+		item.Setup(notification, container);
 		container.AddItem(item);
         // Keyed by the notification object; adding the same one twice throws.
-        notifications.Add(o, item);
+        notifications.Add(notification, item);
         // E.g. with a limit of 5, the fifth row turns the mask on.
         if (notifications.Count >= maxViewedNotifications)
         {
@@ -56,12 +56,12 @@ public class NotificationPanel : MonoBehaviour
     /// <summary>
     /// Unknown keys are ignored, so removing twice does no harm.
     /// </summary>
-    public void RemoveView(object c)
+    public void RemoveView(object notification)
     {
-        if (notifications.ContainsKey(c))
+        if (notifications.ContainsKey(notification))
         {
-            RemoveNotification(notifications[c]);
-            notifications.Remove(c);
+            RemoveNotification(notifications[notification]);
+            notifications.Remove(notification);
             if (notifications.Count < maxViewedNotifications)
             {
                 mask.enabled = false;

@@ -63,25 +63,25 @@ public class OffenderAI : MonoBehaviour
 			// qualify. For example, a count of 2 becomes 3, and neighbours at 1, 1 and 4 yield a
 			// random pick between the two 1s.
 			character.GetCurrentDistrict().fightingManager.explorationMap[cell.id]++;
-			var dist = character.GetCurrentDistrict().fightingManager.explorationMap[cell.id];
+			var minVisits = character.GetCurrentDistrict().fightingManager.explorationMap[cell.id];
 			List<Cell> cells = new List<Cell>();
 			foreach (var n in cell.neighbours)
 			{
 				if (n is WalkableCell)
 				{
-					var c = character.GetCurrentDistrict().fightingManager.explorationMap[n.id];
+					var visits = character.GetCurrentDistrict().fightingManager.explorationMap[n.id];
 					if (prevPOI && n.id == prevPOI.id)
 					{
 						// Penalising the cell just left makes ties favour other neighbours.
-						c += 1;
+						visits += 1;
 					}
-					if (c < dist)
+					if (visits < minVisits)
 					{
 						cells.Clear();
 						cells.Add(n);
-						dist = c;
+						minVisits = visits;
 					}
-					else if (c == dist)
+					else if (visits == minVisits)
 					{
 						cells.Add(n);
 					}

@@ -6,9 +6,9 @@ using UnityEngine;
 public class RoomBuildingIntent : ISelectable {
     private RoomData data;
 
-    public RoomBuildingIntent(RoomData room) {
-        data = room;
-        City.GetCurrentDistrict().basement.HighlightFreeRooms(room.size);
+    public RoomBuildingIntent(RoomData roomData) {
+        data = roomData;
+        City.GetCurrentDistrict().basement.HighlightFreeRooms(roomData.size);
     }
 
     public bool TryRespond(ITouchable touchable) {

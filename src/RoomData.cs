@@ -35,9 +35,9 @@ public class RoomData
 		Debug.Log("Setting upgrades");
 		foreach (var currentUpgradeIndex in currentUpgrades)
 		{
-			foreach (var facility in availabaleUpgrades[currentUpgradeIndex].propertyChanges)
+			foreach (var change in availabaleUpgrades[currentUpgradeIndex].propertyChanges)
 			{
-				ResetPropertyChange(facility);
+				ResetPropertyChange(change);
 
 			}
 
@@ -50,9 +50,9 @@ public class RoomData
 		{
 			currentUpgrades.Add(selectedUpgradeIndex);
 			
-			foreach (var facility in availabaleUpgrades[selectedUpgradeIndex].propertyChanges)
+			foreach (var change in availabaleUpgrades[selectedUpgradeIndex].propertyChanges)
 			{
-				ChangeProperty(facility);
+				ChangeProperty(change);
 			}
 			
 			electricityConsumption += availabaleUpgrades[selectedUpgradeIndex].electricityConsumption;

@@ -169,9 +169,9 @@ public class RoomViewController : MonoBehaviour
         }
 
         // disable all upgrades by default
-        foreach (var key in availableUpgrades.Values)
+        foreach (var device in availableUpgrades.Values)
         {
-            key.SetActive(false);
+            device.SetActive(false);
         }
 
         // then apply changes

@@ -29,8 +29,8 @@ public class SellRoomDescPanel : MonoBehaviour, IUIContainerItem, IUITypedContai
     public void UpdateState() {
         // Loops over the labels, so sellPrice must have at least as many entries as there are
         // labels.
-        for (int a = 0; a < sellRates.Length; ++a) {
-            sellRates[a].text = "$" + data.sellPrice[a];
+        for (int i = 0; i < sellRates.Length; ++i) {
+            sellRates[i].text = "$" + data.sellPrice[i];
         }
         sellability.text = data.sellability.ToString();
         junkieLabel.text = data.junkieCount.ToString();

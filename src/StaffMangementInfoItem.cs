@@ -98,11 +98,11 @@ public class StaffMangementInfoItem : MonoBehaviour, IUIContainerItem
 		
 	}
 
-	public void Highlight(string s)
+	public void Highlight(string sortTag)
 	{
 		// Colours the cell of the current sort column; nothing resets earlier highlights, so rows
 		// are expected to be rebuilt on each sort.
-		highlightImages[s].color = selectedColor;
+		highlightImages[sortTag].color = selectedColor;
 	}
 
 	public GameObject GetGameObject()

@@ -120,16 +120,16 @@ public class TruckContextView : MonoBehaviour, IViewComposer
             true, (object d) =>
             {
                 // Each element is treated as a District.
-                var value = d as System.Collections.Generic.List<object>;
+                var chosenDistricts = d as System.Collections.Generic.List<object>;
 
-                System.Collections.Generic.List<int> val = new System.Collections.Generic.List<int>();
+                System.Collections.Generic.List<int> districtIndices = new System.Collections.Generic.List<int>();
 
-                foreach (object o in value)
+                foreach (object o in chosenDistricts)
                 {
-                    val.Add((o as District).cityIndex);
+                    districtIndices.Add((o as District).cityIndex);
                 }
 
-                truck.deliverySettings.sourceDistricts = val;
+                truck.deliverySettings.sourceDistricts = districtIndices;
 
                 UIManager.Instance.ToggleWindow<DistrictManagementWindow>();
                 UpdateHighlights();
@@ -141,16 +141,16 @@ public class TruckContextView : MonoBehaviour, IViewComposer
         UIManager.Instance.ToggleWindow<DistrictManagementWindow>().SetupView("district_dest".Localize(), City.GetDstDistricts().ToArray(), truck,
             true, (object d) =>
             {
-                var value = d as System.Collections.Generic.List<object>;
+                var chosenDistricts = d as System.Collections.Generic.List<object>;
 
-                System.Collections.Generic.List<int> val = new System.Collections.Generic.List<int>();
+                System.Collections.Generic.List<int> districtIndices = new System.Collections.Generic.List<int>();
 
-                foreach (object o in value)
+                foreach (object o in chosenDistricts)
                 {
-                    val.Add((o as District).cityIndex);
+                    districtIndices.Add((o as District).cityIndex);
                 }
 
-                truck.deliverySettings.destinationDistricts = val;
+                truck.deliverySettings.destinationDistricts = districtIndices;
 
                 UIManager.Instance.ToggleWindow<DistrictManagementWindow>();
                 UpdateHighlights();

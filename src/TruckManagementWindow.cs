@@ -19,7 +19,7 @@ public class TruckManagementItem : MonoBehaviour, IUIContainerItem, IUITypedCont
 	[SerializeField] private GameObject[] productsImages;
 	[SerializeField] private Color	selectedColor;
 
-	private DeliveryTruck t;
+	private DeliveryTruck deliveryTruck;
 	private Dictionary<string, Image> highlightImages;
 
 	public Type GetDataType()
@@ -30,7 +30,7 @@ public class TruckManagementItem : MonoBehaviour, IUIContainerItem, IUITypedCont
 	public void Setup(object itemData, IUIContainer parent)
 	{
 		// itemData must be a DeliveryTruck; UpdateState reads it right away.
-		t = itemData as DeliveryTruck;
+		deliveryTruck = itemData as DeliveryTruck;
 		UpdateState();
 		highlightImages = new Dictionary<string, Image>
 		{
@@ -42,31 +42,31 @@ public class TruckManagementItem : MonoBehaviour, IUIContainerItem, IUITypedCont
 
 	public void UpdateState()
 	{
-		nameLabel.text = t.truckName;
+		nameLabel.text = deliveryTruck.truckName;
 		// The list shows the first movement frame of the truck's sprite.
-		truckView.sprite = SpriteBase.GetSprite(t.spriteName + "_move_00");
+		truckView.sprite = SpriteBase.GetSprite(deliveryTruck.spriteName + "_move_00");
 		truckView.SetNativeSize();
-		capacityLabel.text = t.storageViewConfig.storageSettings.GetCapacity().ToString();
-		speedLabel.text = t.speed.ToString();
+		capacityLabel.text = deliveryTruck.storageViewConfig.storageSettings.GetCapacity().ToString();
+		speedLabel.text = deliveryTruck.speed.ToString();
 
 		// A null source list means the truck picks sources automatically, shown as the localized
 		// auto label.
-		if (t.deliverySettings.sourceDistricts != null)
+		if (deliveryTruck.deliverySettings.sourceDistricts != null)
 		{
 			string s = string.Empty;
 			// At most four names are listed; with five the fifth is shown too, since "and 1 more"
 			// would take the same line.
-			for (int i = 0; i < 4 && i < t.deliverySettings.sourceDistricts.Count; i++)
+			for (int i = 0; i < 4 && i < deliveryTruck.deliverySettings.sourceDistricts.Count; i++)
 			{
-				s += City.GetDistrict(t.deliverySettings.sourceDistricts[i]).name + "\n";
+				s += City.GetDistrict(deliveryTruck.deliverySettings.sourceDistricts[i]).name + "\n";
 			}
 
-			if (t.deliverySettings.sourceDistricts.Count > 4)
+			if (deliveryTruck.deliverySettings.sourceDistricts.Count > 4)
 			{
-				if (t.deliverySettings.sourceDistricts.Count == 5)
-					s += City.GetDistrict(t.deliverySettings.sourceDistricts[4]).name + "\n";
+				if (deliveryTruck.deliverySettings.sourceDistricts.Count == 5)
+					s += City.GetDistrict(deliveryTruck.deliverySettings.sourceDistricts[4]).name + "\n";
 				else
-					s += "and " + (t.deliverySettings.sourceDistricts.Count - 4) + " more";
+					s += "and " + (deliveryTruck.deliverySettings.sourceDistricts.Count - 4) + " more";
 			}
 			srcLabel.text = s;
 		}
@@ -77,20 +77,20 @@ public class TruckManagementItem : MonoBehaviour, IUIContainerItem, IUITypedCont
 		
 		// Same rules as the source list: null means automatic, four names, a fifth or a count of
 		// the rest.
-		if (t.deliverySettings.destinationDistricts != null)
+		if (deliveryTruck.deliverySettings.destinationDistricts != null)
 		{
 			string s = string.Empty;
-			for (int i = 0; i < 4 && i < t.deliverySettings.destinationDistricts.Count; i++)
+			for (int i = 0; i < 4 && i < deliveryTruck.deliverySettings.destinationDistricts.Count; i++)
 			{
-				s += City.GetDistrict(t.deliverySettings.destinationDistricts[i]).name + "\n";
+				s += City.GetDistrict(deliveryTruck.deliverySettings.destinationDistricts[i]).name + "\n";
 			}
 
-			if (t.deliverySettings.destinationDistricts.Count > 4)
+			if (deliveryTruck.deliverySettings.destinationDistricts.Count > 4)
 			{
-				if (t.deliverySettings.destinationDistricts.Count == 5)
-					s += City.GetDistrict(t.deliverySettings.destinationDistricts[4]).name + "\n";
+				if (deliveryTruck.deliverySettings.destinationDistricts.Count == 5)
+					s += City.GetDistrict(deliveryTruck.deliverySettings.destinationDistricts[4]).name + "\n";
 				else
-					s += "and " + (t.deliverySettings.destinationDistricts.Count - 4) + " more";
+					s += "and " + (deliveryTruck.deliverySettings.destinationDistricts.Count - 4) + " more";
 			}
 			dstLabel.text = s;
 		}
@@ -101,7 +101,7 @@ public class TruckManagementItem : MonoBehaviour, IUIContainerItem, IUITypedCont
 		
 		// Expects at least four load flags and four product images, one per product type, in the
 		// same order.
-		bool[] loadTypes = t.deliverySettings.loadType;
+		bool[] loadTypes = deliveryTruck.deliverySettings.loadType;
 		for (int i = 0; i < 4; i++)
 			productsImages[i].SetActive(loadTypes[i]);
 	}
@@ -120,7 +120,7 @@ public class TruckManagementItem : MonoBehaviour, IUIContainerItem, IUITypedCont
 	{
 		UIManager.Instance.ToggleWindow<TruckManagementWindow>();
 		// The truck must have a view registered in the city, or the lookup throws.
-		TruckView truck = City.GetDeliveryTruckViews()[t];
+		TruckView truck = City.GetDeliveryTruckViews()[deliveryTruck];
 		CameraController.Instance.StartFollow(truck.transform);
 		SelectionManager.RegisterSelection(truck);
 		

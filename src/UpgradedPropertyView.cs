@@ -20,7 +20,7 @@ public class UpgradedPropertyView : MonoBehaviour {
 		switch (propChange.type) {
 		    case UpgradePropertyChangeType.Adding:
 
-	            // Add shows a signed value, e.g. 5 gives "+5" and -5 gives "-5".
+	            // Adding shows a signed value, e.g. 5 gives "+5" and -5 gives "-5".
 	            valueLabel.text = string.Empty + ((propChange.val > 0) ? "+" : string.Empty) + propChange.val;
 
 		        // swappedSign marks properties where a higher value is worse, so the colours swap.
@@ -32,7 +32,7 @@ public class UpgradedPropertyView : MonoBehaviour {
 			break;
 		     case UpgradePropertyChangeType.Multiplying:
 
-	            // Mul shows the factor as a percentage, cut toward zero, e.g. 1.25 gives "125%".
+	            // Multiplying shows the factor as a percentage, cut toward zero, e.g. 1.25 gives "125%".
 	            valueLabel.text = string.Empty + ((int) (propChange.val * 100)) + "%";
 
 		        if (propChange.swappedSign) {
