@@ -26,7 +26,7 @@ public class Cop : MonoBehaviour, ISelectable, ITouchable {
 	/// the only selection.
 	/// </summary>
 	public void ProcessTouch() {
-		if (SelectionManager.GetCurrentSelection() != (ISelectable)this) {
+		if (SelectionManager.GetCurrentSelection() != this) {
 			SelectionManager.ResetCurrentSelection();
 			SelectionManager.RegisterSelection(this);
 		} else {

@@ -298,7 +298,7 @@ public class Junkie : MonoBehaviour, IQueueble, ISelectable, ITouchable {
 	}
 
 	public void ProcessTouch() {
-		if (SelectionManager.GetCurrentSelection() != (ISelectable)this) {
+		if (SelectionManager.GetCurrentSelection() != this) {
 			SelectionManager.ResetCurrentSelection();
 			SelectionManager.RegisterSelection(this);
 		} else {

@@ -69,7 +69,7 @@ public class TruckView : MonoBehaviour, ISelectable, ITouchable
 	/// </summary>
 	public void Remove()
 	{
-		if (SelectionManager.GetCurrentSelection() == (ISelectable)this)
+		if (SelectionManager.GetCurrentSelection() == this)
 		{
 			SelectionManager.ResetCurrentSelection();
 		}
@@ -91,7 +91,7 @@ public class TruckView : MonoBehaviour, ISelectable, ITouchable
 	/// </summary>
 	public void ProcessTouch()
 	{
-		if (SelectionManager.GetCurrentSelection() == (ISelectable)this)
+		if (SelectionManager.GetCurrentSelection() == this)
 		{
 			SelectionManager.ResetCurrentSelection();
 		}
